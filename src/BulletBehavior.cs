@@ -106,12 +106,12 @@ namespace DragonTrap
                 if (!unblockable)
                 {
                     // The block needs the shot to overlap the shield rectangle while the player is
-                    // in the Stopped hit animation.
+                    // in an animation that carries the shield.
                     RectangleF bulletRectangle = thisObject.GetCollisionRectangle();
                     // Shield block
                     if (bulletRectangle.IntersectsWith(
                         player.GetShieldSwordRectangle()) &&
-                        player.CurAnimHitType == AnimType.Stopped)
+                        player.CurAnimHitType == AnimHitType.Shield)
                     {
                         // Pushes the player back 2 against his facing: +2 when facing left, -2
                         // when facing right.

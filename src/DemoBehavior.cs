@@ -1,5 +1,5 @@
 using System.Drawing;
-using GameEngine;
+using static DragonTrap.GameEngine;
 
 namespace DragonTrap
 {

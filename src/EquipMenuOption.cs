@@ -28,7 +28,7 @@ namespace DragonTrap
 		public override void Draw(GameTexture texture, Color drawColor)
 		{
 			// Items the player has never had are not drawn at all.
-			if (item.State!= EquipItemState.NeverEquipped)
+			if (item.State!= EquipItemState.NotFound)
 				base.Draw(texture, drawColor);
 		}
 

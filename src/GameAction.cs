@@ -320,7 +320,7 @@ namespace DragonTrap
         {
             // Vertical gravity presets: both settle at a downward speed of 4 and differ only in
             // how fast they get there. The initial speed is left alone.
-            if (preset == ActionPresets.HeavyGravity)
+            if (preset == ActionPresets.Gravity)
             {
                 horizontal = false;
                 targetSpeed = 4;

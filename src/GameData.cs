@@ -17,7 +17,7 @@ namespace DragonTrap
 
         private string startmap = "castle1";
         private string townMap = "town";
-        private SpecialScenes initScene = SpecialScenes.ZalnotroLogo;
+        private SpecialScenes initScene = SpecialScenes.HudsonLogo;
         private ObjectType initialTransform = ObjectType.Human;
 
         private PlayerStatus playerStats;
@@ -502,7 +502,7 @@ namespace DragonTrap
                 case SpecialScenes.Init:
                     GotoSpecialScene(initScene);
                     break;
-                case SpecialScenes.ZalnotroLogo:
+                case SpecialScenes.HudsonLogo:
                     GameEngine.Framework.ChangeScene(new LogoScene());
                     break;
                 case SpecialScenes.Title:

@@ -26,8 +26,15 @@ namespace DragonTrap
     public static bool OriginalText = false;
     public static bool AllowDebug = false;
 
-    [DllImport("user32.dll")]
-    static extern IntPtr GetForegroundWindow();
+    /// <summary>
+    /// The handle of the front-most open form: the active one, else the last opened.
+    /// </summary>
+    static IntPtr GetForegroundWindow()
+    {
+      Form front = Form.ActiveForm;
+      if (front == null && Application.OpenForms.Count > 0) front = Application.OpenForms[Application.OpenForms.Count - 1];
+      return front == null ? IntPtr.Zero : front.Handle;
+    }
 
     #endregion
     

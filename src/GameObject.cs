@@ -490,7 +490,7 @@ namespace DragonTrap
             if (!animations[curAnimIndex].Update(currentDirection, localRotate))
             {
                 //need to update the animation to default.
-                if (curAnimIndex == (int)AnimType.Die)
+                if (curAnimIndex == (int)AnimType.Dying)
                 {
                     // The fallback is set by index, not through CurrentAnimation, so the new
                     // animation is not reset and continues from its saved frame.
@@ -498,7 +498,7 @@ namespace DragonTrap
                 }
                 else if (stopsAtLedges && type == ObjectType.Mouse)
                 {
-                    curAnimIndex = (int)AnimType.Duck;
+                    curAnimIndex = (int)AnimType.Ducking;
                 }
                 else if (onGround)
                 {

@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using Microsoft.DirectX.Direct3D;
 using Microsoft.DirectX;
-using GameEngine;
+using static DragonTrap.GameEngine;
 
 namespace DragonTrap
 {

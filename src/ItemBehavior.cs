@@ -53,7 +53,7 @@ namespace DragonTrap
         public EquipItemType SetItem(String itemString)
         {
             item = GameEngine.Game.GetItemByName(itemString);
-            if (item.State == EquipItemState.Unobtained)
+            if (item.State == EquipItemState.NotFound)
                 return item.Type;
             else
                 return EquipItemType.None;
@@ -146,7 +146,7 @@ namespace DragonTrap
 
             if (item != null)
             {
-                if (item.State == EquipItemState.Unobtained)
+                if (item.State == EquipItemState.NotFound)
                 {
                     item.State = EquipItemState.NotEquipped;
                 }

@@ -1,6 +1,6 @@
 using System;
 using System.Drawing;
-using GameEngine;
+using static DragonTrap.GameEngine;
 
 namespace DragonTrap
 {

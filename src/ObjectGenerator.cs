@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using System.Drawing;
-using GameEngine;
+using static DragonTrap.GameEngine;
 
 
 namespace DragonTrap

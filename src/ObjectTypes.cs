@@ -12,7 +12,7 @@ namespace DragonTrap
 
     enum AnimHitType
     {
-        Shield, Sword, None, Ghost, Invincible, HeadOnly
+        Shield, Sword, None, Ghost, Invincible, HeadOnly, Fire, Shadow
     }
 
     enum AnimType
@@ -20,7 +20,7 @@ namespace DragonTrap
         /// <summary>
         /// Walking = 1 shares its value with Stopped2, and the values after it count on from 2.
         /// </summary>
-        Stopped, Stopped2, Walking = 1, Attacking, Jump, Hit, Dying, Ducking, DuckingAndAttacking, Special, None
+        Stopped, Stopped2, Walking = 1, Attacking, Jump, Hit, Dying, Ducking, DuckingAndAttacking, Special, None, Dead = Dying
     }
 
     interface Behavior
@@ -29,10 +29,6 @@ namespace DragonTrap
         void HandleHit(GameObject colObject);
         void HandleHitSurface(SurfaceType surfaceType, System.Drawing.RectangleF block, Direction side);
         void HandleOnLedge(SurfaceType surface, System.Drawing.RectangleF block, Corner corner);
-    }
-    enum BehaviorStates
-    {
-        Start, Far, Near, Hit, HitWall, PlayerAttacked
     }
      
     enum ColorSwaps
@@ -52,7 +48,7 @@ namespace DragonTrap
         /// <summary>
         /// Border uses only the first four.
         /// </summary>
-        Left, Right, Up, Down, UpLeft, UpRight, DownLeft, DownRight 
+        Left, Right, Up, Down, UpLeft, UpRight, DownLeft, DownRight, None
     }
 
     enum DoorType 

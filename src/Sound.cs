@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Microsoft.DirectX.DirectSound;
-using GameEngine;
+using static DragonTrap.GameEngine;
 
 namespace DragonTrap
 {

@@ -1,7 +1,7 @@
 using System;
 
 using System.Drawing;
-using GameEngine;
+using static DragonTrap.GameEngine;
 
 
 namespace DragonTrap
