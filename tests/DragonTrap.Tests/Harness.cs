@@ -10,7 +10,7 @@ namespace DragonTrap.Tests
     /// <summary>
     /// Starts the engine as StartGame does and runs its loop one frame at a time.
     /// </summary>
-    static class Harness
+    static partial class Harness
     {
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
 
