@@ -48,6 +48,7 @@ namespace DragonTrap.Tests
         /// </summary>
         public static GameEngine Start(bool fullscreen = false, bool doubleSize = false, string customMap = "")
         {
+            WatchMessageBoxes();
             GameEngine engine = new GameEngine(fullscreen, doubleSize, customMap);
             Call(engine, "InitEngine");
             GameEngine.Game.GotoSpecialScene(SpecialScenes.Init);
@@ -107,6 +108,31 @@ namespace DragonTrap.Tests
         public static void Stop(this GameEngine engine)
         {
             engine.Quit();
+            watcher.Stop();
+        }
+
+        /// <summary>
+        /// The texts of the message boxes the game showed since the last Start; each is closed
+        /// as soon as it shows, so that no test waits on one.
+        /// </summary>
+        public static readonly System.Collections.Generic.List<string> Messages = new System.Collections.Generic.List<string>();
+        private static Timer watcher;
+
+        public static void WatchMessageBoxes()
+        {
+            Messages.Clear();
+            if (watcher != null) watcher.Dispose();
+            watcher = new Timer { Interval = 50 };
+            watcher.Tick += (s, e) =>
+            {
+                foreach (Form f in new System.Collections.ArrayList(Application.OpenForms))
+                {
+                    if (!f.GetType().Name.Contains("MessageBox")) continue;
+                    Messages.Add((string)Get(f, "msgbox_text"));
+                    f.Close();
+                }
+            };
+            watcher.Start();
         }
     }
 }
