@@ -44,6 +44,7 @@ namespace DragonTrap
         }
         public bool Flipped
         {
+            get { return flipped; }
             set { flipped = value; }
         }
 

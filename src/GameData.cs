@@ -13,7 +13,7 @@ namespace DragonTrap
     class GameData
     {
         //Testing info
-        public bool AllowDebug { get { return false; } }
+        public bool AllowDebug { get { return GameEngine.AllowDebug; } }
 
         private string startmap = "castle1";
         private string townMap = "town";

@@ -966,9 +966,9 @@ namespace DragonTrap
 				{
 					if( GameEngine.Framework.KeyPressed( "E" ) )
 					{
-						GameEngine.Framework.StartEditor( this );
 						if( state == SceneState.Normal )
 						{
+							GameEngine.Framework.StartEditor( this );
 							state = SceneState.Editor;
 						}
 						else if( state == SceneState.Editor )

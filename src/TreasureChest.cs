@@ -20,6 +20,7 @@ namespace DragonTrap
         private int id;
 
         public int ID { get { return id; } set { id = value; } }
+        public Direction Direction { get { return direction; } }
         public TreasureChest(int p_id, string []p_items, string p_mapName, Direction p_direction)
         {
             direction = p_direction;
