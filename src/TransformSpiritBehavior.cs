@@ -48,11 +48,10 @@ namespace DragonTrap
             }
             else
             {
-                // This clamps only the parameter, so transform and nextMap below still use the
-                // original value.
+                // Hawk is the last form: a spirit past it gives Hawk again.
                 if (p_transform > ObjectType.Hawk)
                 {
-                    p_transform = ObjectType.Hawk;
+                    this.transform = ObjectType.Hawk;
                 }
                 if (transform == ObjectType.Lizard)
                     this.nextMap = "castle6b";
