@@ -61,7 +61,7 @@ namespace DragonTrap.Tests
 
                 engine.EnterDoor(door);
                 Assert.Equal(SceneState.DoorIn, Harness.Get(castle, "state"));
-                engine.RunUntilMap("town.txt");
+                engine.RunUntilMap("castle2.txt");
             }
             finally { engine.Stop(); }
         }
