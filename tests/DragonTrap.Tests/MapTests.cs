@@ -61,14 +61,19 @@ namespace DragonTrap.Tests
             {
                 GameEngine.Game.GotoSpecialScene(SpecialScenes.GameStart);
                 engine.RunUntil<GameMap>();
-                foreach (string name in new[] { "castle6b", "crossroom", "transformroom", "townreturn", "test2", "underdesert3",
-                    "jungle10", "ocean5", "cave12", "skyfall", "SKYDUNGEON1" })
+                string[] named = { "castle6b", "crossroom", "transformroom", "townreturn", "test2", "underdesert3",
+                    "jungle10", "ocean5", "cave12", "skyfall", "SKYDUNGEON1" };
+                foreach (string resource in typeof(GameEngine).Assembly.GetManifestResourceNames())
                 {
+                    if (!resource.StartsWith("DragonTrap.Resources.Maps.")) continue;
+                    string file = resource.Substring("DragonTrap.Resources.Maps.".Length);
+                    string name = System.Array.Find(named, n => n.ToLower() + ".txt" == file) ?? file.Replace(".txt", "");
                     GameEngine.Framework.ChangeScene(name, 1);
                     engine.Frames(5);
                     Assert.Equal(name + ".txt", engine.RunUntil<GameMap>().MapFilename);
                     engine.Frames(30);
-                    AssertOnFloor(name == "transformroom" ? 144 : 208);
+                    Assert.Empty(Harness.Messages);
+                    if (System.Array.IndexOf(named, name) >= 0) AssertOnFloor(name == "transformroom" ? 144 : 208);
                 }
             }
             finally { engine.Stop(); }
