@@ -498,9 +498,11 @@ namespace DragonTrap
             {
                 case SpecialScenes.UserMap:
                     GameEngine.Game.ResetStats();
+                    GameEngine.Framework.ChangeScene(GameEngine.Framework.CustomMap, 1);
                     break;
                 case SpecialScenes.Init:
-                    GotoSpecialScene(initScene);
+                    // A custom map chosen in the Loader is played at once.
+                    GotoSpecialScene(GameEngine.Framework.UsingExternalMaps ? SpecialScenes.UserMap : initScene);
                     break;
                 case SpecialScenes.HudsonLogo:
                     GameEngine.Framework.ChangeScene(new LogoScene());

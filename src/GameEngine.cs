@@ -1821,7 +1821,7 @@ namespace DragonTrap
 
     public string GetMapFolder()
     {
-      return Utility.FindMediaFile("\\..\\..\\Resources\\Maps\\");
+      return UsingExternalMaps ? externalMapFolder + "\\" : Utility.FindMediaFile("\\..\\..\\Resources\\Maps\\");
     }
     #endregion
   }

@@ -1967,7 +1967,7 @@ namespace DragonTrap
         public bool LoadMap( string filename, bool loadTiles, bool loadObjects )
         {
             // Only the part after the last backslash is kept. The file is read as the lower-cased
-            // resource "Maps." plus the name.
+            // resource "Maps." plus the name, or with a custom map from the custom map's folder.
             mapFilename = filename.Substring( 
                 filename.LastIndexOf( '\\' ) + 1 );
             filename = "Maps." + filename.ToLower();
@@ -1975,7 +1975,7 @@ namespace DragonTrap
 			yOffset = 0;
 			alternatePalette = false;
 			int index = 0;
-            string[] mapTxt = GameEngine.ReadTextFile( filename, true, false );
+            string[] mapTxt = GameEngine.Framework.UsingExternalMaps ? GameEngine.ReadTextFile( GameEngine.Framework.GetMapFolder() + mapFilename, false, false ) : GameEngine.ReadTextFile( filename, true, false );
 
 			if( mapTxt == null )
 			{
