@@ -498,9 +498,13 @@ namespace DragonTrap
             {
                 case SpecialScenes.UserMap:
                     GameEngine.Game.ResetStats();
+                    GameEngine.Framework.ChangeScene(GameEngine.Framework.CustomMap, 1);
+                    // The custom map is the first scene, shown without the fade that places the player.
+                    player.Location = playerStats.PlayerEntry;
                     break;
                 case SpecialScenes.Init:
-                    GotoSpecialScene(initScene);
+                    // A custom map chosen in the Loader is played at once.
+                    GotoSpecialScene(GameEngine.Framework.UsingExternalMaps ? SpecialScenes.UserMap : initScene);
                     break;
                 case SpecialScenes.HudsonLogo:
                     GameEngine.Framework.ChangeScene(new LogoScene());
