@@ -152,5 +152,35 @@ namespace DragonTrap.Tests
             }
             finally { engine.Stop(); }
         }
+
+        [Fact]
+        public void AShopSellsForGoldAndTheCureRefillsHeartsOnlyWhenHurt()
+        {
+            GameEngine engine = Harness.Start();
+            try
+            {
+                engine.NewGame();
+                PlayerStatus stats = GameEngine.Game.GetPlayerStats();
+                stats.GiveGold(100);
+                int medicine = stats.MedicineContainers;
+                GameEngine.Game.GotoShop("townshop");
+                engine.RunUntil<Shop>();
+                engine.Press(Keys.D);
+                Assert.Equal(new[] { 90, medicine + 1 }, new[] { stats.Gold, stats.MedicineContainers });
+                engine.Press(Keys.S);
+                engine.RunUntil<GameMap>();
+
+                GameEngine.Game.GotoShop("hospital");
+                engine.RunUntil<Shop>();
+                engine.Press(Keys.D);
+                Assert.Equal(90, stats.Gold);
+                GameEngine.Game.GetPlayer().ObjectBehavior.HandleHit(new GameObject(null, ObjectType.FallingBlock) { AttackDamage = 8 });
+                engine.Press(Keys.D);
+                Assert.True(stats.Gold < 90);
+                engine.Frames(300);
+                Assert.Equal(stats.MaxHP, stats.HP);
+            }
+            finally { engine.Stop(); }
+        }
     }
 }

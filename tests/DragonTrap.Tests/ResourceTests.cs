@@ -51,5 +51,22 @@ namespace DragonTrap.Tests
             }
             finally { engine.Stop(); }
         }
+
+        [Fact]
+        public void EveryShopLoadsItsItems()
+        {
+            GameEngine engine = Harness.Start();
+            try
+            {
+                engine.NewGame();
+                foreach (string line in GameEngine.ReadTextFile("Info.shops.txt", true, false))
+                {
+                    Shop shop = new Shop(line.Split('=')[0]);
+                    Assert.Equal(line.Split('=')[1].Split(';').Length, ((ShopItem[])Harness.Get(shop, "items")).Length);
+                }
+                Assert.Empty(Harness.Messages);
+            }
+            finally { engine.Stop(); }
+        }
     }
 }
