@@ -58,5 +58,45 @@ namespace DragonTrap.Tests
             finally { engine.Stop(); File.Delete(file); }
             Assert.Equal("Could not load map.", Assert.Throws<Exception>(() => new GameEngine(false, false, "mymap")).Message);
         }
+
+        [Fact]
+        public void SkipLoaderStartsTheGameFullscreenWithoutTheDialog()
+        {
+            string settings = Path.Combine(Path.GetDirectoryName(typeof(GameEngine).Assembly.Location), "settings.ini");
+            File.WriteAllText(settings, "skiploader\n");
+            bool fullScreen = false;
+            bool loaderShown = true;
+            Timer quit = new Timer();
+            quit.Tick += delegate
+            {
+                quit.Stop();
+                fullScreen = (bool)Harness.Get(GameEngine.Framework, "fullScreen");
+                loaderShown = Array.Exists(new System.Collections.ArrayList(Application.OpenForms).ToArray(), f => f is Loader);
+                GameEngine.Framework.ChangeScene(new QuitScene());
+            };
+            quit.Start();
+            try { GameEngine.Main(); }
+            finally { File.WriteAllText(settings, ""); }
+            Assert.True(fullScreen);
+            Assert.False(loaderShown);
+        }
+
+        [Fact]
+        public void WithoutManagedDirectXTheInstallIsOfferedAndDecliningEndsTheStart()
+        {
+            string windir = Environment.GetEnvironmentVariable("windir");
+            Harness.WatchMessageBoxes();
+            try
+            {
+                Environment.SetEnvironmentVariable("windir", Path.GetTempPath());
+                Assert.False(GameEngine.CheckForManagedDirectX(true));
+                Assert.Single(Harness.Messages);
+                string installed = Path.Combine(Path.GetTempPath(), "windir");
+                Directory.CreateDirectory(Path.Combine(installed, "Microsoft.NET", "DirectX for Managed Code"));
+                Environment.SetEnvironmentVariable("windir", installed);
+                Assert.True(GameEngine.CheckForManagedDirectX(true));
+            }
+            finally { Environment.SetEnvironmentVariable("windir", windir); }
+        }
     }
 }
