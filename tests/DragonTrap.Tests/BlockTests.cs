@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -11,15 +10,6 @@ namespace DragonTrap.Tests
 {
     static partial class Harness
     {
-        /// <summary>
-        /// A new game, in castle1 (floor top y=208, the player at (48,208) facing right).
-        /// </summary>
-        public static GameMap Castle1(this GameEngine engine)
-        {
-            GameEngine.Game.GotoSpecialScene(SpecialScenes.GameStart);
-            return engine.RunUntil<GameMap>();
-        }
-
         public static TileMap Tiles(this GameMap map)
         {
             return (TileMap)Get(map, "tileMap");
@@ -46,28 +36,6 @@ namespace DragonTrap.Tests
         }
     }
 
-    /// <summary>
-    /// Serves one map text as an embedded map and every other resource from the game.
-    /// </summary>
-    class MapAssembly : Assembly
-    {
-        private readonly Assembly game;
-        private readonly string name;
-        private readonly string file;
-
-        public MapAssembly(Assembly p_game, string p_name, string p_file)
-        {
-            game = p_game;
-            name = p_name;
-            file = p_file;
-        }
-
-        public override Stream GetManifestResourceStream(string resource)
-        {
-            return resource == "DragonTrap.Resources.Maps." + name ? File.OpenRead(file) : game.GetManifestResourceStream(resource);
-        }
-    }
-
     public class BlockTests
     {
         static readonly Point Prize = new Point(4, 1), Magic = new Point(3, 1);
@@ -78,7 +46,7 @@ namespace DragonTrap.Tests
             GameEngine engine = Harness.Start();
             try
             {
-                GameMap map = engine.Castle1();
+                GameMap map = engine.NewGame();
                 map.Tiles().SetTile(TileLayer.Fore, 5, 12, Prize);
                 map.AddObject(ObjectType.PrizeBlock, ColorSwaps.Normal, Direction.Right, "Key", 0).Location = new PointF(80, 192);
                 Assert.Equal(SurfaceType.Solid, map.GetSurfaceType(5, 12, false));
@@ -101,7 +69,7 @@ namespace DragonTrap.Tests
             GameEngine engine = Harness.Start();
             try
             {
-                GameMap map = engine.Castle1();
+                GameMap map = engine.NewGame();
                 map.Tiles().SetTile(TileLayer.Fore, 5, 12, Magic);
                 Harness.Call(map, "InsertBreakableBlocks");
                 Assert.Single(map.Objects<PrizeBlock>());
@@ -136,7 +104,7 @@ namespace DragonTrap.Tests
             GameEngine engine = Harness.Start();
             try
             {
-                GameMap map = engine.Castle1();
+                GameMap map = engine.NewGame();
                 map.Tiles().SetTile(TileLayer.Fore, 5, 12, new Point(2, 1));
                 map.InsertSpringblocks(new Point(2, 1));
                 GameObject player = GameEngine.Game.GetPlayer();
@@ -163,7 +131,7 @@ namespace DragonTrap.Tests
             GameEngine engine = Harness.Start();
             try
             {
-                GameMap map = engine.Castle1();
+                GameMap map = engine.NewGame();
                 for (int x = 3; x < 9; x++)
                 {
                     map.Tiles().SetTile(TileLayer.Back1, x, 10, new Point(0, 2));
@@ -184,14 +152,14 @@ namespace DragonTrap.Tests
         [Fact]
         public void SavedPrizeBlockLoadsBackWithItsDrops()
         {
-            GameEngine engine = Harness.Start();
-            string file = Path.GetTempFileName();
+            string file = Path.Combine(Path.GetDirectoryName(typeof(GameEngine).Assembly.Location), "blocks.txt");
+            File.WriteAllLines(file, GameEngine.ReadTextFile("Maps.castle1.txt", true, false));
+            GameEngine engine = Harness.Start(customMap: "blocks.txt");
             try
             {
-                GameMap map = engine.Castle1();
+                GameMap map = engine.RunUntil<GameMap>();
                 map.AddObject(ObjectType.PrizeBlock, ColorSwaps.Normal, Direction.Right, "GOLD|5|9", 0).Location = new PointF(80, 192);
                 map.SaveMap(file);
-                Harness.Set(engine, "assembly", new MapAssembly((Assembly)Harness.Get(engine, "assembly"), "blocks.txt", file));
 
                 Assert.True(map.LoadMap("blocks.txt", true, true));
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -10,16 +9,6 @@ namespace DragonTrap.Tests
 {
     static partial class Harness
     {
-        /// <summary>
-        /// Serves castle1's text under the name of a map the game asks for but this tree does not hold.
-        /// </summary>
-        public static void ServeCastle1As(this GameEngine engine, string name)
-        {
-            string file = Path.Combine(Path.GetTempPath(), name);
-            File.WriteAllLines(file, GameEngine.ReadTextFile("Maps.castle1.txt", true, false));
-            Set(engine, "assembly", new MapAssembly((Assembly)Get(engine, "assembly"), name, file));
-        }
-
         public static object State(this GameMap map)
         {
             return Get(map, "state");
@@ -35,9 +24,9 @@ namespace DragonTrap.Tests
         /// </summary>
         public static void TouchTransformer(this GameEngine engine, GameMap room)
         {
-            GameEngine.Game.GetPlayer().Location = new PointF(48, 208);
+            GameEngine.Game.GetPlayer().Location = new PointF(48, 144);
             engine.Frames(2);
-            GameEngine.Game.GetPlayer().Location = new PointF(160, 150);
+            GameEngine.Game.GetPlayer().Location = new PointF(160, 144);
             engine.Frames(2);
             Assert.Equal(SceneState.Transforming, room.State());
             engine.Frames(181);
@@ -242,7 +231,6 @@ namespace DragonTrap.Tests
             try
             {
                 engine.NewGame();
-                engine.ServeCastle1As("skyfall.txt");
                 GameEngine.Framework.ChangeScene("skyfall", 1);
                 GameMap sky = engine.RunUntilMap("skyfall.txt");
                 Assert.True((bool)Harness.Get(sky, "castleTremor"));
@@ -294,7 +282,6 @@ namespace DragonTrap.Tests
             try
             {
                 GameMap map = engine.NewGame();
-                engine.ServeCastle1As("castle6b.txt");
                 GameEngine.Game.InCastle = false;
                 GameObject dragon = (GameObject)map.AddObject(ObjectType.MechaDragon, ColorSwaps.Red, Direction.Left, "", 0);
                 dragon.Location = new PointF(250, 208);
@@ -328,7 +315,6 @@ namespace DragonTrap.Tests
             try
             {
                 GameMap castle = engine.NewGame();
-                engine.ServeCastle1As("transformroom.txt");
                 castle.ResetPlayer(ObjectType.Piranha);
                 GameEngine.Framework.ChangeScene("*TRANSFORMROOM", 0);
                 GameMap room = engine.RunUntilMap("transformroom.txt");
@@ -380,7 +366,6 @@ namespace DragonTrap.Tests
             try
             {
                 GameMap map = engine.NewGame();
-                engine.ServeCastle1As("crossroom.txt");
                 GameEngine.Game.InCastle = false;
                 map.ResetPlayer(ObjectType.Hawk);
                 GameEngine.Game.GiveItem(ObjectType.Arrow);
