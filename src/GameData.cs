@@ -267,8 +267,8 @@ namespace DragonTrap
                 item.State = EquipItemState.NotFound;
             }
 
-            // Gold is cleared here through GiveGold with -1.
-            playerStats.GiveGold(-1);
+            // Gold is cleared here through GiveGold with minus the current gold.
+            playerStats.GiveGold(-playerStats.Gold);
 
             if (inCastle)
             {

@@ -2098,8 +2098,8 @@ namespace DragonTrap {
 						o.XSpeed.SetSpeed(0);
 
 						o.DefineAnimation(AnimType.Stopped, new Animation(AnimHitType.Invincible, animSize, new int[] { 3 }, 8, true));
-						o.DefineAnimation(AnimType.Stopped2, new Animation(AnimHitType.Invincible, animSize, new int[] { 3, 2 }, 8, true));
-						o.DefineAnimation(AnimType.Attacking, new Animation(AnimHitType.Invincible, animSize, new int[] { 1 }, 8, true));
+						o.DefineAnimation(AnimType.Stopped2, new Animation(AnimHitType.HeadOnly, animSize, new int[] { 3, 2 }, 8, true));
+						o.DefineAnimation(AnimType.Attacking, new Animation(AnimHitType.HeadOnly, animSize, new int[] { 1 }, 8, true));
 						o.DefineAnimation(AnimType.Hit, new Animation(AnimHitType.Invincible, animSize, new int[] { 0 }, 4, true));
 						o.DefineAnimation(AnimType.Dying, new Animation(AnimHitType.None, animSize, new int[] { 0 }, 4, true));
 
@@ -2164,8 +2164,8 @@ namespace DragonTrap {
 						o.XSpeed.SetSpeed(0);
 
 						o.DefineAnimation(AnimType.Stopped, new Animation(AnimHitType.Invincible, animSize, new int[] { 0, 1 }, 8, true));
-						o.DefineAnimation(AnimType.Stopped2, new Animation(AnimHitType.Invincible, animSize, new int[] { 0, 1 }, 8, true));
-						o.DefineAnimation(AnimType.Attacking, new Animation(AnimHitType.Invincible, animSize, new int[] { 2 }, 8, true));
+						o.DefineAnimation(AnimType.Stopped2, new Animation(AnimHitType.HeadOnly, animSize, new int[] { 0, 1 }, 8, true));
+						o.DefineAnimation(AnimType.Attacking, new Animation(AnimHitType.HeadOnly, animSize, new int[] { 2 }, 8, true));
 						o.DefineAnimation(AnimType.Hit, new Animation(AnimHitType.Invincible, animSize, new int[] { 3 }, 4, true));
 						o.DefineAnimation(AnimType.Dying, new Animation(AnimHitType.Fire, animSize, new int[] { 3 }, 4, true));
 
@@ -2222,7 +2222,7 @@ namespace DragonTrap {
 
 						o.ObjClass = ObjectClass.Boss;
 
-						o.DefineAnimation(AnimType.Stopped, new Animation(AnimHitType.Invincible, animSize, new int[] { 1, 2 }, 8, true));
+						o.DefineAnimation(AnimType.Stopped, new Animation(AnimHitType.HeadOnly, animSize, new int[] { 1, 2 }, 8, true));
 						o.DefineAnimation(AnimType.Stopped2, new Animation(AnimHitType.Fire, animSize, new int[] { 0 }, 8, true));
 						o.DefineAnimation(AnimType.Attacking, new Animation(AnimHitType.Fire, animSize, new int[] { 3, 4 }, 8, true));
 						o.DefineAnimation(AnimType.Hit, new Animation(AnimHitType.Fire, animSize, new int[] { 5 }, 4, true));
@@ -2283,10 +2283,10 @@ namespace DragonTrap {
 						// This value is passed as the extra Animation argument to every non-hit
 						// animation of this boss.
 						int interval = 32;
-						o.DefineAnimation(AnimType.Stopped, new Animation(AnimHitType.Invincible, animSize, new int[] { 0, 1 }, 8, interval, true));
-						o.DefineAnimation(AnimType.Stopped2, new Animation(AnimHitType.Invincible, animSize, new int[] { 2, 3 }, 8, interval, true));
-						o.DefineAnimation(AnimType.Stopped2, new Animation(AnimHitType.Invincible, animSize, new int[] { 4, 5 }, 8, interval, true));
-						o.DefineAnimation(AnimType.Attacking, new Animation(AnimHitType.Invincible, animSize, new int[] { 6 }, 8, interval, true));
+						o.DefineAnimation(AnimType.Stopped, new Animation(AnimHitType.HeadOnly, animSize, new int[] { 0, 1 }, 8, interval, true));
+						o.DefineAnimation(AnimType.Stopped2, new Animation(AnimHitType.HeadOnly, animSize, new int[] { 2, 3 }, 8, interval, true));
+						o.DefineAnimation(AnimType.Stopped2, new Animation(AnimHitType.HeadOnly, animSize, new int[] { 4, 5 }, 8, interval, true));
+						o.DefineAnimation(AnimType.Attacking, new Animation(AnimHitType.HeadOnly, animSize, new int[] { 6 }, 8, interval, true));
 						o.DefineAnimation(AnimType.Hit, new Animation(AnimHitType.Invincible, animSize, new int[] { 7 }, 4, true));
 						o.DefineAnimation(AnimType.Dying, new Animation(AnimHitType.Fire, animSize, new int[] { 7 }, 4, true));
 
@@ -2342,9 +2342,9 @@ namespace DragonTrap {
 						o.YSpeed.SetSpeed(0);
 
 						int interval = 24;
-						o.DefineAnimation(AnimType.Stopped, new Animation(AnimHitType.Invincible, animSize, new int[] { 2 }, 8, interval, true));
+						o.DefineAnimation(AnimType.Stopped, new Animation(AnimHitType.HeadOnly, animSize, new int[] { 2 }, 8, interval, true));
 						o.DefineAnimation(AnimType.Stopped2, new Animation(AnimHitType.Fire, animSize, new int[] { 0, 1 }, 8, interval, true));
-						o.DefineAnimation(AnimType.Attacking, new Animation(AnimHitType.Invincible, animSize, new int[] { 2, 1, 3 }, 4, interval, true));
+						o.DefineAnimation(AnimType.Attacking, new Animation(AnimHitType.HeadOnly, animSize, new int[] { 2, 1, 3 }, 4, interval, true));
 						o.DefineAnimation(AnimType.Hit, new Animation(AnimHitType.Invincible, animSize, new int[] { 4 }, 4, true));
 						o.DefineAnimation(AnimType.Dying, new Animation(AnimHitType.Fire, animSize, new int[] { 4 }, 4, true));
 
@@ -2402,8 +2402,8 @@ namespace DragonTrap {
 						o.YSpeed.SetSpeed(0);
 
 						int interval = 42;
-						o.DefineAnimation(AnimType.Stopped, new Animation(AnimHitType.Invincible, animSize, new int[] { 0, 1 }, 8, interval, true));
-						o.DefineAnimation(AnimType.Attacking, new Animation(AnimHitType.Invincible, animSize, new int[] { 2, 3 }, 4, interval, true));
+						o.DefineAnimation(AnimType.Stopped, new Animation(AnimHitType.HeadOnly, animSize, new int[] { 0, 1 }, 8, interval, true));
+						o.DefineAnimation(AnimType.Attacking, new Animation(AnimHitType.HeadOnly, animSize, new int[] { 2, 3 }, 4, interval, true));
 						o.DefineAnimation(AnimType.Hit, new Animation(AnimHitType.Invincible, animSize, new int[] { 4 }, 4, true));
 						o.DefineAnimation(AnimType.Dying, new Animation(AnimHitType.None, animSize, new int[] { 4 }, 4, true));
 
@@ -2462,8 +2462,8 @@ namespace DragonTrap {
 						o.XSpeed.SetSpeed(0);
 
 						o.DefineAnimation(AnimType.Stopped, new Animation(AnimHitType.Invincible, animSize, new int[] { 3 }, 8, true));
-						o.DefineAnimation(AnimType.Stopped2, new Animation(AnimHitType.Invincible, animSize, new int[] { 3, 2 }, 8, true));
-						o.DefineAnimation(AnimType.Attacking, new Animation(AnimHitType.Invincible, animSize, new int[] { 1 }, 8, true));
+						o.DefineAnimation(AnimType.Stopped2, new Animation(AnimHitType.HeadOnly, animSize, new int[] { 3, 2 }, 8, true));
+						o.DefineAnimation(AnimType.Attacking, new Animation(AnimHitType.HeadOnly, animSize, new int[] { 1 }, 8, true));
 						o.DefineAnimation(AnimType.Hit, new Animation(AnimHitType.Invincible, animSize, new int[] { 0 }, 4, true));
 						o.DefineAnimation(AnimType.Dying, new Animation(AnimHitType.None, animSize, new int[] { 0 }, 4, true));
 
@@ -2522,9 +2522,9 @@ namespace DragonTrap {
 
 						o.ObjClass = ObjectClass.Boss;
 
-						o.DefineAnimation(AnimType.Stopped, new Animation(AnimHitType.Invincible, animSize, new int[] { 0, 1 }, 8, true));
-						o.DefineAnimation(AnimType.Stopped2, new Animation(AnimHitType.Invincible, animSize, new int[] { 0, 1 }, 8, true));
-						o.DefineAnimation(AnimType.Attacking, new Animation(AnimHitType.Invincible, animSize, new int[] { 2 }, 8, true));
+						o.DefineAnimation(AnimType.Stopped, new Animation(AnimHitType.HeadOnly, animSize, new int[] { 0, 1 }, 8, true));
+						o.DefineAnimation(AnimType.Stopped2, new Animation(AnimHitType.HeadOnly, animSize, new int[] { 0, 1 }, 8, true));
+						o.DefineAnimation(AnimType.Attacking, new Animation(AnimHitType.HeadOnly, animSize, new int[] { 2 }, 8, true));
 						o.DefineAnimation(AnimType.Hit, new Animation(AnimHitType.Invincible, animSize, new int[] { 3 }, 4, true));
 						o.DefineAnimation(AnimType.Dying, new Animation(AnimHitType.None, animSize, new int[] { 3 }, 4, true));
 
@@ -2573,11 +2573,11 @@ namespace DragonTrap {
 
 						o.ObjClass = ObjectClass.Boss;
 
-						o.DefineAnimation(AnimType.Stopped, new Animation(AnimHitType.Invincible, animSize, new int[] { 0 }, 8, true));
-						o.DefineAnimation(AnimType.Stopped2, new Animation(AnimHitType.Invincible, animSize, new int[] { 1, 2 }, 8, true));
-						o.DefineAnimation(AnimType.Attacking, new Animation(AnimHitType.Invincible, animSize, new int[] { 3 }, 8, true));
-						o.DefineAnimation(AnimType.DuckingAndAttacking, new Animation(AnimHitType.Invincible, animSize, new int[] { 4 }, 8, true));
-						o.DefineAnimation(AnimType.Jump, new Animation(AnimHitType.Invincible, animSize, new int[] { 6 }, 8, true));
+						o.DefineAnimation(AnimType.Stopped, new Animation(AnimHitType.HeadOnly, animSize, new int[] { 0 }, 8, true));
+						o.DefineAnimation(AnimType.Stopped2, new Animation(AnimHitType.HeadOnly, animSize, new int[] { 1, 2 }, 8, true));
+						o.DefineAnimation(AnimType.Attacking, new Animation(AnimHitType.HeadOnly, animSize, new int[] { 3 }, 8, true));
+						o.DefineAnimation(AnimType.DuckingAndAttacking, new Animation(AnimHitType.HeadOnly, animSize, new int[] { 4 }, 8, true));
+						o.DefineAnimation(AnimType.Jump, new Animation(AnimHitType.HeadOnly, animSize, new int[] { 6 }, 8, true));
 						o.DefineAnimation(AnimType.Hit, new Animation(AnimHitType.Invincible, animSize, new int[] { 5 }, 4, true));
 						o.DefineAnimation(AnimType.Dying, new Animation(AnimHitType.None, animSize, new int[] { 5 }, 4, true));
 

@@ -276,21 +276,29 @@ namespace DragonTrap.Tests
         }
 
         [Fact]
-        public void ADragonShowsItsHPDiesInStarsAndItsSpiritTransformsThePlayerAndSendsHimOn()
+        public void ADragonStruckOnTheHeadShowsItsHPDiesInStarsAndItsSpiritTransformsThePlayerAndSendsHimOn()
         {
             GameEngine engine = Harness.Start();
             try
             {
-                GameMap map = engine.NewGame();
-                GameEngine.Game.InCastle = false;
-                GameObject dragon = (GameObject)map.AddObject(ObjectType.MechaDragon, ColorSwaps.Red, Direction.Left, "", 0);
-                dragon.Location = new PointF(250, 208);
-                ((EnemyBehavior)dragon.ObjectBehavior).Damage(100, true);
-                engine.Frames(2);
-                Assert.Equal(95, GameEngine.Game.BossHP);
-                Assert.True((bool)Harness.Get(GameEngine.Game.StatBar, "bossTextSet"));
-
-                ((EnemyBehavior)dragon.ObjectBehavior).Damage(2000, true);
+                engine.EnterDoor(engine.NewGame().FindDoor(2));
+                GameMap map = engine.RunUntilMap("castle2.txt");
+                GameObject dragon = map.Single(ObjectType.MechaDragon);
+                GameObject player = GameEngine.Game.GetPlayer();
+                // Medicine, so that the fireballs he walks into while chasing cannot end the game.
+                GameEngine.Game.GetPlayerStats().MedicineContainers = 9;
+                for (int i = 0; i < 300 && GameEngine.Game.BossHP > 0; i++)
+                {
+                    Keys toward = dragon.X > player.X ? Keys.Right : Keys.Left;
+                    engine.KeyDown(toward);
+                    for (int f = 0; f < 30 && System.Math.Abs(dragon.X - player.X) > 28; f++) engine.Frames(1);
+                    engine.KeyUp(toward);
+                    engine.Press(Keys.D, 6);
+                    engine.Press(Keys.S);
+                    engine.Frames(12);
+                    if (GameEngine.Game.BossHP < 100 && GameEngine.Game.BossHP > 0)
+                        Assert.True((bool)Harness.Get(GameEngine.Game.StatBar, "bossTextSet"));
+                }
                 engine.Frames(61);
                 Assert.Equal(0, map.Count(ObjectType.MechaDragon));
                 Assert.Equal(8, map.Count(ObjectType.BossDieStar));
@@ -343,6 +351,7 @@ namespace DragonTrap.Tests
             try
             {
                 engine.NewGame();
+                GameEngine.Game.GetPlayerStats().GiveGold(25);
                 GameEngine.Framework.ChangeScene("*INTRO", 0);
                 engine.RunUntil<CastleCrumbleScene>();
                 Assert.False(GameEngine.Game.InCastle);
@@ -355,6 +364,7 @@ namespace DragonTrap.Tests
                     engine.Frames(45);
                 }
                 engine.RunUntilMap("town.txt", 60);
+                Assert.Equal(0, GameEngine.Game.GetPlayerStats().Gold);
             }
             finally { engine.Stop(); }
         }
