@@ -82,9 +82,10 @@ namespace DragonTrap
                     for (int j = lastStartPos; j < i; j++)
                         lineTxt += words[j] + " ";
 
-                    // The last word joins the current line only if it fits. Otherwise i steps back
-                    // so the word that overflowed starts the next line on the next pass.
-                    if ((curLineLength <= charLimit) && (i == words.Length - 1))
+                    // The last word joins the current line only if it fits, and a word that fills a
+                    // line by itself stands alone. Otherwise i steps back so the word that
+                    // overflowed starts the next line on the next pass.
+                    if (((curLineLength <= charLimit) && (i == words.Length - 1)) || (lastStartPos == i))
                         lineTxt += words[i];
                     else
                         i--;

@@ -319,6 +319,7 @@ namespace DragonTrap
     {
       bool skipLoader = false;
       string[] s = ReadTextFile(Utility.FindMediaFile("settings.ini"), false, false);
+      if (s == null) return;
 
       foreach (string st in s)
       {
@@ -1632,7 +1633,7 @@ namespace DragonTrap
         }
         else
         {
-          strm = new FileStream(filename, FileMode.Open);
+          strm = new FileStream(filename, FileMode.Open, FileAccess.Read);
         }
         srdr = new StreamReader(strm);
 
@@ -1650,7 +1651,7 @@ namespace DragonTrap
         // static Framework, which is null before InitEngine.
         MessageBox.Show(e.Message);
         MessageBox.Show("Could not read file: " + filename);
-        Framework.Quit();
+        if (Framework != null) Framework.Quit();
         return null;
       }
       finally
@@ -1716,8 +1717,7 @@ namespace DragonTrap
 
       int first = -1;
       int last  = -1;
-      // Scanning stops at the first END after BEGIN. Without a matching pair first or last stays
-      // -1, which gives a wrong length or a negative size.
+      // Scanning stops at the first END after BEGIN. Without a matching pair the segment is empty.
       for (int i = fromIndex; i < lines.Length && last == -1; i++)
       {
         if (first == -1 && lines[i].Equals(begin))
@@ -1730,6 +1730,7 @@ namespace DragonTrap
         }
       }
 
+      if (last == -1) return new string[0];
       string[] seg = new string[last - first + 1];
       // The segment includes both the BEGIN and END lines.
       for (int i = first; i < last + 1; i++) seg[i - first] = lines[i];
@@ -1771,7 +1772,7 @@ namespace DragonTrap
       try
       {
         // Open in only read mode
-        fs = new FileStream("config.txt", FileMode.Open);
+        fs = new FileStream("config.txt", FileMode.Open, FileAccess.Read);
         sr = new StreamReader(fs);
 
         // A 0 keeps the default binding; any nonzero value replaces it, up to the point where

@@ -119,7 +119,7 @@ namespace DragonTrap
 				{
 					//if it's a zero, and it's anything except the 
 					//last character... the draw it blank
-					if (character == 48 && stillNakedZero && i < charArray.Length - 1)
+					if (character == 48 && noLeadingZeroes && stillNakedZero && i < charArray.Length - 1)
 					{
 						letters[i] = new Point(5, 2);
 					}

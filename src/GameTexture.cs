@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.IO;
 using Microsoft.DirectX.Direct3D;
 using Microsoft.DirectX;
 using static DragonTrap.GameEngine;
@@ -64,12 +65,15 @@ namespace DragonTrap
             disposePolicy = p_textureDisposePolicy;
             filename = p_filename;
             cellSize = p_cellSize;
-            Bitmap bmp = new Bitmap(Framework.GetResourceStream("Images." + filename.ToLower()));
+            Stream strm = Framework.GetResourceStream("Images." + filename.ToLower());
+            Bitmap bmp = new Bitmap(strm);
             // Integer division: leftover pixels that do not fill a whole cell are never addressed.
             // For example, 100 px wide with 16 px cells gives 6 cells.
             xCells = bmp.Width / cellSize.Width;
             yCells = bmp.Height / cellSize.Height;
             textureSize = new Size(bmp.Width, bmp.Height);
+            bmp.Dispose();
+            strm.Dispose();
 
             animatedTiles = new Point[0];
         }
@@ -81,12 +85,16 @@ namespace DragonTrap
         {           
             sourceColor = (int) p_sourceColor;
             colorswap = (int)swapColor;
+            disposePolicy = p_textureDisposePolicy;
             filename = p_filename;
             cellSize = p_cellSize;
-            Bitmap bmp = new Bitmap(Framework.GetResourceStream("Images." + filename.ToLower()));
+            Stream strm = Framework.GetResourceStream("Images." + filename.ToLower());
+            Bitmap bmp = new Bitmap(strm);
             xCells = bmp.Width / cellSize.Width;
             yCells = bmp.Height / cellSize.Height;
             textureSize = new Size(bmp.Width, bmp.Height);
+            bmp.Dispose();
+            strm.Dispose();
 
             animatedTiles = new Point[0];
             // Loads the swapped texture once here, so the recolour is in place before the first
@@ -106,13 +114,16 @@ namespace DragonTrap
             if (colorChange > -1)
             {
                 string path = Utility.FindMediaFile("colors.bmp");
-                Texture colorsTxt = TextureLoader.FromStream(g, Framework.GetResourceStream("Images.colors.bmp"), 0, 0, 1,
+                Stream colorsStrm = Framework.GetResourceStream("Images.colors.bmp");
+                Texture colorsTxt = TextureLoader.FromStream(g, colorsStrm, 0, 0, 1,
                     0, Format.A8R8G8B8, Pool.Managed, Filter.None, Filter.None, Color.White.ToArgb());
                 // Reads 16 × 8 pixels × 4 bytes, so colors.bmp is expected to hold at least 8
                 // palette rows.
                 byte[] array = (byte[])colorsTxt.LockRectangle(typeof(byte), 0, 0, new int[] { colorsPerLine * 8 * 4 });
                 Color[] referenceColors = Utility.ByteArrayToColors(array);
                 colorsTxt.UnlockRectangle(0);
+                colorsTxt.Dispose();
+                colorsStrm.Dispose();
 
                 byte[] txtArray = (byte[])txt.LockRectangle(typeof(byte), 0, 0, new int[] { txtSize.Width * txtSize.Height * 4 });
                 Color[] pixelColors = Utility.ByteArrayToColors(txtArray);
@@ -131,7 +142,7 @@ namespace DragonTrap
                         {
                             // White entries are palette padding and never match. For example, with
                             // sourceColor 1 and colorChange 3, entry 21 maps to entry 53.
-                            if (!referenceColors[c].Equals(Color.White) && pixelColors[i].Equals(referenceColors[c]))
+                            if (referenceColors[c].ToArgb() != Color.White.ToArgb() && pixelColors[i].Equals(referenceColors[c]))
                             {
                                 int newColor = colorChange * colorsPerLine + c % colorsPerLine;
                                 pixelColors[i] = Color.FromArgb(255, referenceColors[newColor].R, referenceColors[newColor].G, referenceColors[newColor].B);

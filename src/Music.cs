@@ -49,6 +49,7 @@ namespace DragonTrap
         public void Interrupt(Songs p_song)
         {
             audio.Stop();
+            audio.Dispose();
             audio = new Audio(Utility.FindMediaFile(@"\Music\" + p_song.ToString() + ".mp3"));
             audio.Volume = -500;
             interupted = true;
@@ -113,6 +114,7 @@ namespace DragonTrap
                 if (audio.CurrentPosition >= audio.Duration)
                 {
                     interupted = false;
+                    audio.Dispose();
                     Init(song, endPosition, loopPosition);
                     audio.CurrentPosition = 10;
                 }

@@ -225,6 +225,8 @@ namespace DragonTrap
             UpdateMusic();
             song.Stop();
             song.SetPaused(false);
+            pause = true;
+            btnPlay.Text = "Pause";
         }
 
         private void btnLoop_Click(object sender, EventArgs e)

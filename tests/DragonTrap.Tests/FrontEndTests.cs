@@ -89,6 +89,10 @@ namespace DragonTrap.Tests
                 Assert.IsType<HelpScene>(engine.Scene());
                 engine.Press(Keys.Space);
                 engine.RunUntil<OptionsScene>(60);
+                // A word as long as a line stands alone on its own line.
+                System.Threading.Tasks.Task<GameTextParagraph> wrap = System.Threading.Tasks.Task.Run(() => new GameTextParagraph("AB " + new string('C', 32) + " D"));
+                Assert.True(wrap.Wait(5000));
+                Assert.Equal(3, ((GameText[])Harness.Get(wrap.Result, "textLines")).Length);
             }
             finally { engine.Stop(); }
         }

@@ -79,6 +79,13 @@ namespace DragonTrap.Tests
             finally { File.WriteAllText(settings, ""); }
             Assert.True(fullScreen);
             Assert.False(loaderShown);
+
+            // Without settings.ini the start says so and ends.
+            File.Delete(settings);
+            Harness.WatchMessageBoxes();
+            try { GameEngine.Main(); }
+            finally { File.WriteAllText(settings, ""); }
+            Assert.Equal("Could not read file: " + Utility.FindMediaFile("settings.ini"), Harness.Messages[1]);
         }
 
         [Fact]

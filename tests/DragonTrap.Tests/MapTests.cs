@@ -73,6 +73,7 @@ namespace DragonTrap.Tests
                     Assert.Equal(name + ".txt", engine.RunUntil<GameMap>().MapFilename);
                     engine.Frames(30);
                     Assert.Empty(Harness.Messages);
+                    Assert.Equal(TextureDisposePolicy.DisposeOnTileChange, ((GameTexture)Harness.Get(GameEngine.Game.CurrentMap, "tileTexture")).DisposePolicy);
                     if (System.Array.IndexOf(named, name) >= 0) AssertOnFloor(name == "transformroom" ? 144 : 208);
                 }
             }
