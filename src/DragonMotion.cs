@@ -594,8 +594,8 @@ namespace DragonTrap
 					if (o.X - p.X < 50)
 						SetState(o,2);
 
-					// wasHit is cleared every frame here and in state 2. It stays true only for a
-					// swing that starts straight from state -1.
+					// wasHit is cleared every frame here and when a swing ends. It stays true only
+					// for a swing that starts straight from state -1.
 					wasHit = false;
 					break;
 
@@ -613,9 +613,8 @@ namespace DragonTrap
 							SetState(o, 1);
 						else
 							SetState(o, 3);
+						wasHit = false;
 					}
-
-					wasHit = false;
 					break;
 
 				case 3: //wait

@@ -482,12 +482,12 @@ namespace DragonTrap
             bool activate = false;
 
             // Horizontally activated enemies already attacking stay Near without a new check,
-            // which keeps their current queue.
+            // and their near actions are queued again.
             if (currentState == BehaviorStates.Near
                 && actType == ActivationTypes.ActivateIfHorizontallyClose && inRange)
             {
                 //Enemy is already in attack mode, don't bother checking Y.
-                return;
+                activate = true;
             }
             else if (this.actType == ActivationTypes.AlwaysActivated)
             {

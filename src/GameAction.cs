@@ -469,10 +469,9 @@ namespace DragonTrap
             }
             else
             {
-                curTarget = target;
                 if (relativeToPlayer)
                 {
-                    curTarget += (int)GameEngine.Game.GetPlayer().Location.Y;
+                    curTarget = target + (int)GameEngine.Game.GetPlayer().Location.Y;
                 }
 
                 // The test is strictly greater, so reaching the target exactly is not enough to

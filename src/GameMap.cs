@@ -1917,8 +1917,8 @@ namespace DragonTrap
             sWriter.WriteLine( "music=" + song.ToString() );
             sWriter.WriteLine( "tremor=" + castleTremor );
             sWriter.WriteLine( "liquid=" + liquidSurface );
-            sWriter.WriteLine( "skycolor=" + BackColor.R + "," +
-                BackColor.G + "," + BackColor.B );
+            sWriter.WriteLine( "skycolor=" + skyColor.R + "," +
+                skyColor.G + "," + skyColor.B );
             sWriter.WriteLine( "mapdifficulty=" + GameEngine.Game.BaseDifficulty );
 			sWriter.WriteLine( "yoffset=" + yOffset.ToString() );
 

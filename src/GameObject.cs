@@ -172,7 +172,7 @@ namespace DragonTrap
         public bool IsOnGround
         {
             get { return onGround; }
-            set { onGround = true; }
+            set { onGround = value; }
         }
         public Direction CurrentDirection
         {
@@ -1050,8 +1050,10 @@ namespace DragonTrap
             RectangleF animRectF = animations[curAnimIndex].SecondaryCollisionRectangle;
             PointF retPoint = animRectF.Location;
             SizeF retSize = animRectF.Size;
+            // An object that does not rotate keeps the upright rectangle, as its hitbox does.
+            Direction rotation = noRotate ? Direction.Up : currentRotation;
 
-            if (currentRotation == Direction.Left || currentRotation == Direction.Right)
+            if (rotation == Direction.Left || rotation == Direction.Right)
             {
                 float tempH = retSize.Height;
                 retSize.Height = retSize.Width;
@@ -1065,12 +1067,12 @@ namespace DragonTrap
             float projPointX = 0;
             float projPointY = 0;
 
-            if (currentRotation == Direction.Up || noRotate)
+            if (rotation == Direction.Up)
                 projPointY = location.Y + retPoint.Y;
-            else if (currentRotation == Direction.Down)
+            else if (rotation == Direction.Down)
                 projPointY = location.Y - retPoint.Y - retSize.Height;
 
-            if (currentRotation == Direction.Left)
+            if (rotation == Direction.Left)
             {
                 projPointX = location.X + retPoint.X;
 
@@ -1083,7 +1085,7 @@ namespace DragonTrap
                     projPointY = location.Y - retPoint.Y - retSize.Height;
                 }
             }
-            else if (currentRotation == Direction.Right)
+            else if (rotation == Direction.Right)
             {
                 projPointX = location.X - retPoint.X - retSize.Width;
 

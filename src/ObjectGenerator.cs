@@ -123,11 +123,11 @@ namespace DragonTrap
                         // Enemies are made directly and turned to face the player; the entry's
                         // chance and bounds are not used.
                         obj = ObjectFactory.CreateObjectOfType(items[itemIndex].Item, spawnColor, Direction.Left, "", 0);
-                        FacePlayer act = new FacePlayer();
-                        act.DoAction(obj);
                         // Spawns sit 16 pixels right and down from the generator corner.
                         PointF loc = new PointF(location.X + 16, location.Y + 16);
                         obj.Location = loc;
+                        FacePlayer act = new FacePlayer();
+                        act.DoAction(obj);
                         Game.CurrentMap.AddObject(obj);
 
                     }

@@ -121,8 +121,7 @@ namespace DragonTrap {
             // If the Mouse changed rotation while grabbing a block,
             // apply the new rotation now
             if (mouseRotationChanged && thisObject.StopsAtLedges && mouseNewRotation != thisObject.CurrentRotation) {
-                // Nudges the Mouse 8 units along its old rotation. The shifted copy is never
-                // written back, so Location itself does not change here.
+                // Nudges the Mouse 8 units along its old rotation.
                 PointF location = thisObject.Location;
                 if (thisObject.CurrentRotation == Direction.Up)
                     location.Y -= 8;
@@ -132,6 +131,7 @@ namespace DragonTrap {
                     location.X -= 8;
                 else if (thisObject.CurrentRotation == Direction.Right)
                     location.X += 8;
+                thisObject.Location = location;
 
                 thisObject.XSpeed.SetSpeed(0);
                 thisObject.YSpeed.SetSpeed(0);

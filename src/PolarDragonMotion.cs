@@ -31,8 +31,7 @@ namespace DragonTrap {
 						this.SetState(o, 2);
 					} else if (o.X > 270) {
 						this.SetState(o, 2);
-					}
-					if (this.stateTimer.Update()) {
+					} else if (this.stateTimer.Update()) {
 						if (Utility.RandomInt(1, 4) == 1) {
 							this.SetState(o, 2);
 						} else {

@@ -154,9 +154,9 @@ namespace DragonTrap
         /// </summary>
         public float GetDistance(float currentSpeed)
         {
-            float d = GetDuration(currentSpeed) / 5;
-            float a = acceleration * 5;
-            float result = (currentSpeed * d) + 
+            float d = GetDuration(currentSpeed);
+            float a = acceleration / 5;
+            float result = (currentSpeed * d) - 
                 (a * (d * d)) / 2;
             return result; 
         }

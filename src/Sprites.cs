@@ -180,9 +180,10 @@ namespace DragonTrap
 
         public override string ToString()
         {
-            // Writes the type, tile position, delay and trigger in a form that ends with a
-            // semicolon.
-            return type.ToString() + " " + tilePoint.X + "," + tilePoint.Y + " " + delay.Max + " " + trigger.ToString() + ";";
+            // Writes the type, starting tile, delay and trigger in a form that ends with a
+            // semicolon. A block that has begun to fall is written where its fall began.
+            bool fell = (state == FallingBlockState.Falling || state == FallingBlockState.Fallen);
+            return type.ToString() + " " + (int)X / 16 + "," + (int)(fell ? fallBegin : Y) / 16 + " " + delay.Max + " " + trigger.ToString() + ";";
         }
 
         private enum FallingBlockState { Resting, Triggered, Falling, Fallen }

@@ -219,6 +219,8 @@ namespace DragonTrap.Tests
                 Assert.Equal("Fallen", Harness.Get(on, "state").ToString());
                 Assert.Equal(Point.Empty, tiles.GetTile(TileLayer.Fore, 12, 8));
                 Assert.Equal(new Point(3, 0), tiles.GetTile(TileLayer.Fore, 12, 12));
+                // The map saves a fallen block where it started.
+                Assert.StartsWith("FallingBlock 12,8 ", on.ToString());
                 Assert.Equal(192, player.Y);
             }
             finally { engine.Stop(); }
@@ -262,7 +264,10 @@ namespace DragonTrap.Tests
 
                 map.AddEnemyGenerator(ObjectType.Bat, ColorSwaps.Red, 30).Location = new PointF(200, 150);
                 GameEngine.Game.GetPlayer().Location = new PointF(100, 208);
-                engine.Frames(100);
+                for (int i = 0; i < 30 && map.Count(ObjectType.Bat) == 0; i++) engine.Frames(1);
+                // A spawn faces the player from where it appears.
+                Assert.Equal(Direction.Left, map.Single(ObjectType.Bat).CurrentDirection);
+                engine.Frames(70);
                 Assert.Equal(3, map.Count(ObjectType.Bat));
                 GameEngine.Game.GetPlayer().Location = new PointF(24, 208);
                 engine.Frames(60);
@@ -271,6 +276,18 @@ namespace DragonTrap.Tests
                 map.AddObject(ObjectType.ExplosionGenerator, ColorSwaps.Normal, Direction.Left, "", 0);
                 engine.Frames(25);
                 Assert.True(map.Count(ObjectType.Explosion) > 0);
+
+                // An air giant sinks 40 below where it woke, hovers, then its near actions start
+                // again: back up to its home height.
+                GameEngine.Game.GetPlayerStats().MedicineContainers = 9;
+                GameObject giant = (GameObject)map.AddObject(ObjectType.AirGiant, ColorSwaps.Red, Direction.Left, "", -40);
+                giant.Location = new PointF(150, 100);
+                GameEngine.Game.GetPlayer().Location = new PointF(100, 208);
+                engine.Frames(30);
+                Assert.True(giant.Y >= 140);
+                float top = giant.Y;
+                for (int i = 0; i < 380; i++, top = System.Math.Min(top, giant.Y)) engine.Frames(1);
+                Assert.True(top < 100);
             }
             finally { engine.Stop(); }
         }
