@@ -150,8 +150,9 @@ namespace DragonTrap
                 GameEngine.Framework.PlaySound(SoundEffects.MenuSelect);
                 GameEngine.Framework.ReturnToScene();
             }
-            // Starts at 1 so row 0, the heading, keeps the colour SetPhase gave it.
-            for (int a = 1; a < text.Count; a++)
+            // Starts at the first selectable row, and at least at 1, so the heading rows keep the
+            // colour SetPhase gave them.
+            for (int a = Math.Max(1, firstOption); a < text.Count; a++)
             {
                 if (a == currentOption)
                     text[a].TextColor = Color.Red;
@@ -171,7 +172,7 @@ namespace DragonTrap
                 }
             }
             shopOwnerTexture.DrawTexture(new Point(1, 0),
-                new Point(pigRec.X + 4, pigRec.Y + 4),
+                new Point(pigRec.X + 2, pigRec.Y + 2),
                 drawColor);
             pigRecBox.Draw(false, drawColor);
             textBox.Draw(true,drawColor);

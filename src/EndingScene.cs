@@ -254,7 +254,7 @@ namespace DragonTrap
                     dragonObj.XSpeed.SetSpeed(0);
                     dragonObj.Y = 250;
                     dragonObj.X = -64;
-                    SetText(@"MOUSE MAN", @"DRAGON", @"ZOMBIE");
+                    SetText(@"MOUSE MAN", @"ZOMBIE", @"DRAGON");
                     break;
                 case ObjectType.Piranha:
                     playerObj = ObjectFactory.CreateObjectOfType(ObjectType.Piranha);
@@ -596,10 +596,11 @@ namespace DragonTrap
                         playerObj.Draw(Point.Empty, drawColor);
                     }
             }
-            // All water strips are drawn a second time here, after the first loop, so any piranha
-            // drawn in the first loop is also painted over by strip 2.
-            foreach (ScrollLayer layer in waterLayer)
-                layer.Draw(Point.Empty, drawColor);
+            // All water strips are drawn a second time here, after the first loop, except while the
+            // piranha leaps between them.
+            if (playerObj == null || !(playerObj.Type == ObjectType.Piranha && pState == 0))
+                foreach (ScrollLayer layer in waterLayer)
+                    layer.Draw(Point.Empty, drawColor);
             grassLayer.Draw(Point.Empty, drawColor);
             foreach (Rectangle rec in blackRec)
             {

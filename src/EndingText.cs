@@ -51,6 +51,7 @@ namespace DragonTrap
                         if (fadePercent >= 1)
                         {
                             fadePercent = 1;
+                            pars[curPar].TextColor = textColor;
                             state = 1;
                         }
                         break;

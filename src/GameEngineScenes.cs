@@ -443,11 +443,11 @@ namespace DragonTrap
 				//Are there any saved games?
 				if(foundSavedGames == false)
 				{
-					currentOption = 1;
+					currentOption = 0;
 					numOptions = 1;
-					optionText[1].SetText("NO SAVED GAMES FOUND");
-					optionText[1].Shadow = true;
-					optionText[1].Location = new Point(curTextPoint.X,curTextPoint.Y);
+					optionText[0].SetText("NO SAVED GAMES FOUND");
+					optionText[0].Shadow = true;
+					optionText[0].Location = new Point(curTextPoint.X,curTextPoint.Y);
 				}
 			}
 		}

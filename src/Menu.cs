@@ -207,8 +207,9 @@ namespace DragonTrap
 				if (currentOption >= itemsH)
 				{
 					// Jumps to the same row in the other column by subtracting the column height,
-					// e.g. 3 - 2 = 1.
-					currentOption = currentOption - itemsH;
+					// e.g. 3 - 2 = 1; the extra last row of a longer right column goes to the
+					// left column's last row.
+					currentOption = Math.Min(currentOption - itemsH, itemsH - 1);
 					GameEngine.Framework.PlaySound(SoundEffects.MenuMove);
 				}
 			}
