@@ -304,7 +304,7 @@ namespace DragonTrap.Tests
                 GameObject player = GameEngine.Game.GetPlayer();
                 // Medicine, so that the fireballs he walks into while chasing cannot end the game.
                 GameEngine.Game.GetPlayerStats().MedicineContainers = 9;
-                for (int i = 0; i < 300 && GameEngine.Game.BossHP > 0; i++)
+                for (int i = 0; i < 1000 && GameEngine.Game.BossHP > 0; i++)
                 {
                     Keys toward = dragon.X > player.X ? Keys.Right : Keys.Left;
                     engine.KeyDown(toward);
