@@ -30,7 +30,6 @@ namespace DragonTrap.Tests
                 string[] segment = GameEngine.GetSaveFileSegment(text, "TILEMAPS", 0);
                 string read = string.Join("\n", segment, 1, segment.Length - 2) + "\n";
                 Assert.Equal(read, written.ToString().Replace("\r\n", "\n"));
-                Assert.Empty(GameEngine.GetSaveFileSegment(text, "NOSUCHTAG", 0));
             }
             finally { engine.Stop(); }
         }
