@@ -318,14 +318,14 @@ namespace DragonTrap
     public static void Main()
     {
       bool skipLoader = false;
-      string[] s = ReadTextFile(Utility.FindMediaFile("settings.ini"), false, false);
-      if (s == null) return;
+      string[] settings = ReadTextFile(Utility.FindMediaFile("settings.ini"), false, false);
+      if (settings == null) return;
 
-      foreach (string st in s)
+      foreach (string setting in settings)
       {
-        if (st.ToUpper().Equals("SKIPLOADER"))      skipLoader = true;
-        if (st.ToUpper().Equals("ORIGINALTEXT"))    OriginalText = true;
-        if (st.ToUpper().Equals("IMTOOYOUNGTODIE")) AllowDebug = true;
+        if (setting.ToUpper().Equals("SKIPLOADER"))      skipLoader = true;
+        if (setting.ToUpper().Equals("ORIGINALTEXT"))    OriginalText = true;
+        if (setting.ToUpper().Equals("IMTOOYOUNGTODIE")) AllowDebug = true;
       }
       
       if (skipLoader)
@@ -335,11 +335,11 @@ namespace DragonTrap
       else
       {
         // Start the loader application
-        Loader l;
+        Loader loader;
         if (CheckForManagedDirectX(true))
         {
-          l = new Loader();
-          l.ShowDialog();
+          loader = new Loader();
+          loader.ShowDialog();
         }
       }
     }
@@ -350,8 +350,8 @@ namespace DragonTrap
     /// <returns></returns>
     public static bool CheckForManagedDirectX(bool tryInstall)
     {
-      DirectoryInfo inf = new DirectoryInfo(Environment.GetEnvironmentVariable("windir") + "\\Microsoft.NET\\DirectX for Managed Code");
-      if (inf.Exists) return true;
+      DirectoryInfo folder = new DirectoryInfo(Environment.GetEnvironmentVariable("windir") + "\\Microsoft.NET\\DirectX for Managed Code");
+      if (folder.Exists) return true;
       else
       {
         if (!tryInstall)
@@ -376,21 +376,21 @@ namespace DragonTrap
     /// <summary>
     /// Create the game engine
     /// </summary>
-    /// <param name="p_fullscreen"></param>
-    /// <param name="p_doubleSize"></param>
-    /// <param name="p_customMap"></param>
-    public GameEngine(bool p_fullscreen, bool p_doubleSize, string p_customMap)
+    /// <param name="fullscreen"></param>
+    /// <param name="doubleSize"></param>
+    /// <param name="mapPath"></param>
+    public GameEngine(bool fullscreen, bool doubleSize, string mapPath)
     {
       // An empty custom map leaves externalMapFolder empty, which is what makes UsingExternalMaps
       // false.
-      if (!p_customMap.Equals(""))
+      if (!mapPath.Equals(""))
       {
         try
         {
-          int index = p_customMap.LastIndexOf("\\");
+          int index = mapPath.LastIndexOf("\\");
           // Only a backslash or a literal "//" is treated as a folder separator; a single forward
           // slash is not, so a path written that way falls through to the media folder.
-          if (index == -1) index = p_customMap.LastIndexOf("//");
+          if (index == -1) index = mapPath.LastIndexOf("//");
           if (index == -1)
           {
             externalMapFolder = DragonTrap.Utility.FindMediaFile("");
@@ -400,11 +400,11 @@ namespace DragonTrap
           }
           else
           {
-            externalMapFolder = DragonTrap.Utility.FindMediaFile(p_customMap.Substring(0, index));
+            externalMapFolder = DragonTrap.Utility.FindMediaFile(mapPath.Substring(0, index));
           }
           // The substring starts at the separator itself, so customMap keeps its leading "\\" or
           // "//" unless the name had no separator at all.
-          customMap = p_customMap.Substring(index);
+          customMap = mapPath.Substring(index);
           // Strips the extension from the last dot, e.g. "\\level1.txt" becomes "\\level1"; a name
           // with no dot makes LastIndexOf return -1, Substring throws, and that is reported as
           // "Could not load map.".
@@ -415,10 +415,10 @@ namespace DragonTrap
 
       // Double size only scales the window; the back buffer always stays ScreenWidth x
       // ScreenHeight and is stretched to fit.
-      if (p_doubleSize) windowSize = new Size(ScreenWidth * 2, ScreenHeight * 2);
+      if (doubleSize) windowSize = new Size(ScreenWidth * 2, ScreenHeight * 2);
       else                                     windowSize = new Size(ScreenWidth    , ScreenHeight    );
 
-      fullScreen = p_fullscreen;
+      fullScreen = fullscreen;
 
       gameWindow = new Form();
       gameWindow.ControlBox = true;
@@ -450,15 +450,15 @@ namespace DragonTrap
     /// <summary>
     /// Attempt to create the game engine and switch into the game itself
     /// </summary>
-    /// <param name="p_fullscreen"></param>
-    /// <param name="p_doubleSize"></param>
-    public static void StartGame(bool p_fullscreen, bool p_doubleSize, string customMap)
+    /// <param name="fullscreen"></param>
+    /// <param name="doubleSize"></param>
+    public static void StartGame(bool fullscreen, bool doubleSize, string customMap)
     {
       GameEngine gEngine = null;
       try
       {
         // Construct the game engine
-        gEngine = new GameEngine(p_fullscreen, p_doubleSize, customMap);
+        gEngine = new GameEngine(fullscreen, doubleSize, customMap);
         // InitEngine must run after the constructor because it needs gameWindow and sets the
         // static Game and Framework that the rest of the game reaches through.
         gEngine.InitEngine();
@@ -664,15 +664,15 @@ namespace DragonTrap
 
       // The sound array is indexed by the enum's integer value, so this assumes SoundEffects
       // values run from 0 up to Length-1 without gaps.
-      Array a = Enum.GetValues(typeof(SoundEffects));
-      sounds = new Sound[a.Length];
+      Array effects = Enum.GetValues(typeof(SoundEffects));
+      sounds = new Sound[effects.Length];
 
-      foreach (SoundEffects s in a)
+      foreach (SoundEffects effect in effects)
       {
         // Nothing has no wave file and its slot stays null; PlaySound or StopSound with it would
         // throw.
-        if (s != SoundEffects.Nothing)
-          SetSound(s);
+        if (effect != SoundEffects.Nothing)
+          SetSound(effect);
       }
     }
 
@@ -680,8 +680,8 @@ namespace DragonTrap
     {
       // Sounds are looked up by enum name, e.g. OpenDoor loads "Sounds.OpenDoor.wav", so renaming
       // a member also requires renaming its file.
-      string sname = "Sounds." + sound.ToString() + ".wav";
-      sounds[(int)sound] = new Sound(sname, soundDevice);
+      string resourceName = "Sounds." + sound.ToString() + ".wav";
+      sounds[(int)sound] = new Sound(resourceName, soundDevice);
     }
 
 
@@ -783,14 +783,14 @@ namespace DragonTrap
       if (!textureCollection.TryGetValue(key, out Texture tex))
       {
         // unscaled tex not found, try to locate and load it
-        string rname = "Images." + fileName.ToLower();
+        string resourceName = "Images." + fileName.ToLower();
 
         // Pixels of this exact color are made fully transparent by the loader, which together with
         // the alpha test in InitRendering hides them.
         ColorValue v = new ColorValue(255, 148, 255, 255);
         int colorKey = v.ToArgb();
 
-        tex = TextureLoader.FromStream(renderDevice, GetResourceStream(rname), 0, 0, 1, Usage.None, Format.A8R8G8B8, Pool.Managed, Filter.None, Filter.None, colorKey);
+        tex = TextureLoader.FromStream(renderDevice, GetResourceStream(resourceName), 0, 0, 1, Usage.None, Format.A8R8G8B8, Pool.Managed, Filter.None, Filter.None, colorKey);
         if (initialColor != -1) GameTexture.SwapColors(tex, size, initialColor, colorSwap, false);
 
         textureCollection.Add(key, tex);
@@ -1002,18 +1002,18 @@ namespace DragonTrap
           // map-to-map change whether or not the tile file differs.
           if (transScene is GameMap && curScene is GameMap)
           {
-            GameMap map1 = (GameMap)curScene;
-            GameMap map2 = (GameMap)transScene;
-            if (!map1.TextureFilename.Equals(map2.TextureFilename)) this.DisposeTextures(TextureDisposePolicy.DisposeOnTileChange);
+            GameMap oldMap = (GameMap)curScene;
+            GameMap newMap = (GameMap)transScene;
+            if (!oldMap.TextureFilename.Equals(newMap.TextureFilename)) this.DisposeTextures(TextureDisposePolicy.DisposeOnTileChange);
             else DisposeTextures(TextureDisposePolicy.DisposeOnTileChange);
           }
 
           // A nonzero PlayerEntry X is a pending placement; it is applied once and then reset to
           // zero, so an entry at X 0 is treated as none.
-          PointF v = GameEngine.Game.GetPlayerStats().PlayerEntry;
-          if (v.X > 0)
+          PointF entry = GameEngine.Game.GetPlayerStats().PlayerEntry;
+          if (entry.X > 0)
           {
-            GameEngine.Game.GetPlayer().Location = new PointF(v.X, v.Y);
+            GameEngine.Game.GetPlayer().Location = new PointF(entry.X, entry.Y);
             GameEngine.Game.GetPlayerStats().PlayerEntry = new PointF(0, 0);
           }
 
@@ -1382,15 +1382,15 @@ namespace DragonTrap
 
       // add all pressed keys
       Key[] keys = this.keyboardDevice.GetPressedKeys();
-      foreach (Key b in keys)
+      foreach (Key key in keys)
       {
-        keyStates[(int)b, this.curKeyState] = true;
+        keyStates[(int)key, this.curKeyState] = true;
       }
 
       // Go through mouse events
       MouseState mState = this.mouseDevice.CurrentMouseState;
       this.mouseButtonState = mState.GetMouseButtons();
-      System.Drawing.Point p = this.mousePosition;
+      System.Drawing.Point previousPosition = this.mousePosition;
 
       // The cursor comes from Windows, not DirectInput, made relative to the window's outer
       // corner, so it includes the border and title bar.
@@ -1402,7 +1402,7 @@ namespace DragonTrap
       rightClick = this.mouseButtonState[1] != 0;
       // Compares with the position saved before the update, so mouseMoved is true for exactly the
       // frames in which the cursor changed.
-      mouseMoved = p.X != this.mousePosition.X || p.Y != this.mousePosition.Y;
+      mouseMoved = previousPosition.X != this.mousePosition.X || previousPosition.Y != this.mousePosition.Y;
 
       if (mouseDelay > 0) mouseDelay--;
     }
@@ -1602,11 +1602,11 @@ namespace DragonTrap
     /// <param name="disposeType"></param>
     private void DisposeTextures(TextureDisposePolicy disposeType)
     {
-      foreach (string s in textureDisposePolicies.Keys)
+      foreach (string key in textureDisposePolicies.Keys)
       {
         // Policies are compared by their integer values: every texture whose policy is at or above
         // the given one is dropped. The policy entries stay, which GetTexture handles on reload.
-        if ((int)textureDisposePolicies[s] >= (int)disposeType) textureCollection.Remove(s);
+        if ((int)textureDisposePolicies[key] >= (int)disposeType) textureCollection.Remove(key);
       }
     }
 
@@ -1622,26 +1622,26 @@ namespace DragonTrap
       // effect.
       isEncrypted = false;
 
-      Stream strm = null;
-      StreamReader srdr = null;
+      Stream stream = null;
+      StreamReader reader = null;
       List<string> lines = new List<string>();
       try
       {
         if (fromResource)
         {
-          strm = Framework.GetResourceStream(filename);
+          stream = Framework.GetResourceStream(filename);
         }
         else
         {
-          strm = new FileStream(filename, FileMode.Open, FileAccess.Read);
+          stream = new FileStream(filename, FileMode.Open, FileAccess.Read);
         }
-        srdr = new StreamReader(strm);
+        reader = new StreamReader(stream);
 
-        string line = srdr.ReadLine();
+        string line = reader.ReadLine();
         while (line != null)
         {
           lines.Add(line);
-          line = srdr.ReadLine();
+          line = reader.ReadLine();
         }
         return lines.ToArray();
       }
@@ -1656,8 +1656,8 @@ namespace DragonTrap
       }
       finally
       {
-        if (srdr != null) srdr.Close();
-        if (strm != null) strm.Close();
+        if (reader != null) reader.Close();
+        if (stream != null) stream.Close();
       }
     }
 
@@ -1672,13 +1672,13 @@ namespace DragonTrap
     {
       isEncrypted = false;
 
-      Stream strm = null;
-      StreamReader srdr = null;
+      Stream stream = null;
+      StreamReader reader = null;
       try
       {
-        strm = Framework.GetResourceStream(filename);
-        srdr = new StreamReader(strm);
-        string line = srdr.ReadLine();
+        stream = Framework.GetResourceStream(filename);
+        reader = new StreamReader(stream);
+        string line = reader.ReadLine();
         while (line != null)
         {
           string[] lineVals = line.Split('=');
@@ -1686,7 +1686,7 @@ namespace DragonTrap
           // with no "=" that matches throws and is caught below.
           if (lineVals[0].Equals(lineName)) return lineVals[1];
 
-          line = srdr.ReadLine();
+          line = reader.ReadLine();
         }
         // A missing key gives "" while other read errors give null, so callers can tell the two
         // apart.
@@ -1704,8 +1704,8 @@ namespace DragonTrap
       }
       finally
       {
-        if (srdr != null) srdr.Close();
-        if (strm != null) strm.Close();
+        if (reader != null) reader.Close();
+        if (stream != null) stream.Close();
       }
     }
 
@@ -1767,7 +1767,7 @@ namespace DragonTrap
     {
       FileStream fs = null;
       StreamReader sr = null;
-      int p = 0;
+      int key = 0;
 
       try
       {
@@ -1777,13 +1777,13 @@ namespace DragonTrap
 
         // A 0 keeps the default binding; any nonzero value replaces it, up to the point where
         // parsing fails.
-        p = int.Parse(sr.ReadLine()); if (p != 0) keyMap[(int)GameKey.Up] = p; 
-        p = int.Parse(sr.ReadLine()); if (p != 0) keyMap[(int)GameKey.Down] = p;
-        p = int.Parse(sr.ReadLine()); if (p != 0) keyMap[(int)GameKey.Left] = p;
-        p = int.Parse(sr.ReadLine()); if (p != 0) keyMap[(int)GameKey.Right] = p;
-        p = int.Parse(sr.ReadLine()); if (p != 0) keyMap[(int)GameKey.Attack] = p;
-        p = int.Parse(sr.ReadLine()); if (p != 0) keyMap[(int)GameKey.Jump] = p;
-        p = int.Parse(sr.ReadLine()); if (p != 0) keyMap[(int)GameKey.Start] = p;
+        key = int.Parse(sr.ReadLine()); if (key != 0) keyMap[(int)GameKey.Up] = key; 
+        key = int.Parse(sr.ReadLine()); if (key != 0) keyMap[(int)GameKey.Down] = key;
+        key = int.Parse(sr.ReadLine()); if (key != 0) keyMap[(int)GameKey.Left] = key;
+        key = int.Parse(sr.ReadLine()); if (key != 0) keyMap[(int)GameKey.Right] = key;
+        key = int.Parse(sr.ReadLine()); if (key != 0) keyMap[(int)GameKey.Attack] = key;
+        key = int.Parse(sr.ReadLine()); if (key != 0) keyMap[(int)GameKey.Jump] = key;
+        key = int.Parse(sr.ReadLine()); if (key != 0) keyMap[(int)GameKey.Start] = key;
       }
       catch
       {
@@ -1808,8 +1808,8 @@ namespace DragonTrap
       if (!isFullString) resourceName = "DragonTrap.Resources." + resourceName;
       
       // First look for file 
-      Stream strm = assembly.GetManifestResourceStream(resourceName);
-      if (strm == null)
+      Stream stream = assembly.GetManifestResourceStream(resourceName);
+      if (stream == null)
       {
         MessageBox.Show("Can not locate resource: " + resourceName);
         // A missing resource ends the game; the null return is still passed to the caller, which
@@ -1817,7 +1817,7 @@ namespace DragonTrap
         Quit();
         return null;
       }
-      return strm;
+      return stream;
     }
 
     public string GetMapFolder()
