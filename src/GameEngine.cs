@@ -787,8 +787,7 @@ namespace DragonTrap
 
         // Pixels of this exact color are made fully transparent by the loader, which together with
         // the alpha test in InitRendering hides them.
-        ColorValue v = new ColorValue(255, 148, 255, 255);
-        int colorKey = v.ToArgb();
+        int colorKey = new ColorValue(255, 148, 255, 255).ToArgb();
 
         tex = TextureLoader.FromStream(renderDevice, GetResourceStream(resourceName), 0, 0, 1, Usage.None, Format.A8R8G8B8, Pool.Managed, Filter.None, Filter.None, colorKey);
         if (initialColor != -1) GameTexture.SwapColors(tex, size, initialColor, colorSwap, false);
@@ -1246,7 +1245,7 @@ namespace DragonTrap
       else
       {
         // Outside a dialog, returning reloads the current map with a full fade.
-        ChangeScene((Scene)game.CurrentMap);
+        ChangeScene(game.CurrentMap);
       }
     }
 
@@ -1459,8 +1458,7 @@ namespace DragonTrap
     /// <param name="key"></param>
     public bool KeyPressed(string keyName)
     {
-      int key = NameToKey(keyName);
-      return KeyPressed(key);
+      return KeyPressed(NameToKey(keyName));
     }
 
     /// <summary>
@@ -1469,8 +1467,7 @@ namespace DragonTrap
     /// <param name="key"></param>
     public bool KeyDown(string keyName)
     {
-      int key = NameToKey(keyName);
-      return KeyDown(key);
+      return KeyDown(NameToKey(keyName));
     }
 
     /// <summary>
