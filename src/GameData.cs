@@ -462,9 +462,9 @@ namespace DragonTrap
             armorMenu.UpdateTransformText(t);
         }
 
-        public void SetPlayer(GameObject p_player)
+        public void SetPlayer(GameObject newPlayer)
         {
-            player = p_player;
+            player = newPlayer;
         }
 
         public PlayerStatus GetPlayerStats()
@@ -632,19 +632,19 @@ namespace DragonTrap
             string shieldStr = "";
             string armorStr = "";
             FileStream fs = new FileStream(filename, FileMode.Create, FileAccess.Write);
-            StreamWriter w = new StreamWriter(fs);
+            StreamWriter writer = new StreamWriter(fs);
 
             // A transform not listed here writes no area line, which shifts every later line that
             // the loader reads by position.
             switch (playerStats.LatestTransform)
             {
-                case ObjectType.Lizard: w.WriteLine("DESERT"); break;
-                case ObjectType.Mouse: w.WriteLine("JUNGLE"); break;
-                case ObjectType.Piranha: w.WriteLine("SEA"); break;
-                case ObjectType.Tiger: w.WriteLine("CAVE"); break;
-                case ObjectType.Hawk: w.WriteLine("SKY FORTRESS"); break;
-                case ObjectType.Human: w.WriteLine("CASTLE"); break;
-                case ObjectType.Fox: w.WriteLine("SNOW TOWN"); break;
+                case ObjectType.Lizard: writer.WriteLine("DESERT"); break;
+                case ObjectType.Mouse: writer.WriteLine("JUNGLE"); break;
+                case ObjectType.Piranha: writer.WriteLine("SEA"); break;
+                case ObjectType.Tiger: writer.WriteLine("CAVE"); break;
+                case ObjectType.Hawk: writer.WriteLine("SKY FORTRESS"); break;
+                case ObjectType.Human: writer.WriteLine("CASTLE"); break;
+                case ObjectType.Fox: writer.WriteLine("SNOW TOWN"); break;
             }
 
             for (int i = 0; i < arms.Length; ++i)
@@ -662,23 +662,23 @@ namespace DragonTrap
                 armorStr += armor[i].State.ToString() + ",";
             }
 
-            w.WriteLine(armStr);
-            w.WriteLine(shieldStr);
-            w.WriteLine(armorStr);
-            w.WriteLine(playerStats.ToString());
+            writer.WriteLine(armStr);
+            writer.WriteLine(shieldStr);
+            writer.WriteLine(armorStr);
+            writer.WriteLine(playerStats.ToString());
             for (int i = 0; i < secondaryWeapons.Length; i++)
             {
-                w.WriteLine(secondaryWeapons[i].Count.ToString());
+                writer.WriteLine(secondaryWeapons[i].Count.ToString());
             }
 
-            w.WriteLine();
+            writer.WriteLine();
 
-            foreach (GlobalVar key in globals)
+            foreach (GlobalVar globalVar in globals)
             {
-                w.WriteLine(key.ToString());
+                writer.WriteLine(globalVar.ToString());
             }
 
-            w.Close();
+            writer.Close();
             fs.Close();
         }
 
@@ -690,11 +690,11 @@ namespace DragonTrap
         private void LoadGame(string file)
         {
 
-            String[] str = GameEngine.ReadTextFile(file, false, false);
+            String[] lines = GameEngine.ReadTextFile(file, false, false);
 
             //Since we haven't actually started the game yet, we need to create a bunch
             //of stuff
-            String[] arms = str[1].Split(',');
+            String[] arms = lines[1].Split(',');
             // All three loops use the arms length, so this code assumes the three arrays are the
             // same size.
             for (int i = 0; i < this.arms.Length; i++)
@@ -702,34 +702,34 @@ namespace DragonTrap
                 LoadItem(this.arms[i], arms[i]);
             }
 
-            String[] shields = str[2].Split(',');
+            String[] shields = lines[2].Split(',');
             for (int i = 0; i < this.arms.Length; i++)
             {
                 LoadItem(this.shields[i], shields[i]);
             }
 
-            String[] armor = str[3].Split(',');
+            String[] armor = lines[3].Split(',');
             for (int i = 0; i < this.arms.Length; i++)
             {
                 LoadItem(this.armor[i], armor[i]);
             }
 
-            playerStats.FromString(str[4]);
+            playerStats.FromString(lines[4]);
 
             for (int i = 0; i < secondaryWeapons.Length; i++)
             {
                 // The weapon counts sit on lines 5 through 9; this needs exactly five weapons,
                 // matching the flags that start at line 10.
-                secondaryWeapons[i].Count = Int32.Parse(str[i + 5]);
+                secondaryWeapons[i].Count = Int32.Parse(lines[i + 5]);
             }
 
             int pos = 10;
             globals.Clear();
-            for(; pos < str.Length; pos++)
+            for(; pos < lines.Length; pos++)
             {
                 // Blank lines, including the separator, are skipped.
-                if(!str[pos].Equals(""))
-                    globals.Add(GlobalVar.FromString(str[pos]));                
+                if(!lines[pos].Equals(""))
+                    globals.Add(GlobalVar.FromString(lines[pos]));                
             }
 
             // A new player object is built from the loaded transform, with its attack damage taken
@@ -742,15 +742,15 @@ namespace DragonTrap
             GotoSpecialScene(SpecialScenes.Town);
         }
 
-        private void LoadItem(EquipableItem item, string str)
+        private void LoadItem(EquipableItem item, string state)
         {
             // Any text other than these two state names, including an empty entry, counts as not
             // found.
-            if (str.Equals("Equipped"))
+            if (state.Equals("Equipped"))
             {
                 playerStats.EquipItem(item);
             }
-            else if (str.Equals("NotEquipped"))
+            else if (state.Equals("NotEquipped"))
             {
                 item.State = EquipItemState.NotEquipped; ;
             }
