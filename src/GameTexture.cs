@@ -58,22 +58,22 @@ namespace DragonTrap
         /// <summary>
         /// Constructor
         /// </summary>
-        public GameTexture(String p_filename, Size p_cellSize, TextureDisposePolicy p_textureDisposePolicy)
+        public GameTexture(String filename, Size cellSize, TextureDisposePolicy textureDisposePolicy)
         {
             // -1 means no colour swap. SwapColors skips any value below 0.
             colorswap = -1;
-            disposePolicy = p_textureDisposePolicy;
-            filename = p_filename;
-            cellSize = p_cellSize;
-            Stream strm = Framework.GetResourceStream("Images." + filename.ToLower());
-            Bitmap bmp = new Bitmap(strm);
+            disposePolicy = textureDisposePolicy;
+            this.filename = filename;
+            this.cellSize = cellSize;
+            Stream stream = Framework.GetResourceStream("Images." + filename.ToLower());
+            Bitmap bmp = new Bitmap(stream);
             // Integer division: leftover pixels that do not fill a whole cell are never addressed.
             // For example, 100 px wide with 16 px cells gives 6 cells.
             xCells = bmp.Width / cellSize.Width;
             yCells = bmp.Height / cellSize.Height;
             textureSize = new Size(bmp.Width, bmp.Height);
             bmp.Dispose();
-            strm.Dispose();
+            stream.Dispose();
 
             animatedTiles = new Point[0];
         }
@@ -81,20 +81,20 @@ namespace DragonTrap
         /// <summary>
         /// Constructor for a texture with color swaps
         /// </summary>
-        public GameTexture(String p_filename, Size p_cellSize, ColorSwaps p_sourceColor, ColorSwaps swapColor, TextureDisposePolicy p_textureDisposePolicy)
+        public GameTexture(String filename, Size cellSize, ColorSwaps originalColor, ColorSwaps swapColor, TextureDisposePolicy textureDisposePolicy)
         {           
-            sourceColor = (int) p_sourceColor;
+            sourceColor = (int) originalColor;
             colorswap = (int)swapColor;
-            disposePolicy = p_textureDisposePolicy;
-            filename = p_filename;
-            cellSize = p_cellSize;
-            Stream strm = Framework.GetResourceStream("Images." + filename.ToLower());
-            Bitmap bmp = new Bitmap(strm);
+            disposePolicy = textureDisposePolicy;
+            this.filename = filename;
+            this.cellSize = cellSize;
+            Stream stream = Framework.GetResourceStream("Images." + filename.ToLower());
+            Bitmap bmp = new Bitmap(stream);
             xCells = bmp.Width / cellSize.Width;
             yCells = bmp.Height / cellSize.Height;
             textureSize = new Size(bmp.Width, bmp.Height);
             bmp.Dispose();
-            strm.Dispose();
+            stream.Dispose();
 
             animatedTiles = new Point[0];
             // Loads the swapped texture once here, so the recolour is in place before the first
@@ -103,30 +103,30 @@ namespace DragonTrap
         }
 
         /// <summary>
-        /// Recolours the pixels of txt in place. Each row of colors.bmp holds a palette of 16
+        /// Recolours the pixels of texture in place. Each row of colors.bmp holds a palette of 16
         /// entries. A pixel that matches entry k of row sourceColor becomes entry k of row
         /// colorChange, fully opaque.
         /// </summary>
-        public static void SwapColors(Texture txt, Size txtSize, int sourceColor, int colorChange, bool keepTexture)
+        public static void SwapColors(Texture texture, Size size, int sourceColor, int colorChange, bool keepTexture)
         {
-            Device g = Framework.GetRenderDevice();
+            Device device = Framework.GetRenderDevice();
             int colorsPerLine = 16;
             if (colorChange > -1)
             {
                 string path = Utility.FindMediaFile("colors.bmp");
-                Stream colorsStrm = Framework.GetResourceStream("Images.colors.bmp");
-                Texture colorsTxt = TextureLoader.FromStream(g, colorsStrm, 0, 0, 1,
+                Stream colorsStream = Framework.GetResourceStream("Images.colors.bmp");
+                Texture colorsTexture = TextureLoader.FromStream(device, colorsStream, 0, 0, 1,
                     0, Format.A8R8G8B8, Pool.Managed, Filter.None, Filter.None, Color.White.ToArgb());
                 // Reads 16 × 8 pixels × 4 bytes, so colors.bmp is expected to hold at least 8
                 // palette rows.
-                byte[] array = (byte[])colorsTxt.LockRectangle(typeof(byte), 0, 0, new int[] { colorsPerLine * 8 * 4 });
-                Color[] referenceColors = Utility.ByteArrayToColors(array);
-                colorsTxt.UnlockRectangle(0);
-                colorsTxt.Dispose();
-                colorsStrm.Dispose();
+                byte[] colorsBytes = (byte[])colorsTexture.LockRectangle(typeof(byte), 0, 0, new int[] { colorsPerLine * 8 * 4 });
+                Color[] referenceColors = Utility.ByteArrayToColors(colorsBytes);
+                colorsTexture.UnlockRectangle(0);
+                colorsTexture.Dispose();
+                colorsStream.Dispose();
 
-                byte[] txtArray = (byte[])txt.LockRectangle(typeof(byte), 0, 0, new int[] { txtSize.Width * txtSize.Height * 4 });
-                Color[] pixelColors = Utility.ByteArrayToColors(txtArray);
+                byte[] textureBytes = (byte[])texture.LockRectangle(typeof(byte), 0, 0, new int[] { size.Width * size.Height * 4 });
+                Color[] pixelColors = Utility.ByteArrayToColors(textureBytes);
                 for (int i = 0; i < pixelColors.Length; i++)
                 {
                     // Swap value 10 does not use the palette. It darkens every non-transparent
@@ -150,8 +150,8 @@ namespace DragonTrap
                         }
                     }
                 }
-                Utility.ColorToByteArray(pixelColors, ref txtArray);
-                txt.UnlockRectangle(0);
+                Utility.ColorToByteArray(pixelColors, ref textureBytes);
+                texture.UnlockRectangle(0);
             }
         }
 
@@ -203,8 +203,7 @@ namespace DragonTrap
                     }
                 }
             }
-            Rectangle cell = new Rectangle(x * cellSize.Width, y * cellSize.Height, cellSize.Width, cellSize.Height);
-            return cell;
+            return new Rectangle(x * cellSize.Width, y * cellSize.Height, cellSize.Width, cellSize.Height);
         }
 
         public Rectangle getCell(Point p)
@@ -224,9 +223,9 @@ namespace DragonTrap
         public void DrawTexture(Point frame, PointF location, Color drawColor)
         {
             // Flooring to whole pixels keeps sprites from shimmering between pixels.
-            float _xTranslation = (float)Math.Floor(location.X);
-            float _yTranslation = (float)Math.Floor(location.Y);
-            batchSprite.Transform = Matrix.Translation(_xTranslation, _yTranslation, 0);
+            float xTranslation = (float)Math.Floor(location.X);
+            float yTranslation = (float)Math.Floor(location.Y);
+            batchSprite.Transform = Matrix.Translation(xTranslation, yTranslation, 0);
             batchSprite.Draw(Framework.GetTexture(filename,sourceColor,colorswap,textureSize,disposePolicy), getCell(frame), Vector3.Empty, Vector3.Empty, drawColor);
             batchSprite.Transform = Matrix.Identity;
         }
@@ -240,8 +239,8 @@ namespace DragonTrap
         {
             Rectangle src = getCell(frame);
             transformMatrix = Matrix.Identity;
-            float _xTranslation = (float)Math.Floor(location.X + drawPoint.X);
-            float _yTranslation = (float)Math.Floor(location.Y + drawPoint.Y);
+            float xTranslation = (float)Math.Floor(location.X + drawPoint.X);
+            float yTranslation = (float)Math.Floor(location.Y + drawPoint.Y);
             batchSprite.Transform = Matrix.Scaling(1, 1, 1);
             if (flipX)
             {
@@ -253,7 +252,7 @@ namespace DragonTrap
                 // below restores the position. Integer division there can shift odd-width cells by
                 // half a pixel.
                 batchSprite.Transform *= Matrix.Translation(-src.Width / 2f, 0, 0) * transformMatrix;
-                _xTranslation += src.Width / 2;
+                xTranslation += src.Width / 2;
             }
             if (flipY == true)
             {
@@ -262,7 +261,7 @@ namespace DragonTrap
                 transformMatrix.M21 = 0;
                 transformMatrix.M22 = -1;
                 batchSprite.Transform *= Matrix.Translation(0, -src.Height / 2f, 0) * transformMatrix;
-                _yTranslation += src.Height / 2;
+                yTranslation += src.Height / 2;
             }
             if (rotation == Direction.Right)
             {
@@ -280,7 +279,7 @@ namespace DragonTrap
                 transformMatrix.M22 = 0;
                 batchSprite.Transform *= transformMatrix;
             }
-            batchSprite.Transform *= Matrix.Translation(_xTranslation, _yTranslation, 0);
+            batchSprite.Transform *= Matrix.Translation(xTranslation, yTranslation, 0);
             batchSprite.Draw(Framework.GetTexture(filename,sourceColor,colorswap,textureSize,disposePolicy), src, Vector3.Empty, Vector3.Empty, drawColor);
             // Resets the shared transform so later draws are not affected by this one.
             batchSprite.Transform = Matrix.Identity;
