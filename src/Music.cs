@@ -37,32 +37,32 @@ namespace DragonTrap
             get { return song; }
         }
 
-        public Music(Songs p_song, double p_end, double p_loop)
+        public Music(Songs song, double end, double loop)
         {
-            Init(p_song, p_end, p_loop);
+            Init(song, end, loop);
         }
 
         /// <summary>
         /// Swaps in the interrupting song but keeps song, endPosition and loopPosition, so the
         /// original can be rebuilt once the interruption finishes.
         /// </summary>
-        public void Interrupt(Songs p_song)
+        public void Interrupt(Songs interruptingSong)
         {
             audio.Stop();
             audio.Dispose();
-            audio = new Audio(Utility.FindMediaFile(@"\Music\" + p_song.ToString() + ".mp3"));
+            audio = new Audio(Utility.FindMediaFile(@"\Music\" + interruptingSong.ToString() + ".mp3"));
             audio.Volume = -500;
             interupted = true;
         }
 
-        private void Init(Songs p_song, double p_end, double p_loop)
+        private void Init(Songs newSong, double end, double loop)
         {
-            song = p_song;
+            song = newSong;
             musicFile = Utility.FindMediaFile(@"\Music\" + song.ToString() + ".mp3");
             audio = new Audio(musicFile);
             audio.Volume = -500;
-            loopPosition = p_loop;
-            endPosition = p_end;
+            loopPosition = loop;
+            endPosition = end;
             // An end position of 0 means "loop at the end of the file".
             if (endPosition == 0)
             {
@@ -70,10 +70,10 @@ namespace DragonTrap
             }
         }
 
-        public void SetLoopPositions(double p_end, double p_loop)
+        public void SetLoopPositions(double end, double loop)
         {
-            endPosition = p_end;
-            loopPosition = p_loop;
+            endPosition = end;
+            loopPosition = loop;
             if (endPosition == 0)
             {
                 endPosition = audio.Duration;

@@ -26,7 +26,7 @@ namespace DragonTrap
         /// True while the song is playing, when the button reads "Pause". The click handler flips
         /// it and pauses or resumes.
         /// </summary>
-        private bool pause = true;
+        private bool playing = true;
         private Music song;
         protected override void Dispose(bool disposing)
         {
@@ -180,9 +180,9 @@ namespace DragonTrap
         }
         #endregion
 
-        public MusicUtility(Music p_song)
+        public MusicUtility(Music music)
         {
-            song = p_song;
+            song = music;
             InitializeComponent();
 
             txtLoop.Text = song.LoopPosition.ToString();
@@ -191,15 +191,15 @@ namespace DragonTrap
 
         private void btnPlay_Click(object sender, EventArgs e)
         {
-            if (pause)
+            if (playing)
             {
-                pause = false;
+                playing = false;
                 song.SetPaused(true);
                 btnPlay.Text = "Play";                
             }
             else
             {
-                pause = true;
+                playing = true;
                 song.SetPaused(false);
                 btnPlay.Text = "Pause";
             }
@@ -225,7 +225,7 @@ namespace DragonTrap
             UpdateMusic();
             song.Stop();
             song.SetPaused(false);
-            pause = true;
+            playing = true;
             btnPlay.Text = "Pause";
         }
 

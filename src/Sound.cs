@@ -19,10 +19,10 @@ namespace DragonTrap
         private List<SecondaryBuffer> soundBuffer;
         private int pointer = 0; // the sound buffer to use
 
-        public Sound(string p_fileName, Device p_device)
+        public Sound(string resourceName, Device soundDevice)
         {
-            device = p_device;
-            fileName = p_fileName;
+            device = soundDevice;
+            fileName = resourceName;
             desc = new BufferDescription();
             desc.StaticBuffer = true;
             soundBuffer = new List<SecondaryBuffer>();
