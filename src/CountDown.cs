@@ -22,11 +22,11 @@ namespace DragonTrap
             set { max = value; }
         }
 
-        public CountDown(int delay, bool p_looping)
+        public CountDown(int delay, bool looping)
         {
             max = delay;
             time = delay;
-            looping = p_looping;
+            this.looping = looping;
         }
 
         /// <summary>

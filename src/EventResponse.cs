@@ -35,23 +35,23 @@ namespace DragonTrap {
 		/// The amount of GameActions are simply put into the empty queue.
 		///
 		/// Reset is called on all actions so that the action restarts.
-		public void CopyActions(ref Queue<GameAction> q) {
+		public void CopyActions(ref Queue<GameAction> queue) {
 			// Any actions still queued are dropped, so a new trigger replaces the old response
 			// instead of adding to it.
-			q.Clear();
+			queue.Clear();
 			for (int a = 0; a < this.actions.Count; a++) {
 				// The same action objects are enqueued, not copies, so each trigger resets them
 				// and any earlier queue holding them sees that state.
 				this.actions[a].Reset();
-				q.Enqueue(this.actions[a]);
+				queue.Enqueue(this.actions[a]);
 			}
 		}
 
 		/// Adds a GameAction to the EventResponse.
 		/// 
 		/// Called by Scripts in level and NPCs
-		public void AddAction(GameAction a) {
-			this.actions.Add(a);
+		public void AddAction(GameAction action) {
+			this.actions.Add(action);
 		}
 	}
 }

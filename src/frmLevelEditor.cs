@@ -48,9 +48,9 @@ namespace DragonTrap
         private CheckBox chkTremor;
         private ComboBox cboLiquid;
 
-        public frmLevelEditor(GameMap p_map)
+        public frmLevelEditor(GameMap mapToEdit)
         {
-            map = p_map;
+            map = mapToEdit;
             Text = "Level Editor - " + map.MapFilename;
             StartPosition = FormStartPosition.Manual;
             ClientSize = new Size(520, 530);
@@ -231,13 +231,13 @@ namespace DragonTrap
         /// </summary>
         private Control AddRow(string label, Control control)
         {
-            Label l = new Label();
-            l.Text = label;
-            l.Location = next;
-            l.Size = new Size(90, 20);
+            Label caption = new Label();
+            caption.Text = label;
+            caption.Location = next;
+            caption.Size = new Size(90, 20);
             control.Location = new Point(next.X + 92, next.Y);
             control.Width = 150;
-            Controls.Add(l);
+            Controls.Add(caption);
             Controls.Add(control);
             next.Y += Math.Max(control.Height, 20) + 4;
             return control;
