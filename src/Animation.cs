@@ -90,35 +90,35 @@ namespace DragonTrap
             set { repeat = value; }
         }
 
-        public Animation(AnimHitType p_type, Size p_textureSize, int[] p_sequence,
-            int p_speed,  bool p_flip)
+        public Animation(AnimHitType hitType, Size size, int[] frames,
+            int speed,  bool flip)
         {
-            flip = p_flip;
+            this.flip = flip;
 
-            type = p_type;
-            textureSize = p_textureSize;
+            type = hitType;
+            textureSize = size;
             hCenter = textureSize.Width / 2;
-            frameTimer.Max = p_speed;
+            frameTimer.Max = speed;
 
             // Copied so that later changes to the caller's array don't alter the animation.
-            sequence = new int[p_sequence.Length];
-            p_sequence.CopyTo(sequence, 0);
+            sequence = new int[frames.Length];
+            frames.CopyTo(sequence, 0);
 
             secondardyCollisionRectangle = new RectangleF(0, 0, 2, 2);
         }
 
-        public Animation(AnimHitType p_type, Size p_textureSize, int[] p_sequence, 
-            int p_speed, int p_hCenter, bool p_flip)
+        public Animation(AnimHitType hitType, Size size, int[] frames, 
+            int speed, int hCenter, bool flip)
         {
-            flip = p_flip;
+            this.flip = flip;
 
-            type = p_type;
-            textureSize = p_textureSize;
-            hCenter = p_hCenter;
-            frameTimer.Max = p_speed;
+            type = hitType;
+            textureSize = size;
+            this.hCenter = hCenter;
+            frameTimer.Max = speed;
 
-            sequence = new int[p_sequence.Length];
-            p_sequence.CopyTo(sequence, 0);
+            sequence = new int[frames.Length];
+            frames.CopyTo(sequence, 0);
 
             secondardyCollisionRectangle = new RectangleF(0, 0, 2, 2);
         }
@@ -139,9 +139,9 @@ namespace DragonTrap
 
             secondardyCollisionRectangle = new RectangleF(0, 0, 2, 2);
         }
-        public Animation(Point animCell, Size size, bool p_flip)
+        public Animation(Point animCell, Size size, bool flip)
         {
-            flip = p_flip;
+            this.flip = flip;
             tileRow = animCell.Y;
             type = AnimHitType.None;
             textureSize = size;
