@@ -44,9 +44,9 @@ namespace DragonTrap
             SetText(text, 32);
         }
 
-        public GameTextParagraph(string text, int p_charLimit)
+        public GameTextParagraph(string text, int charLimit)
         {
-            SetText(text, p_charLimit);
+            SetText(text, charLimit);
         }
 
         public void SetText(string text)
@@ -58,9 +58,9 @@ namespace DragonTrap
         /// Splits on single spaces and packs whole words into lines. Lines that end before the last
         /// word keep a trailing space.
         /// </summary>
-        public void SetText(string text, int p_charLimit)
+        public void SetText(string text, int charLimit)
         {
-            charLimit = p_charLimit;
+            this.charLimit = charLimit;
 
             int lastStartPos = 0;
             int curLineLength = 0;
@@ -128,8 +128,8 @@ namespace DragonTrap
 
         public void RenderText(Color drawColor)
         {
-            foreach (GameText txt in textLines)
-                txt.RenderText(drawColor);
+            foreach (GameText line in textLines)
+                line.RenderText(drawColor);
         }
 
         private void Update()
@@ -153,12 +153,12 @@ namespace DragonTrap
         /// The price is fixed when the item is built, and later heart changes leave it as is. A
         /// base of 5 with 8 hearts costs 40.
         /// </summary>
-        public CureItem(int p_price, Point p_location)
+        public CureItem(int pricePerHeart, Point location)
         {
             //Cost is calculated dynamically.
-            price = p_price * GameEngine.Game.GetPlayerStats().Hearts;
+            price = pricePerHeart * GameEngine.Game.GetPlayerStats().Hearts;
 
-            location = p_location;
+            this.location = location;
             cureText = new GameText("CURE");
             cureText.Shadow = true;
             cureText.Location = new Point (location.X + 16, location.Y + 8);
@@ -170,12 +170,12 @@ namespace DragonTrap
         /// </summary>
         public bool Buy()
         {
-            PlayerStatus player = GameEngine.Game.GetPlayerStats();
+            PlayerStatus stats = GameEngine.Game.GetPlayerStats();
 
-            if ((player.Gold >= price) && (player.HP < player.MaxHP))
+            if ((stats.Gold >= price) && (stats.HP < stats.MaxHP))
             {
                 GameEngine.Framework.PlaySound(SoundEffects.HeartRefill);
-                player.GiveGold(-1 * price);
+                stats.GiveGold(-1 * price);
                 return true;
             }
             else
@@ -217,15 +217,15 @@ namespace DragonTrap
         private Point icon;
         private Point location;
 
-        public EquipableShopItem(EquipableItem p_item, int p_price, Point p_location)
+        public EquipableShopItem(EquipableItem item, int price, Point location)
         {
-            item = p_item;
-            price = p_price;
+            this.item = item;
+            this.price = price;
             icon = item.Icon;
 
             // Any state other than NotFound means the player already has the item, so it shows as
             // sold out from the start.
-            if (p_item.State == EquipItemState.NotFound)
+            if (item.State == EquipItemState.NotFound)
             {
                 string[] twoPart = item.GetTwoPartName();
                 itemName = new GameText(twoPart[0]);
@@ -241,7 +241,7 @@ namespace DragonTrap
                 itemName2 = new GameText(" ");
                 itemName2.Shadow = true;
             }
-            location = p_location;
+            this.location = location;
             // The name is drawn on two lines, 8 pixels apart, beside the icon.
             itemName.Location = new Point(location.X + 16, location.Y + 8);
             itemName2.Location = new Point(location.X + 16, location.Y + 16);
@@ -254,14 +254,14 @@ namespace DragonTrap
 
         public bool Buy()
         {       
-            PlayerStatus player = GameEngine.Game.GetPlayerStats();
+            PlayerStatus stats = GameEngine.Game.GetPlayerStats();
 
-            if ((player.Gold >= price) && (item.State == EquipItemState.NotFound))
+            if ((stats.Gold >= price) && (item.State == EquipItemState.NotFound))
             {
                 GameEngine.Framework.PlaySound(SoundEffects.BuyItem);
                 // A bought item is owned but not worn; equipping is a separate step.
                 item.State = EquipItemState.NotEquipped;
-                player.GiveGold(-1 * price);
+                stats.GiveGold(-1 * price);
 
                 itemName.SetText("SOLD OUT");
                 itemName2.SetText(" ");
@@ -301,16 +301,16 @@ namespace DragonTrap
         private GameText itemName;
         private int max;
 
-        public UsableShopItem(ObjectType p_item, int p_price, Point p_location, int p_max)
+        public UsableShopItem(ObjectType item, int price, Point location, int max)
         {
-            location = p_location;
+            this.location = location;
             // This placeholder label is replaced at once by CheckCanBuy.
             itemName = new GameText("X");
             itemName.Shadow = true;
             itemName.Location = new Point(location.X + 16, location.Y + 8);
-            item = p_item;
-            price = p_price;
-            max = p_max;
+            this.item = item;
+            this.price = price;
+            this.max = max;
 
             CheckCanBuy();
         }
@@ -381,12 +381,12 @@ namespace DragonTrap
         }
         private int[] border;
 
-        public Border(int[] p_border, Point p_location, GameTexture p_texture)
+        public Border(int[] runs, Point location, GameTexture texture)
         {
-            startLocation = p_location;
-            border = new int[p_border.Length];
-            p_border.CopyTo(border, 0);
-            borderTexture = p_texture;
+            startLocation = location;
+            border = new int[runs.Length];
+            runs.CopyTo(border, 0);
+            borderTexture = texture;
         }
 
         public void DrawBorder(Color drawColor)
@@ -523,10 +523,10 @@ namespace DragonTrap
 
         private Rectangle rec;
 
-        public Box(Rectangle p_rec, GameTexture p_texture)
+        public Box(Rectangle rec, GameTexture texture)
         {
-            texture = p_texture;
-            rec = p_rec;  
+            this.texture = texture;
+            this.rec = rec;  
         }
 
         public void Draw( bool drawBack, Color drawColor)
@@ -688,7 +688,7 @@ namespace DragonTrap
         /// Gold, stones and keys are cleared only with resetGold; medicine containers are kept
         /// either way. HP is refilled to the new maximum.
         /// </summary>
-        public void Reset(int p_hearts, bool resetGold)
+        public void Reset(int hearts, bool resetGold)
         {
             if (resetGold)
             {
@@ -696,7 +696,7 @@ namespace DragonTrap
                 this.stones = 0;
                 this.keys = 0;
             }
-            hearts = p_hearts;
+            this.hearts = hearts;
             hp = hearts * HP_Per_Heart;
             this.IsUnderwater = false;
         }
@@ -931,10 +931,10 @@ namespace DragonTrap
 
         private SoundEffects sound;
 
-        public SecondaryWeapon(ObjectType p_projectile, SoundEffects p_sound)
+        public SecondaryWeapon(ObjectType projectile, SoundEffects sound)
         {
-            projectile = p_projectile;            
-            sound = p_sound;
+            this.projectile = projectile;            
+            this.sound = sound;
             count = 0;
         }
 
@@ -1008,24 +1008,24 @@ namespace DragonTrap
             get { return iconPoint; }
         }
 
-        public EquipableItem(string p_name, int p_strength, EquipItemType p_type, ObjectType p_bonusTransform, int p_bonusStrength)
+        public EquipableItem(string name, int strength, EquipItemType type, ObjectType bonusTransform, int bonusStrength)
         {
-            Init(p_name, p_strength, p_type, p_bonusTransform, p_bonusStrength);
+            Init(name, strength, type, bonusTransform, bonusStrength);
         }
 
-        public EquipableItem(string p_name, int p_strength, EquipItemType p_type)
+        public EquipableItem(string name, int strength, EquipItemType type)
         {
-            Init(p_name, p_strength, p_type, ObjectType.Nothing, 0);
+            Init(name, strength, type, ObjectType.Nothing, 0);
         }
 
-        private void Init(string p_name, int p_strength, EquipItemType p_type, ObjectType p_bonusTransform, int p_bonusStrength)
+        private void Init(string name, int strength, EquipItemType type, ObjectType bonusTransform, int bonusStrength)
         {
-            bonusTransform = p_bonusTransform;
-            bonusStrength = p_bonusStrength;
+            this.bonusTransform = bonusTransform;
+            this.bonusStrength = bonusStrength;
 
-            name = p_name;
-            strength = p_strength;
-            type = p_type;
+            this.name = name;
+            this.strength = strength;
+            this.type = type;
 
             // Every item starts as NotFound; buying moves it to NotEquipped and EquipItem to
             // Equipped.
