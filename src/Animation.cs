@@ -90,35 +90,35 @@ namespace DragonTrap
             set { repeat = value; }
         }
 
-        public Animation(AnimHitType hitType, Size size, int[] frames,
-            int speed,  bool flip)
+        public Animation(AnimHitType p_type, Size p_textureSize, int[] p_sequence,
+            int p_speed,  bool p_flip)
         {
-            this.flip = flip;
+            flip = p_flip;
 
-            type = hitType;
-            textureSize = size;
+            type = p_type;
+            textureSize = p_textureSize;
             hCenter = textureSize.Width / 2;
-            frameTimer.Max = speed;
+            frameTimer.Max = p_speed;
 
             // Copied so that later changes to the caller's array don't alter the animation.
-            sequence = new int[frames.Length];
-            frames.CopyTo(sequence, 0);
+            sequence = new int[p_sequence.Length];
+            p_sequence.CopyTo(sequence, 0);
 
             secondardyCollisionRectangle = new RectangleF(0, 0, 2, 2);
         }
 
-        public Animation(AnimHitType hitType, Size size, int[] frames, 
-            int speed, int hCenter, bool flip)
+        public Animation(AnimHitType p_type, Size p_textureSize, int[] p_sequence, 
+            int p_speed, int p_hCenter, bool p_flip)
         {
-            this.flip = flip;
+            flip = p_flip;
 
-            type = hitType;
-            textureSize = size;
-            this.hCenter = hCenter;
-            frameTimer.Max = speed;
+            type = p_type;
+            textureSize = p_textureSize;
+            hCenter = p_hCenter;
+            frameTimer.Max = p_speed;
 
-            sequence = new int[frames.Length];
-            frames.CopyTo(sequence, 0);
+            sequence = new int[p_sequence.Length];
+            p_sequence.CopyTo(sequence, 0);
 
             secondardyCollisionRectangle = new RectangleF(0, 0, 2, 2);
         }
@@ -139,9 +139,9 @@ namespace DragonTrap
 
             secondardyCollisionRectangle = new RectangleF(0, 0, 2, 2);
         }
-        public Animation(Point animCell, Size size, bool flip)
+        public Animation(Point animCell, Size size, bool p_flip)
         {
-            this.flip = flip;
+            flip = p_flip;
             tileRow = animCell.Y;
             type = AnimHitType.None;
             textureSize = size;

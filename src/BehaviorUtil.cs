@@ -44,9 +44,9 @@ namespace DragonTrap
             SetText(text, 32);
         }
 
-        public GameTextParagraph(string text, int charLimit)
+        public GameTextParagraph(string text, int p_charLimit)
         {
-            SetText(text, charLimit);
+            SetText(text, p_charLimit);
         }
 
         public void SetText(string text)
@@ -58,9 +58,9 @@ namespace DragonTrap
         /// Splits on single spaces and packs whole words into lines. Lines that end before the last
         /// word keep a trailing space.
         /// </summary>
-        public void SetText(string text, int charLimit)
+        public void SetText(string text, int p_charLimit)
         {
-            this.charLimit = charLimit;
+            charLimit = p_charLimit;
 
             int lastStartPos = 0;
             int curLineLength = 0;
@@ -153,12 +153,12 @@ namespace DragonTrap
         /// The price is fixed when the item is built, and later heart changes leave it as is. A
         /// base of 5 with 8 hearts costs 40.
         /// </summary>
-        public CureItem(int pricePerHeart, Point location)
+        public CureItem(int p_price, Point p_location)
         {
             //Cost is calculated dynamically.
-            price = pricePerHeart * GameEngine.Game.GetPlayerStats().Hearts;
+            price = p_price * GameEngine.Game.GetPlayerStats().Hearts;
 
-            this.location = location;
+            location = p_location;
             cureText = new GameText("CURE");
             cureText.Shadow = true;
             cureText.Location = new Point (location.X + 16, location.Y + 8);
@@ -217,15 +217,15 @@ namespace DragonTrap
         private Point icon;
         private Point location;
 
-        public EquipableShopItem(EquipableItem item, int price, Point location)
+        public EquipableShopItem(EquipableItem p_item, int p_price, Point p_location)
         {
-            this.item = item;
-            this.price = price;
+            item = p_item;
+            price = p_price;
             icon = item.Icon;
 
             // Any state other than NotFound means the player already has the item, so it shows as
             // sold out from the start.
-            if (item.State == EquipItemState.NotFound)
+            if (p_item.State == EquipItemState.NotFound)
             {
                 string[] twoPart = item.GetTwoPartName();
                 itemName = new GameText(twoPart[0]);
@@ -241,7 +241,7 @@ namespace DragonTrap
                 itemName2 = new GameText(" ");
                 itemName2.Shadow = true;
             }
-            this.location = location;
+            location = p_location;
             // The name is drawn on two lines, 8 pixels apart, beside the icon.
             itemName.Location = new Point(location.X + 16, location.Y + 8);
             itemName2.Location = new Point(location.X + 16, location.Y + 16);
@@ -301,16 +301,16 @@ namespace DragonTrap
         private GameText itemName;
         private int max;
 
-        public UsableShopItem(ObjectType item, int price, Point location, int max)
+        public UsableShopItem(ObjectType p_item, int p_price, Point p_location, int p_max)
         {
-            this.location = location;
+            location = p_location;
             // This placeholder label is replaced at once by CheckCanBuy.
             itemName = new GameText("X");
             itemName.Shadow = true;
             itemName.Location = new Point(location.X + 16, location.Y + 8);
-            this.item = item;
-            this.price = price;
-            this.max = max;
+            item = p_item;
+            price = p_price;
+            max = p_max;
 
             CheckCanBuy();
         }
@@ -381,12 +381,12 @@ namespace DragonTrap
         }
         private int[] border;
 
-        public Border(int[] runs, Point location, GameTexture texture)
+        public Border(int[] p_border, Point p_location, GameTexture p_texture)
         {
-            startLocation = location;
-            border = new int[runs.Length];
-            runs.CopyTo(border, 0);
-            borderTexture = texture;
+            startLocation = p_location;
+            border = new int[p_border.Length];
+            p_border.CopyTo(border, 0);
+            borderTexture = p_texture;
         }
 
         public void DrawBorder(Color drawColor)
@@ -523,10 +523,10 @@ namespace DragonTrap
 
         private Rectangle rec;
 
-        public Box(Rectangle rec, GameTexture texture)
+        public Box(Rectangle p_rec, GameTexture p_texture)
         {
-            this.texture = texture;
-            this.rec = rec;  
+            texture = p_texture;
+            rec = p_rec;  
         }
 
         public void Draw( bool drawBack, Color drawColor)
@@ -688,7 +688,7 @@ namespace DragonTrap
         /// Gold, stones and keys are cleared only with resetGold; medicine containers are kept
         /// either way. HP is refilled to the new maximum.
         /// </summary>
-        public void Reset(int hearts, bool resetGold)
+        public void Reset(int p_hearts, bool resetGold)
         {
             if (resetGold)
             {
@@ -696,7 +696,7 @@ namespace DragonTrap
                 this.stones = 0;
                 this.keys = 0;
             }
-            this.hearts = hearts;
+            hearts = p_hearts;
             hp = hearts * HP_Per_Heart;
             this.IsUnderwater = false;
         }
@@ -931,10 +931,10 @@ namespace DragonTrap
 
         private SoundEffects sound;
 
-        public SecondaryWeapon(ObjectType projectile, SoundEffects sound)
+        public SecondaryWeapon(ObjectType p_projectile, SoundEffects p_sound)
         {
-            this.projectile = projectile;            
-            this.sound = sound;
+            projectile = p_projectile;            
+            sound = p_sound;
             count = 0;
         }
 
@@ -1008,24 +1008,24 @@ namespace DragonTrap
             get { return iconPoint; }
         }
 
-        public EquipableItem(string name, int strength, EquipItemType type, ObjectType bonusTransform, int bonusStrength)
+        public EquipableItem(string p_name, int p_strength, EquipItemType p_type, ObjectType p_bonusTransform, int p_bonusStrength)
         {
-            Init(name, strength, type, bonusTransform, bonusStrength);
+            Init(p_name, p_strength, p_type, p_bonusTransform, p_bonusStrength);
         }
 
-        public EquipableItem(string name, int strength, EquipItemType type)
+        public EquipableItem(string p_name, int p_strength, EquipItemType p_type)
         {
-            Init(name, strength, type, ObjectType.Nothing, 0);
+            Init(p_name, p_strength, p_type, ObjectType.Nothing, 0);
         }
 
-        private void Init(string name, int strength, EquipItemType type, ObjectType bonusTransform, int bonusStrength)
+        private void Init(string p_name, int p_strength, EquipItemType p_type, ObjectType p_bonusTransform, int p_bonusStrength)
         {
-            this.bonusTransform = bonusTransform;
-            this.bonusStrength = bonusStrength;
+            bonusTransform = p_bonusTransform;
+            bonusStrength = p_bonusStrength;
 
-            this.name = name;
-            this.strength = strength;
-            this.type = type;
+            name = p_name;
+            strength = p_strength;
+            type = p_type;
 
             // Every item starts as NotFound; buying moves it to NotEquipped and EquipItem to
             // Equipped.

@@ -22,11 +22,11 @@ namespace DragonTrap
             set { max = value; }
         }
 
-        public CountDown(int delay, bool looping)
+        public CountDown(int delay, bool p_looping)
         {
             max = delay;
             time = delay;
-            this.looping = looping;
+            looping = p_looping;
         }
 
         /// <summary>

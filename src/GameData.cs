@@ -462,9 +462,9 @@ namespace DragonTrap
             armorMenu.UpdateTransformText(t);
         }
 
-        public void SetPlayer(GameObject newPlayer)
+        public void SetPlayer(GameObject p_player)
         {
-            player = newPlayer;
+            player = p_player;
         }
 
         public PlayerStatus GetPlayerStats()

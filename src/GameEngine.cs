@@ -376,21 +376,21 @@ namespace DragonTrap
     /// <summary>
     /// Create the game engine
     /// </summary>
-    /// <param name="fullscreen"></param>
-    /// <param name="doubleSize"></param>
-    /// <param name="mapPath"></param>
-    public GameEngine(bool fullscreen, bool doubleSize, string mapPath)
+    /// <param name="p_fullscreen"></param>
+    /// <param name="p_doubleSize"></param>
+    /// <param name="p_customMap"></param>
+    public GameEngine(bool p_fullscreen, bool p_doubleSize, string p_customMap)
     {
       // An empty custom map leaves externalMapFolder empty, which is what makes UsingExternalMaps
       // false.
-      if (!mapPath.Equals(""))
+      if (!p_customMap.Equals(""))
       {
         try
         {
-          int index = mapPath.LastIndexOf("\\");
+          int index = p_customMap.LastIndexOf("\\");
           // Only a backslash or a literal "//" is treated as a folder separator; a single forward
           // slash is not, so a path written that way falls through to the media folder.
-          if (index == -1) index = mapPath.LastIndexOf("//");
+          if (index == -1) index = p_customMap.LastIndexOf("//");
           if (index == -1)
           {
             externalMapFolder = DragonTrap.Utility.FindMediaFile("");
@@ -400,11 +400,11 @@ namespace DragonTrap
           }
           else
           {
-            externalMapFolder = DragonTrap.Utility.FindMediaFile(mapPath.Substring(0, index));
+            externalMapFolder = DragonTrap.Utility.FindMediaFile(p_customMap.Substring(0, index));
           }
           // The substring starts at the separator itself, so customMap keeps its leading "\\" or
           // "//" unless the name had no separator at all.
-          customMap = mapPath.Substring(index);
+          customMap = p_customMap.Substring(index);
           // Strips the extension from the last dot, e.g. "\\level1.txt" becomes "\\level1"; a name
           // with no dot makes LastIndexOf return -1, Substring throws, and that is reported as
           // "Could not load map.".
@@ -415,10 +415,10 @@ namespace DragonTrap
 
       // Double size only scales the window; the back buffer always stays ScreenWidth x
       // ScreenHeight and is stretched to fit.
-      if (doubleSize) windowSize = new Size(ScreenWidth * 2, ScreenHeight * 2);
+      if (p_doubleSize) windowSize = new Size(ScreenWidth * 2, ScreenHeight * 2);
       else                                     windowSize = new Size(ScreenWidth    , ScreenHeight    );
 
-      fullScreen = fullscreen;
+      fullScreen = p_fullscreen;
 
       gameWindow = new Form();
       gameWindow.ControlBox = true;
@@ -450,15 +450,15 @@ namespace DragonTrap
     /// <summary>
     /// Attempt to create the game engine and switch into the game itself
     /// </summary>
-    /// <param name="fullscreen"></param>
-    /// <param name="doubleSize"></param>
-    public static void StartGame(bool fullscreen, bool doubleSize, string customMap)
+    /// <param name="p_fullscreen"></param>
+    /// <param name="p_doubleSize"></param>
+    public static void StartGame(bool p_fullscreen, bool p_doubleSize, string customMap)
     {
       GameEngine gEngine = null;
       try
       {
         // Construct the game engine
-        gEngine = new GameEngine(fullscreen, doubleSize, customMap);
+        gEngine = new GameEngine(p_fullscreen, p_doubleSize, customMap);
         // InitEngine must run after the constructor because it needs gameWindow and sets the
         // static Game and Framework that the rest of the game reaches through.
         gEngine.InitEngine();

@@ -58,13 +58,13 @@ namespace DragonTrap
         /// <summary>
         /// Constructor
         /// </summary>
-        public GameTexture(String filename, Size cellSize, TextureDisposePolicy textureDisposePolicy)
+        public GameTexture(String p_filename, Size p_cellSize, TextureDisposePolicy p_textureDisposePolicy)
         {
             // -1 means no colour swap. SwapColors skips any value below 0.
             colorswap = -1;
-            disposePolicy = textureDisposePolicy;
-            this.filename = filename;
-            this.cellSize = cellSize;
+            disposePolicy = p_textureDisposePolicy;
+            filename = p_filename;
+            cellSize = p_cellSize;
             Stream stream = Framework.GetResourceStream("Images." + filename.ToLower());
             Bitmap bmp = new Bitmap(stream);
             // Integer division: leftover pixels that do not fill a whole cell are never addressed.
@@ -81,13 +81,13 @@ namespace DragonTrap
         /// <summary>
         /// Constructor for a texture with color swaps
         /// </summary>
-        public GameTexture(String filename, Size cellSize, ColorSwaps originalColor, ColorSwaps swapColor, TextureDisposePolicy textureDisposePolicy)
+        public GameTexture(String p_filename, Size p_cellSize, ColorSwaps p_sourceColor, ColorSwaps swapColor, TextureDisposePolicy p_textureDisposePolicy)
         {           
-            sourceColor = (int) originalColor;
+            sourceColor = (int) p_sourceColor;
             colorswap = (int)swapColor;
-            disposePolicy = textureDisposePolicy;
-            this.filename = filename;
-            this.cellSize = cellSize;
+            disposePolicy = p_textureDisposePolicy;
+            filename = p_filename;
+            cellSize = p_cellSize;
             Stream stream = Framework.GetResourceStream("Images." + filename.ToLower());
             Bitmap bmp = new Bitmap(stream);
             xCells = bmp.Width / cellSize.Width;

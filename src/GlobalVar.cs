@@ -10,15 +10,15 @@ namespace DragonTrap
         public string key;
         public bool value;
 
-        public GlobalVar(string key, bool value)
+        public GlobalVar(string p_key, bool p_value)
         {
-            this.key = key;
-            this.value = value;
+            key = p_key;
+            value = p_value;
         }
 
-        public void SetValue(bool value)
+        public void SetValue(bool p_value)
         {
-            this.value = value;
+            value = p_value;
         }
 
         public override string ToString()

@@ -37,32 +37,32 @@ namespace DragonTrap
             get { return song; }
         }
 
-        public Music(Songs song, double end, double loop)
+        public Music(Songs p_song, double p_end, double p_loop)
         {
-            Init(song, end, loop);
+            Init(p_song, p_end, p_loop);
         }
 
         /// <summary>
         /// Swaps in the interrupting song but keeps song, endPosition and loopPosition, so the
         /// original can be rebuilt once the interruption finishes.
         /// </summary>
-        public void Interrupt(Songs interruptingSong)
+        public void Interrupt(Songs p_song)
         {
             audio.Stop();
             audio.Dispose();
-            audio = new Audio(Utility.FindMediaFile(@"\Music\" + interruptingSong.ToString() + ".mp3"));
+            audio = new Audio(Utility.FindMediaFile(@"\Music\" + p_song.ToString() + ".mp3"));
             audio.Volume = -500;
             interupted = true;
         }
 
-        private void Init(Songs newSong, double end, double loop)
+        private void Init(Songs p_song, double p_end, double p_loop)
         {
-            song = newSong;
+            song = p_song;
             musicFile = Utility.FindMediaFile(@"\Music\" + song.ToString() + ".mp3");
             audio = new Audio(musicFile);
             audio.Volume = -500;
-            loopPosition = loop;
-            endPosition = end;
+            loopPosition = p_loop;
+            endPosition = p_end;
             // An end position of 0 means "loop at the end of the file".
             if (endPosition == 0)
             {
@@ -70,10 +70,10 @@ namespace DragonTrap
             }
         }
 
-        public void SetLoopPositions(double end, double loop)
+        public void SetLoopPositions(double p_end, double p_loop)
         {
-            endPosition = end;
-            loopPosition = loop;
+            endPosition = p_end;
+            loopPosition = p_loop;
             if (endPosition == 0)
             {
                 endPosition = audio.Duration;

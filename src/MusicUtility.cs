@@ -180,9 +180,9 @@ namespace DragonTrap
         }
         #endregion
 
-        public MusicUtility(Music music)
+        public MusicUtility(Music p_song)
         {
-            song = music;
+            song = p_song;
             InitializeComponent();
 
             txtLoop.Text = song.LoopPosition.ToString();

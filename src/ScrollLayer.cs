@@ -19,11 +19,11 @@ namespace DragonTrap
             set { scrollSpeed = value; }
         }
 
-        public ScrollLayer(GameTexture texture, Rectangle cell, bool repeat)
+        public ScrollLayer(GameTexture p_texture, Rectangle p_cell, bool p_repeat)
         {
-            this.texture = texture;
-            this.cell = cell;
-            this.repeat = repeat;
+            texture = p_texture;
+            cell = p_cell;
+            repeat = p_repeat;
         }
 
         public override bool Update(TileMap collisionMap, PointF screenPos, bool force)

@@ -19,10 +19,10 @@ namespace DragonTrap
         private List<SecondaryBuffer> soundBuffer;
         private int pointer = 0; // the sound buffer to use
 
-        public Sound(string resourceName, Device soundDevice)
+        public Sound(string p_fileName, Device p_device)
         {
-            device = soundDevice;
-            fileName = resourceName;
+            device = p_device;
+            fileName = p_fileName;
             desc = new BufferDescription();
             desc.StaticBuffer = true;
             soundBuffer = new List<SecondaryBuffer>();

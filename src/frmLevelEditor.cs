@@ -48,9 +48,9 @@ namespace DragonTrap
         private CheckBox chkTremor;
         private ComboBox cboLiquid;
 
-        public frmLevelEditor(GameMap mapToEdit)
+        public frmLevelEditor(GameMap p_map)
         {
-            map = mapToEdit;
+            map = p_map;
             Text = "Level Editor - " + map.MapFilename;
             StartPosition = FormStartPosition.Manual;
             ClientSize = new Size(520, 530);
