@@ -1,7 +1,3 @@
-using System.Runtime.ConstrainedExecution;
-using System.Runtime.CompilerServices;
-using System.Runtime.Remoting.Lifetime;
-
 namespace DragonTrap
 {
     internal partial class ObjectFactory
