@@ -56,30 +56,30 @@ namespace DragonTrap
                 location.Y = value;
             }
         }
-        public ObjectGenerator(PointF p_loc, string p_items, ColorSwaps p_spawnColor, bool p_finiteSupply, int p_delay)
+        public ObjectGenerator(PointF location, string items, ColorSwaps spawnColor, bool finiteSupply, int delay)
         {
-            Init(p_loc, new string[] { p_items }, p_spawnColor, p_finiteSupply, p_delay);
+            Init(location, new string[] { items }, spawnColor, finiteSupply, delay);
         }
-        public ObjectGenerator(PointF p_loc, string[] p_items, ColorSwaps p_spawnColor, bool p_finiteSupply, int p_delay)
+        public ObjectGenerator(PointF location, string[] items, ColorSwaps spawnColor, bool finiteSupply, int delay)
         {
-            Init(p_loc, p_items, p_spawnColor, p_finiteSupply, p_delay);
+            Init(location, items, spawnColor, finiteSupply, delay);
         }
 
-        private void Init(PointF p_loc, string[] p_items, ColorSwaps p_spawnColor, bool p_finiteSupply, int p_delay)
+        private void Init(PointF location, string[] items, ColorSwaps spawnColor, bool finiteSupply, int delay)
         {
-            finiteSupply = p_finiteSupply;
-            delay = p_delay;
+            this.finiteSupply = finiteSupply;
+            this.delay = delay;
 
             delayMax = delay;
-            location = new PointF(p_loc.X, p_loc.Y);
-            spawnColor = p_spawnColor;
-            items = new List<ItemDropProfile>();
+            this.location = new PointF(location.X, location.Y);
+            this.spawnColor = spawnColor;
+            this.items = new List<ItemDropProfile>();
 
-            foreach (string itemName in p_items)
+            foreach (string itemName in items)
             {
                 // An entry for "none" is stored as null.
                 if (!itemName.Equals(""))
-                    items.Add(ItemDropProfile.FromString(itemName));
+                    this.items.Add(ItemDropProfile.FromString(itemName));
             }
         }
         public void SetActivated(bool value)
@@ -154,10 +154,10 @@ namespace DragonTrap
             return true;
         }
 
-        public void SetSpawnSpeeds(Speed p_xspeed, Speed p_yspeed)
+        public void SetSpawnSpeeds(Speed xSpeed, Speed ySpeed)
         {
-            spawnSpeedX = p_xspeed;
-            spawnSpeedY = p_yspeed;
+            spawnSpeedX = xSpeed;
+            spawnSpeedY = ySpeed;
         }
     }
 }
