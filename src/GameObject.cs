@@ -351,7 +351,7 @@ namespace DragonTrap
                 }
             }
 
-            bool killTime = false;
+            bool keepObject = false;
 
             if (blinkStatus > 0)
             {
@@ -385,12 +385,12 @@ namespace DragonTrap
             // are neither eased nor applied.
             if (ignoreBehavior)
             {
-                killTime = true;
+                keepObject = true;
             }
             else
             {
                 //return status of the behavior update.
-                killTime = behavior.Update(screenPos);
+                keepObject = behavior.Update(screenPos);
 
                 //update speeds according to behavior changes.
                 xSpeed.UpdateSpeed();
@@ -470,7 +470,7 @@ namespace DragonTrap
             UpdateFrame(screenPos);
 
 
-            return killTime;
+            return keepObject;
         }
         /// <summary>
         /// Advances the current animation. When a non-repeating animation ends, it picks a
@@ -520,24 +520,24 @@ namespace DragonTrap
         /// </summary>
         public bool IsInScreenBounds(PointF screenPos)
         {
-            bool return_val = false;
+            bool outside = false;
             if (location.X < (screenPos.X - 100))
             {
-                return_val = true;
+                outside = true;
             }
             else if (location.X > (screenPos.X + GameEngine.ScreenWidth + 100))
             {
-                return_val = true;
+                outside = true;
             }
             else if (location.Y < (screenPos.Y - 100))
             {
-                return_val = true;
+                outside = true;
             }
             else if (location.Y > (screenPos.Y + GameEngine.ScreenHeight + 100))
             {
-                return_val = true;
+                outside = true;
             }
-            return !return_val;
+            return !outside;
         }
         public override void Draw(PointF screenpos, Color drawColor)
         {
@@ -620,7 +620,7 @@ namespace DragonTrap
             // the rectangle before the move and shows which way the object travelled.
             RectangleF colRec = GetCollisionRectangle(true);
             RectangleF origRec = GetCollisionRectangle(false);
-            RectangleF tantRec = new RectangleF(0, 0, GameMap.TileSize.Width, GameMap.TileSize.Height);
+            RectangleF tileRec = new RectangleF(0, 0, GameMap.TileSize.Width, GameMap.TileSize.Height);
             RectangleF itxRec = new RectangleF(0, 0, GameMap.TileSize.Width, GameMap.TileSize.Height);
             bool ledgeWall = false;
             bool ledgeGround = false;
@@ -633,11 +633,11 @@ namespace DragonTrap
             float yMove = 0.0f;
 
             //Get a rectangle that contains tiles that COULD be hit.
-            Rectangle tilesC = tileMap.GetTilesAroundObject(colRec);
+            Rectangle nearTiles = tileMap.GetTilesAroundObject(colRec);
 
-            for (int curTileX = tilesC.X; curTileX < tilesC.X + tilesC.Width; curTileX++)
+            for (int curTileX = nearTiles.X; curTileX < nearTiles.X + nearTiles.Width; curTileX++)
             {
-                for (int curTileY = tilesC.Y; curTileY < tilesC.Y + tilesC.Height; curTileY++)
+                for (int curTileY = nearTiles.Y; curTileY < nearTiles.Y + nearTiles.Height; curTileY++)
                 {
                     performX = true;
                     performY = true;
@@ -671,14 +671,14 @@ namespace DragonTrap
                         xMove = 0;
 
                         //set up surface rectangle.
-                        tantRec.X = curTileX * tantRec.Width;
-                        tantRec.Y = curTileY * tantRec.Height;
-                        surfaceCenter.X = tantRec.X + tantRec.Width / 2;
-                        surfaceCenter.Y = tantRec.Y + tantRec.Height / 2;
-                        itxRec.X = tantRec.X;
-                        itxRec.Y = tantRec.Y;
-                        itxRec.Width = tantRec.Width;
-                        itxRec.Height = tantRec.Height;
+                        tileRec.X = curTileX * tileRec.Width;
+                        tileRec.Y = curTileY * tileRec.Height;
+                        surfaceCenter.X = tileRec.X + tileRec.Width / 2;
+                        surfaceCenter.Y = tileRec.Y + tileRec.Height / 2;
+                        itxRec.X = tileRec.X;
+                        itxRec.Y = tileRec.Y;
+                        itxRec.Width = tileRec.Width;
+                        itxRec.Height = tileRec.Height;
                         itxRec.Intersect(colRec);
 
                         // Rectangles that only touch at an edge still give one nonzero side, so
@@ -711,34 +711,34 @@ namespace DragonTrap
                                         // over this tile or the tile is a spring. This keeps a
                                         // corner overlap from reporting two tiles.
                                         if (currentSurface == SurfaceType.Spring || 
-                                            (objectCenter.X > tantRec.Left && objectCenter.X <= tantRec.Right))
+                                            (objectCenter.X > tileRec.Left && objectCenter.X <= tileRec.Right))
                                         {
                                             // Ledge stopping still applies on a MouseBlock unless
                                             // the object is an Item; any other surface cancels it.
                                             if (currentSurface != SurfaceType.MouseBlock || objectClass == ObjectClass.Item)
                                 				ledgeGround = false;
 
-                                            behavior.HandleHitSurface(currentSurface, tantRec,
+                                            behavior.HandleHitSurface(currentSurface, tileRec,
                                                 Direction.Up);
                                         }
 
                                         // This push is negative and moves the bottom up to the
                                         // tile top. For a bottom at 100 on a tile top at 96 the
                                         // move is -4.
-                                        yMove = tantRec.Top - colRec.Bottom;
+                                        yMove = tileRec.Top - colRec.Bottom;
                                     }
                                 }
                                 else if (diffY <= 0 && objectCenter.Y > surfaceCenter.Y &&
                                     bottomSurface == SurfaceType.None)
                                 {
                                     //item is hitting a bottom
-                                    yMove = tantRec.Bottom - colRec.Top;
+                                    yMove = tileRec.Bottom - colRec.Top;
                                     ledgeGround = ySpeed.CurrentSpeed <= 0;
 
-                                    if (objectCenter.X > tantRec.Left &&
-                                            objectCenter.X < tantRec.Right)
+                                    if (objectCenter.X > tileRec.Left &&
+                                            objectCenter.X < tileRec.Right)
                                     {
-                                        behavior.HandleHitSurface(currentSurface, tantRec,
+                                        behavior.HandleHitSurface(currentSurface, tileRec,
                                             Direction.Down);
                                     }
                                 }
@@ -752,11 +752,11 @@ namespace DragonTrap
                                     if (leftSurface == SurfaceType.None)
                                     {
                                         //hitting a right side.
-                                        xMove = tantRec.Left - colRec.Right;
+                                        xMove = tileRec.Left - colRec.Right;
                                         
-                                        if (objectCenter.Y >= tantRec.Top && objectCenter.Y <= tantRec.Bottom)
+                                        if (objectCenter.Y >= tileRec.Top && objectCenter.Y <= tileRec.Bottom)
                                         {
-                                            behavior.HandleHitSurface(currentSurface, tantRec,
+                                            behavior.HandleHitSurface(currentSurface, tileRec,
                                                 Direction.Left);
                                         }
 
@@ -768,10 +768,10 @@ namespace DragonTrap
                                     rightSurface == SurfaceType.None)
                                 {
                                     //hitting a left side.
-                                    xMove = tantRec.Right - colRec.Left;
-                                    if (objectCenter.Y >= tantRec.Top && objectCenter.Y <= tantRec.Bottom)
+                                    xMove = tileRec.Right - colRec.Left;
+                                    if (objectCenter.Y >= tileRec.Top && objectCenter.Y <= tileRec.Bottom)
                                     {
-                                        behavior.HandleHitSurface(currentSurface, tantRec,
+                                        behavior.HandleHitSurface(currentSurface, tileRec,
                                             Direction.Right);
                                         
                                     }
@@ -797,8 +797,8 @@ namespace DragonTrap
                                             // moving right or standing still.
                                             if (((isMouse && rightSurface != SurfaceType.MouseBlock)
                                                 || (!isMouse && rightSurface == SurfaceType.None)) &&
-                                                xSpeed.CurrentSpeed >= 0 && objectCenter.X >= tantRec.Right &&
-                                                origCenter.X <= tantRec.Right)
+                                                xSpeed.CurrentSpeed >= 0 && objectCenter.X >= tileRec.Right &&
+                                                origCenter.X <= tileRec.Right)
                                             {
                                                 //hitting right side of a block.
                                                 if (rightSurface == SurfaceType.None)
@@ -809,12 +809,12 @@ namespace DragonTrap
                                                     // keeps going.
                                                     if (objectCenter.Y < surfaceCenter.Y && currentRotation == Direction.Up)
                                                     {
-                                                        behavior.HandleOnLedge(currentSurface, tantRec,
+                                                        behavior.HandleOnLedge(currentSurface, tileRec,
                                                             Corner.TopRight);
                                                     }
                                                     else if (objectCenter.Y >= surfaceCenter.Y && currentRotation == Direction.Down)
                                                     {
-                                                        behavior.HandleOnLedge(currentSurface, tantRec,
+                                                        behavior.HandleOnLedge(currentSurface, tileRec,
                                                             Corner.BottomRight);
                                                     }
                                                     else
@@ -826,8 +826,8 @@ namespace DragonTrap
                                                     xSpeed.CurrentSpeed = 0;
                                                     // The anchor is set to the ledge edge, and performX
                                                     // keeps the push below from moving it again.
-                                                    newLocation.X = tantRec.Right;
-                                                    colRec.X = tantRec.Right;
+                                                    newLocation.X = tileRec.Right;
+                                                    colRec.X = tileRec.Right;
                                                     performX = false;
                                                 }
                                             }
@@ -836,20 +836,20 @@ namespace DragonTrap
                                         {
                                             if (((isMouse && leftSurface != SurfaceType.MouseBlock)
                                                 || (!isMouse && leftSurface == SurfaceType.None))
-                                                 && xSpeed.CurrentSpeed <= 0 && objectCenter.X <= tantRec.Left &&
-                                                origCenter.X >= tantRec.Left)
+                                                 && xSpeed.CurrentSpeed <= 0 && objectCenter.X <= tileRec.Left &&
+                                                origCenter.X >= tileRec.Left)
                                             {
                                                 //hitting left side of a block.
                                                 if (leftSurface == SurfaceType.None)
                                                 {
                                                     if (objectCenter.Y < surfaceCenter.Y && currentRotation == Direction.Up)
                                                     {
-                                                        behavior.HandleOnLedge(currentSurface, tantRec,
+                                                        behavior.HandleOnLedge(currentSurface, tileRec,
                                                             Corner.TopLeft);
                                                     }
                                                     else if (objectCenter.Y >= surfaceCenter.Y && currentRotation == Direction.Down)
                                                     {
-                                                        behavior.HandleOnLedge(currentSurface, tantRec,
+                                                        behavior.HandleOnLedge(currentSurface, tileRec,
                                                             Corner.BottomLeft);
                                                     }
                                                     else
@@ -859,8 +859,8 @@ namespace DragonTrap
                                                 if (ledgeGround)
                                                 {
                                                     xSpeed.CurrentSpeed = 0;
-                                                    newLocation.X = tantRec.Left;
-                                                    colRec.X = tantRec.Left;
+                                                    newLocation.X = tileRec.Left;
+                                                    colRec.X = tileRec.Left;
                                                     performX = false;
                                                 }
                                             }
@@ -874,20 +874,20 @@ namespace DragonTrap
                                         {
                                             if (((isMouse && bottomSurface != SurfaceType.MouseBlock)
                                                 || (!isMouse && bottomSurface == SurfaceType.None)) &&
-                                                ySpeed.CurrentSpeed >= 0 && objectCenter.Y >= tantRec.Bottom &&
-                                                origCenter.Y <= tantRec.Bottom)
+                                                ySpeed.CurrentSpeed >= 0 && objectCenter.Y >= tileRec.Bottom &&
+                                                origCenter.Y <= tileRec.Bottom)
                                             {
                                                 //hitting right side of a block.
                                                 if (bottomSurface == SurfaceType.None)
                                                 {
                                                     if (objectCenter.X < surfaceCenter.X && currentRotation == Direction.Left)
                                                     {
-                                                        behavior.HandleOnLedge(currentSurface, tantRec,
+                                                        behavior.HandleOnLedge(currentSurface, tileRec,
                                                             Corner.LeftBottom);
                                                     }
                                                     else if (objectCenter.X >= surfaceCenter.X && currentRotation == Direction.Right)
                                                     {
-                                                        behavior.HandleOnLedge(currentSurface, tantRec,
+                                                        behavior.HandleOnLedge(currentSurface, tileRec,
                                                             Corner.RightBottom);
                                                     }
                                                     else
@@ -896,8 +896,8 @@ namespace DragonTrap
                                                 if (ledgeWall)
                                                 {
                                                     ySpeed.CurrentSpeed = 0;
-                                                    newLocation.Y = tantRec.Bottom;
-                                                    colRec.Y = tantRec.Bottom;
+                                                    newLocation.Y = tileRec.Bottom;
+                                                    colRec.Y = tileRec.Bottom;
                                                     performY = false;
                                                 }
                                             }
@@ -906,20 +906,20 @@ namespace DragonTrap
                                         {
                                             if (((isMouse && topSurface != SurfaceType.MouseBlock)
                                                 || (!isMouse && topSurface == SurfaceType.None)) 
-                                                && ySpeed.CurrentSpeed <= 0 && objectCenter.Y <= tantRec.Top &&
-                                                origCenter.Y >= tantRec.Top)
+                                                && ySpeed.CurrentSpeed <= 0 && objectCenter.Y <= tileRec.Top &&
+                                                origCenter.Y >= tileRec.Top)
                                             {
                                                 //hitting left side of a block.
                                                 if (topSurface == SurfaceType.None)
                                                 {
                                                     if (objectCenter.X < surfaceCenter.X && currentRotation == Direction.Left)
                                                     {
-                                                        behavior.HandleOnLedge(currentSurface, tantRec,
+                                                        behavior.HandleOnLedge(currentSurface, tileRec,
                                                             Corner.LeftTop);
                                                     }
                                                     else if (objectCenter.X >= surfaceCenter.X && currentRotation == Direction.Right)
                                                     {
-                                                        behavior.HandleOnLedge(currentSurface, tantRec,
+                                                        behavior.HandleOnLedge(currentSurface, tileRec,
                                                             Corner.RightTop);
                                                     }
                                                     else
@@ -929,8 +929,8 @@ namespace DragonTrap
                                                 if (ledgeWall)
                                                 {
                                                     ySpeed.CurrentSpeed = 0;
-                                                    newLocation.Y = tantRec.Top;
-                                                    colRec.Y = tantRec.Top;
+                                                    newLocation.Y = tileRec.Top;
+                                                    colRec.Y = tileRec.Top;
                                                     performY = false;
                                                 }
                                             }
@@ -1139,19 +1139,19 @@ namespace DragonTrap
         public override string ToString()
         {
             string itemDropsString = "";
-            int remTimer = 0;
+            int timerOffset = 0;
 
             if (objectClass == ObjectClass.Enemy)
             {
                 EnemyBehavior eb = (EnemyBehavior)behavior;
                 itemDropsString = eb.ItemDropsGeneratingString;
-                remTimer = eb.TimerOffset;
+                timerOffset = eb.TimerOffset;
             }
 
-            Point drawN = new Point((int)location.X, (int)location.Y);
-            return type.ToString() + " " + drawN.X + "," + drawN.Y + " " +
+            Point wholeLocation = new Point((int)location.X, (int)location.Y);
+            return type.ToString() + " " + wholeLocation.X + "," + wholeLocation.Y + " " +
                 colorSwap + " " + currentDirection.ToString() + " " +
-                itemDropsString + " " + remTimer + ";";
+                itemDropsString + " " + timerOffset + ";";
         }
 
     }
