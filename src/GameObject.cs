@@ -1034,9 +1034,7 @@ namespace DragonTrap
                 retPoint.Y = (int)pt.Y - retSize.Height / 2;
             }
 
-            RectangleF colRect = new RectangleF(retPoint, retSize);
-
-            return colRect;
+            return new RectangleF(retPoint, retSize);
         }
 
         /// <summary>
@@ -1110,9 +1108,8 @@ namespace DragonTrap
             }
 
             //create the rectangle!
-            RectangleF secRec = new RectangleF(projPointX, projPointY, retSize.Width,
+            return new RectangleF(projPointX, projPointY, retSize.Width,
                 retSize.Height);
-            return secRec;
 
         }
 
