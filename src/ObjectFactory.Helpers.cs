@@ -69,18 +69,18 @@ namespace DragonTrap
 			}
 
 			// Create the debris object
-			GameObject temp = new GameObject(texture, debrisType);
-			temp.Solid = false;
-			temp.StopsAtBoundries = false;
-			temp.DestroyIFFar = true;
-			temp.DeactivateIfFar = true;
+			GameObject debris = new GameObject(texture, debrisType);
+			debris.Solid = false;
+			debris.StopsAtBoundries = false;
+			debris.DestroyIFFar = true;
+			debris.DeactivateIfFar = true;
 			// Falls accelerate by 2 per step toward a speed of 4, so an upward start of -4 turns
 			// to falling within a few updates.
-			temp.YSpeed.TargetSpeed = 4;
-			temp.YSpeed.Acceleration = 2;
+			debris.YSpeed.TargetSpeed = 4;
+			debris.YSpeed.Acceleration = 2;
 			
 			// Define looks
-			temp.DefineAnimation(AnimType.Stopped, new Animation(defaultAnimLocation,defaultAnimSize,true));			
+			debris.DefineAnimation(AnimType.Stopped, new Animation(defaultAnimLocation,defaultAnimSize,true));			
 
 			// Configure movement
 			switch (direction)
@@ -88,38 +88,38 @@ namespace DragonTrap
 				// Any direction other than the four diagonals leaves facing and speeds at their
 				// defaults.
 				case Direction.UpLeft:
-					temp.CurrentDirection = Direction.Left;
-					temp.CurrentRotation = Direction.Up;
-					temp.XSpeed.SetSpeed(-1 * speed);
-					temp.YSpeed.CurrentSpeed = ySpeed;
+					debris.CurrentDirection = Direction.Left;
+					debris.CurrentRotation = Direction.Up;
+					debris.XSpeed.SetSpeed(-1 * speed);
+					debris.YSpeed.CurrentSpeed = ySpeed;
 					break;
 				case Direction.UpRight:
-					temp.CurrentDirection = Direction.Right;
-					temp.CurrentRotation = Direction.Up;
-					temp.XSpeed.SetSpeed(speed);
-					temp.YSpeed.CurrentSpeed = ySpeed;
+					debris.CurrentDirection = Direction.Right;
+					debris.CurrentRotation = Direction.Up;
+					debris.XSpeed.SetSpeed(speed);
+					debris.YSpeed.CurrentSpeed = ySpeed;
 					break;
 				case Direction.DownLeft:
-					temp.CurrentDirection = Direction.Left;
-					temp.CurrentRotation = Direction.Down;
-					temp.XSpeed.SetSpeed(-1 * speed);
+					debris.CurrentDirection = Direction.Left;
+					debris.CurrentRotation = Direction.Down;
+					debris.XSpeed.SetSpeed(-1 * speed);
 					// Downward debris starts at rest vertically and only falls under the
 					// acceleration set above.
-					temp.YSpeed.CurrentSpeed = 0;
+					debris.YSpeed.CurrentSpeed = 0;
 					break;
 				case Direction.DownRight:
-					temp.CurrentDirection = Direction.Right;
-					temp.CurrentRotation = Direction.Down;
-					temp.XSpeed.SetSpeed(speed);
-					temp.YSpeed.CurrentSpeed = 0;
+					debris.CurrentDirection = Direction.Right;
+					debris.CurrentRotation = Direction.Down;
+					debris.XSpeed.SetSpeed(speed);
+					debris.YSpeed.CurrentSpeed = 0;
 					break;
 			}
 
 			// Place this debris at the source
-			temp.Location = new PointF(source.X, source.Y);
-			temp.ObjClass = ObjectClass.Special;
-			temp.SetBehavior( new BulletBehavior(temp,LifeTime,false, false) );
-			Game.CurrentMap.AddObject(temp);
+			debris.Location = new PointF(source.X, source.Y);
+			debris.ObjClass = ObjectClass.Special;
+			debris.SetBehavior( new BulletBehavior(debris,LifeTime,false, false) );
+			Game.CurrentMap.AddObject(debris);
 		}
 
 		/// <summary>
