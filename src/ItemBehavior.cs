@@ -117,11 +117,11 @@ namespace DragonTrap
                 {
                     // Each bounce keeps three quarters of the strength under integer division: 8,
                     // 6, 5, 4, 3. It then stays at 3 because 3/4 is 0.
-                    bounceStrength -= (int)(bounceStrength / 4);
+                    bounceStrength -= bounceStrength / 4;
                     thisObject.YSpeed.CurrentSpeed = ((-1) * bounceStrength);
                     if (thisObject.XSpeed.CurrentSpeed == 0)
                     {
-                        thisObject.XSpeed.CurrentSpeed = (int)(Utility.RandomInt(0, 2) - 1);
+                        thisObject.XSpeed.CurrentSpeed = Utility.RandomInt(0, 2) - 1;
                     }
                 }
             }

@@ -198,14 +198,14 @@ namespace DragonTrap
                 {
                     obj = ObjectFactory.CreateObjectOfType(ObjectType.Coin);
                 }
-                itemBehavior = ((ItemBehavior)((GameObject)obj).ObjectBehavior);
+                itemBehavior = ((ItemBehavior)obj.ObjectBehavior);
                 itemBehavior.Value = gameAmount;
                 Framework.PlaySound(itemBehavior.DropSound);
             }            
             else
             {
                 obj = ObjectFactory.CreateObjectOfType(item);
-                itemBehavior = ((ItemBehavior)((GameObject)obj).ObjectBehavior);
+                itemBehavior = ((ItemBehavior)obj.ObjectBehavior);
                 if ( item == ObjectType.ExtraHeart)
                 {
                     // At 8 hearts no extra heart is made; the object from the factory is not added
