@@ -57,12 +57,12 @@ namespace DragonTrap
                 }
             }
 
-            GameObject colObject2 =
+            GameObject itemObject =
                     GameEngine.Game.CurrentMap.GetCollidingObject(this.thisObject, ObjectClass.Item);
-            if (colObject2 != null)
+            if (itemObject != null)
             {
                 // The boomerang collects any item it touches.
-                colObject2.ObjectBehavior.HandleHit(this.thisObject);
+                itemObject.ObjectBehavior.HandleHit(this.thisObject);
             }
             if (returning)
             {

@@ -79,8 +79,8 @@ namespace DragonTrap
             }
 
             GameObject player = GameEngine.Game.GetPlayer();
-            RectangleF pQ = player.GetCollisionRectangle();
-            if (pQ.IntersectsWith(thisObject.GetCollisionRectangle()))
+            RectangleF playerRect = player.GetCollisionRectangle();
+            if (playerRect.IntersectsWith(thisObject.GetCollisionRectangle()))
             {
                 // The argument is never read by HandleHit, so passing the item itself is
                 // equivalent.

@@ -170,7 +170,7 @@ namespace DragonTrap
         /// </summary>
         public GameObject CreateObject(float x, float y)
         {
-            int gameAmount = 0;
+            int goldAmount = 0;
             GameObject obj = null;
             Point equipIndices = Point.Empty;
             ItemBehavior itemBehavior = null;
@@ -182,15 +182,15 @@ namespace DragonTrap
                 {
                     // With LUCKY SWORD equipped the roll uses only the upper half of the range,
                     // e.g. 10..30 becomes 20..30.
-                    gameAmount = Utility.RandomInt(upperBound - (upperBound - lowerBound) / 2, upperBound);
+                    goldAmount = Utility.RandomInt(upperBound - (upperBound - lowerBound) / 2, upperBound);
                 }
                 else
                 {
-                    gameAmount = Utility.RandomInt(lowerBound, upperBound);
+                    goldAmount = Utility.RandomInt(lowerBound, upperBound);
                 }
                 // Amounts above 20 show as a money bag, but the object still carries the rolled
                 // value.
-                if (gameAmount > 20)
+                if (goldAmount > 20)
                 {
                     obj = ObjectFactory.CreateObjectOfType(ObjectType.MoneyBag);
                 }
@@ -199,7 +199,7 @@ namespace DragonTrap
                     obj = ObjectFactory.CreateObjectOfType(ObjectType.Coin);
                 }
                 itemBehavior = ((ItemBehavior)obj.ObjectBehavior);
-                itemBehavior.Value = gameAmount;
+                itemBehavior.Value = goldAmount;
                 Framework.PlaySound(itemBehavior.DropSound);
             }            
             else

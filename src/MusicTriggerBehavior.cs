@@ -26,10 +26,10 @@ namespace DragonTrap
         /// <summary>
         /// Constructor stores this object.
         /// </summary>
-        /// <param name="o"></param>
-        public MusicTriggerBehavior(GameObject o)
+        /// <param name="thisObject"></param>
+        public MusicTriggerBehavior(GameObject thisObject)
         {
-            this.thisObject = o;
+            this.thisObject = thisObject;
         }
 
         public bool Update(PointF screenPos)

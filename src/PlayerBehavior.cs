@@ -639,8 +639,8 @@ namespace DragonTrap {
                 bounceSpeed = 2;
 
             // Move object back away from colObject...
-            PointF l = thisObject.Location;
-            if (l.X < colObject.Location.X) {
+            PointF location = thisObject.Location;
+            if (location.X < colObject.Location.X) {
                 thisObject.XSpeed.CurrentSpeed = -bounceSpeed;
                 thisObject.XSpeed.TargetSpeed = 0;
             }

@@ -66,9 +66,9 @@ namespace DragonTrap
             }
         }
 
-        public void SetMoneyGenerator(ObjectGenerator g)
+        public void SetMoneyGenerator(ObjectGenerator generator)
         {
-            this.moneyGenerator = g;
+            this.moneyGenerator = generator;
         }
 
         /// <summary>
