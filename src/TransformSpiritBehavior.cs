@@ -148,17 +148,16 @@ namespace DragonTrap
         /// </summary>
         private void DoShoot()
         {
-            // The first shot goes straight up and the others go 2 to each side; the names do not
-            // match the X speeds.
-            Shoot shootLeft = new Shoot(ObjectType.BlueBullet,
-                ObjectFactory.GetEnemyBulletDamage(12, 2), 0, -6, 1.00f, 1, false);
-            Shoot shootRight = new Shoot(ObjectType.BlueBullet,
-                ObjectFactory.GetEnemyBulletDamage(12, 2), -2, -6, 1.00f, 1, false);
+            // The first shot goes straight up and the others go 2 to each side.
             Shoot shootCenter = new Shoot(ObjectType.BlueBullet,
+                ObjectFactory.GetEnemyBulletDamage(12, 2), 0, -6, 1.00f, 1, false);
+            Shoot shootLeft = new Shoot(ObjectType.BlueBullet,
+                ObjectFactory.GetEnemyBulletDamage(12, 2), -2, -6, 1.00f, 1, false);
+            Shoot shootRight = new Shoot(ObjectType.BlueBullet,
                 ObjectFactory.GetEnemyBulletDamage(12, 2), 2, -6, 1.0f, 1, false);
+            shootCenter.DoAction(this.thisObject);
             shootLeft.DoAction(this.thisObject);
             shootRight.DoAction(this.thisObject);
-            shootCenter.DoAction(this.thisObject);
         }
 
         /// <summary>
