@@ -246,8 +246,7 @@ namespace DragonTrap
                     // The pickup icon is a 16x16 cell picked from the equipment type or the item
                     // code, and the hitbox is set to match.
                     obj.DefineAnimation(AnimType.Stopped, new Animation(equipIndices, new Size(16, 16)));
-                    SizeF size = new SizeF(16, 16);
-                    obj.GetAnimation(AnimType.Stopped).HitboxSize = size;
+                    obj.GetAnimation(AnimType.Stopped).HitboxSize = new SizeF(16, 16);
                     
                 }
                     

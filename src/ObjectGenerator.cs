@@ -124,8 +124,7 @@ namespace DragonTrap
                         // chance and bounds are not used.
                         obj = ObjectFactory.CreateObjectOfType(items[itemIndex].Item, spawnColor, Direction.Left, "", 0);
                         // Spawns sit 16 pixels right and down from the generator corner.
-                        PointF loc = new PointF(location.X + 16, location.Y + 16);
-                        obj.Location = loc;
+                        obj.Location = new PointF(location.X + 16, location.Y + 16);
                         FacePlayer act = new FacePlayer();
                         act.DoAction(obj);
                         Game.CurrentMap.AddObject(obj);
