@@ -11,11 +11,11 @@ namespace DragonTrap
         private bool returning;
         private int soundPlayTime = soundPlayDelay;
 
-        public BoomerangBehavior(GameObject thisObject, GameObject player)
+        public BoomerangBehavior(GameObject p_object, GameObject p_player)
         {
             speed = 4;
-            this.thisObject = thisObject;
-            if (player.CurrentDirection == Direction.Right)
+            thisObject = p_object;
+            if (p_player.CurrentDirection == Direction.Right)
             {
                 thisObject.XSpeed.CurrentSpeed = speed;
             }

@@ -43,16 +43,16 @@ namespace DragonTrap
         /// <summary>
         /// Constructor
         /// </summary>
-        /// <param name="thisObject">the bullet</param>
-        /// <param name="duration">frames the bullet stays alive</param>
-        /// <param name="destroyOnHitBackground">wether the bullet ends when hitting the background</param>
-        /// <param name="unblockable">wether the player's shield can block it</param>
-        public BulletBehavior(GameObject thisObject, int duration, bool destroyOnHitBackground, bool unblockable)
+        /// <param name="p_object">the bullet</param>
+        /// <param name="p_duration">frames the bullet stays alive</param>
+        /// <param name="p_destroyOnHitbackground">wether the bullet ends when hitting the background</param>
+        /// <param name="p_unblockable">wether the player's shield can block it</param>
+        public BulletBehavior(GameObject p_object, int p_duration, bool p_destroyOnHitbackground, bool p_unblockable)
         {
-            this.unblockable = unblockable;
-            this.destroyOnHitBackground = destroyOnHitBackground;
-            this.duration = duration;
-            this.thisObject = thisObject;
+            this.unblockable = p_unblockable;
+            this.destroyOnHitBackground = p_destroyOnHitbackground;
+            this.duration = p_duration;
+            this.thisObject = p_object;
             this.motion = new List<GameAction>();
         }
 

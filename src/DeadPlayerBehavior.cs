@@ -16,9 +16,9 @@ namespace DragonTrap
         private GameAction sway;
         private GameObject thisObject;
 
-        public DeadPlayerBehavior(GameObject thisObject, ObjectType type)
+        public DeadPlayerBehavior(GameObject p_thisObject, ObjectType p_type)
         {
-            this.thisObject = thisObject;
+            this.thisObject = p_thisObject;
             // Slow upward drift of -0.5 per frame that the sway does not cancel.
             this.thisObject.YSpeed.SetSpeed(-0.5f);
 

@@ -11,9 +11,9 @@ namespace DragonTrap
 	{
 		private GameObject thisObject;
 	
-		public DemoBehavior(GameObject thisObject)
+		public DemoBehavior(GameObject p_thisObject)
 		{
-			this.thisObject = thisObject;
+			thisObject = p_thisObject;
 		}
 
 		public void Walk(float speed)

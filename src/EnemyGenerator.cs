@@ -17,12 +17,12 @@ namespace DragonTrap
         int range;
         ObjectGenerator generator;
 
-        public EnemyGenerator(ObjectType spawnType, ColorSwaps spawnColor, int delay)
+        public EnemyGenerator(ObjectType p_spawnType, ColorSwaps p_spawnColor, int p_delay)
         {
             type = ObjectType.EnemyGenerator;
-            this.spawnType = spawnType;
-            this.spawnColor = spawnColor;
-            this.delay = delay;
+            spawnType = p_spawnType;
+            spawnColor = p_spawnColor;
+            delay = p_delay;
             range = 150;
             debugTexture = new GameTexture("cursor.bmp", new Size(16, 16), TextureDisposePolicy.DisposeOnSceneChange);
             generator = new ObjectGenerator(new PointF(0, 0), spawnType.ToString(), spawnColor, false, delay);

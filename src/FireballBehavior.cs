@@ -12,10 +12,10 @@ namespace DragonTrap
         /// <summary>
         /// Lives for 20 frames unless it hits an enemy first.
         /// </summary>
-        public FireballBehavior(GameObject thisObject, GameObject player)
+        public FireballBehavior(GameObject p_object, GameObject p_player)
         {
             duration = 20;
-            this.thisObject = thisObject;
+            thisObject = p_object;
             motion = new GameAction[7];
 	        motion[0] = new Move (4, -6);
 	        motion[1] = new Wait (2);

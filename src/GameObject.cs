@@ -113,18 +113,18 @@ namespace DragonTrap
         /// </summary>
         int blinkStatus = 0;
 
-        public GameObject(GameTexture texture, ObjectType type)
+        public GameObject(GameTexture p_texture, ObjectType p_type)
         {
             colorSwap = ColorSwaps.Normal;
 
-            this.type = type;
+            type = p_type;
             
             // Each instance builds its own debug texture, which is used only when drawColRec is
             // set.
             debugTexture = new GameTexture("debug.bmp", new Size(32, 32), 
                 TextureDisposePolicy.DisposeOnSceneChange);
 
-            this.texture = texture;
+            texture = p_texture;
             curAnimIndex = 0;   //always starts with first index by default.
             // Sized to hold one slot per AnimType value used as an index. Slots stay null until
             // DefineAnimation fills them, and any lookup of an empty current slot throws.
@@ -134,16 +134,16 @@ namespace DragonTrap
             ySpeed = new Speed();
 
         }
-        public GameObject(GameTexture texture, ObjectType type, ColorSwaps colorSwap)
+        public GameObject(GameTexture p_texture, ObjectType p_type, ColorSwaps p_colorSwap)
         {
-            this.colorSwap = colorSwap;
+            colorSwap = p_colorSwap;
 
-            this.type = type;
+            type = p_type;
             
             debugTexture = new GameTexture("debug.bmp", new Size(32, 32), 
                 TextureDisposePolicy.DisposeOnSceneChange);
 
-            this.texture = texture;
+            texture = p_texture;
             curAnimIndex = 0;   //always starts with first index by default.
             animations = new Animation[9];
             
@@ -315,9 +315,9 @@ namespace DragonTrap
         {
             return animations[(int)type];
         }
-        public void SetBehavior(Behavior behavior)
+        public void SetBehavior(Behavior p_behavior)
         {
-            this.behavior = behavior;
+            behavior = p_behavior;
         }
         /// <summary>
         /// One tick runs in a fixed order. The object culls itself when off screen, updates the

@@ -39,10 +39,10 @@ namespace DragonTrap
         /// Constructs a new onject with the default values (basic item)
         /// If bounce strength is -1, the object will hover perfectly still!
         /// </summary>
-        public ItemBehavior(GameObject thisObject, int bounceStrength, int duration)
+        public ItemBehavior(GameObject p_object, int p_bounceStrength, int duration)
         {
-            this.thisObject = thisObject;
-            this.bounceStrength = bounceStrength;
+            thisObject = p_object;
+            bounceStrength = p_bounceStrength;
             timeRemaining = duration;
         }
 

@@ -132,31 +132,31 @@ namespace DragonTrap
         /// Empty means not an equipment drop; CreateObject and ToString test this.
         /// </summary>
         string equipmentString = "";
-        public ItemDropProfile(string equipString, bool freeze)
+        public ItemDropProfile(string p_equipString, bool p_freeze)
         {
-            equipmentString = equipString;
+            equipmentString = p_equipString;
             item = ObjectType.ItemPickup;
             chance = 100;
             upperBound = 0;
             lowerBound = 0;
-            freezeOnAppear = freeze;
+            freezeOnAppear = p_freeze;
         }
 
-        public ItemDropProfile(ObjectType item, int chance, int lower, int upper)
+        public ItemDropProfile(ObjectType p_item, int p_chance, int p_lower, int p_upper)
         {
-            this.item = item;
-            this.chance = chance;
-            lowerBound = lower;
-            upperBound = upper;
+            item = p_item;
+            chance = p_chance;
+            lowerBound = p_lower;
+            upperBound = p_upper;
             freezeOnAppear = false;
         }
         /// <summary>
         /// Bounds stay 0 here, so these entries never take a random value.
         /// </summary>
-        public ItemDropProfile(ObjectType item, bool freeze)
+        public ItemDropProfile(ObjectType p_item, bool p_freeze)
         {
-            this.item = item;
-            freezeOnAppear = freeze;
+            item = p_item;
+            freezeOnAppear = p_freeze;
             chance = 100;
         }
 

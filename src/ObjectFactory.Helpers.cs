@@ -10,10 +10,10 @@ namespace DragonTrap
 		/// Records the raw drop string on the behaviour, then adds each parsed drop profile in
 		/// order; null entries from the parse are skipped rather than passed to AddItemDrop.
 		/// </summary>
-		public static void AddItemDrops(EnemyBehavior behavior, String items)
+		public static void AddItemDrops(EnemyBehavior behavior, String p_items)
 		{
-			behavior.ItemDropsGeneratingString = items;
-			ItemDropProfile[] drops = ItemDropProfile.GroupFromString(items);
+			behavior.ItemDropsGeneratingString = p_items;
+			ItemDropProfile[] drops = ItemDropProfile.GroupFromString(p_items);
 			foreach (ItemDropProfile drop in drops)
 			{
 				if (drop != null)

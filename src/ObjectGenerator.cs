@@ -56,30 +56,30 @@ namespace DragonTrap
                 location.Y = value;
             }
         }
-        public ObjectGenerator(PointF location, string items, ColorSwaps spawnColor, bool finiteSupply, int delay)
+        public ObjectGenerator(PointF p_loc, string p_items, ColorSwaps p_spawnColor, bool p_finiteSupply, int p_delay)
         {
-            Init(location, new string[] { items }, spawnColor, finiteSupply, delay);
+            Init(p_loc, new string[] { p_items }, p_spawnColor, p_finiteSupply, p_delay);
         }
-        public ObjectGenerator(PointF location, string[] items, ColorSwaps spawnColor, bool finiteSupply, int delay)
+        public ObjectGenerator(PointF p_loc, string[] p_items, ColorSwaps p_spawnColor, bool p_finiteSupply, int p_delay)
         {
-            Init(location, items, spawnColor, finiteSupply, delay);
+            Init(p_loc, p_items, p_spawnColor, p_finiteSupply, p_delay);
         }
 
-        private void Init(PointF location, string[] items, ColorSwaps spawnColor, bool finiteSupply, int delay)
+        private void Init(PointF p_loc, string[] p_items, ColorSwaps p_spawnColor, bool p_finiteSupply, int p_delay)
         {
-            this.finiteSupply = finiteSupply;
-            this.delay = delay;
+            finiteSupply = p_finiteSupply;
+            delay = p_delay;
 
             delayMax = delay;
-            this.location = new PointF(location.X, location.Y);
-            this.spawnColor = spawnColor;
-            this.items = new List<ItemDropProfile>();
+            location = new PointF(p_loc.X, p_loc.Y);
+            spawnColor = p_spawnColor;
+            items = new List<ItemDropProfile>();
 
-            foreach (string itemName in items)
+            foreach (string itemName in p_items)
             {
                 // An entry for "none" is stored as null.
                 if (!itemName.Equals(""))
-                    this.items.Add(ItemDropProfile.FromString(itemName));
+                    items.Add(ItemDropProfile.FromString(itemName));
             }
         }
         public void SetActivated(bool value)
@@ -153,10 +153,10 @@ namespace DragonTrap
             return true;
         }
 
-        public void SetSpawnSpeeds(Speed xSpeed, Speed ySpeed)
+        public void SetSpawnSpeeds(Speed p_xspeed, Speed p_yspeed)
         {
-            spawnSpeedX = xSpeed;
-            spawnSpeedY = ySpeed;
+            spawnSpeedX = p_xspeed;
+            spawnSpeedY = p_yspeed;
         }
     }
 }

@@ -40,11 +40,11 @@ namespace DragonTrap {
         /// The type decides only whether ducking is allowed; types not listed in the switch leave
         /// canDuck false.
         /// </summary>
-        public PlayerBehavior(GameObject thisObject, ObjectType t) {
+        public PlayerBehavior(GameObject p_object, ObjectType t) {
             // Start the lava damage timer paused (since in Normal physics)
             lavaDamageTimer.Timer = -1;
 
-            this.thisObject = thisObject;
+            thisObject = p_object;
             // Set to None first so the SetPhysics call below always sees a different mode and
             // applies its speeds, even though the field initializer is Flying.
             currentPhysics = Physics.None;

@@ -13,12 +13,12 @@ namespace DragonTrap
         /// Lasts 260 frames and launches upward at -4, moving horizontally in the player's facing
         /// direction.
         /// </summary>
-        public TornadoBehavior(GameObject thisObject, GameObject player)
+        public TornadoBehavior(GameObject p_object, GameObject p_player)
         {
             duration = 260;
             speed = 3;
-            this.thisObject = thisObject;
-            if (player.CurrentDirection == Direction.Right)
+            thisObject = p_object;
+            if (p_player.CurrentDirection == Direction.Right)
             {
                 thisObject.XSpeed.SetSpeed(speed);
             }

@@ -34,10 +34,10 @@ namespace DragonTrap
         /// <summary>
         /// Constructor
         /// </summary>
-        /// <param name="thisObject">the block</param>
-        public TransformBlockBehavior(GameObject thisObject)
+        /// <param name="p_thisObject">the block</param>
+        public TransformBlockBehavior(GameObject p_thisObject)
         {
-            this.thisObject = thisObject;
+            this.thisObject = p_thisObject;
             this.nextTransform = GameEngine.Game.GetPlayerStats().CurrentTransform;
             // Starts one form past the player's current form, so the first touch changes his form.
             this.IncrementTransform();

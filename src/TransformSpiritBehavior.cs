@@ -34,13 +34,13 @@ namespace DragonTrap
         /// <summary>
         /// Constructor
         /// </summary>
-        /// <param name="thisObject"></param>
-        /// <param name="transformType"></param>
-        public TransformSpiritBehavior(GameObject thisObject, ObjectType transformType)
+        /// <param name="p_thisObject"></param>
+        /// <param name="p_transform"></param>
+        public TransformSpiritBehavior(GameObject p_thisObject, ObjectType p_transform)
         {
-            this.transform = transformType;
-            this.thisObject = thisObject;
-            if (transformType == ObjectType.Fox)
+            this.transform = p_transform;
+            this.thisObject = p_thisObject;
+            if (p_transform == ObjectType.Fox)
             {
                 // The Fox spirit gives back the player's latest transform and sends him to town.
                 this.transform = GameEngine.Game.GetPlayerStats().LatestTransform;
@@ -49,7 +49,7 @@ namespace DragonTrap
             else
             {
                 // Hawk is the last form: a spirit past it gives Hawk again.
-                if (transformType > ObjectType.Hawk)
+                if (p_transform > ObjectType.Hawk)
                 {
                     this.transform = ObjectType.Hawk;
                 }
