@@ -170,7 +170,7 @@ namespace DragonTrap
         /// </summary>
         public GameObject CreateObject(float x, float y)
         {
-            int gameAmount = 0;
+            int goldAmount = 0;
             GameObject obj = null;
             Point equipIndices = Point.Empty;
             ItemBehavior itemBehavior = null;
@@ -182,15 +182,15 @@ namespace DragonTrap
                 {
                     // With LUCKY SWORD equipped the roll uses only the upper half of the range,
                     // e.g. 10..30 becomes 20..30.
-                    gameAmount = Utility.RandomInt(upperBound - (upperBound - lowerBound) / 2, upperBound);
+                    goldAmount = Utility.RandomInt(upperBound - (upperBound - lowerBound) / 2, upperBound);
                 }
                 else
                 {
-                    gameAmount = Utility.RandomInt(lowerBound, upperBound);
+                    goldAmount = Utility.RandomInt(lowerBound, upperBound);
                 }
                 // Amounts above 20 show as a money bag, but the object still carries the rolled
                 // value.
-                if (gameAmount > 20)
+                if (goldAmount > 20)
                 {
                     obj = ObjectFactory.CreateObjectOfType(ObjectType.MoneyBag);
                 }
@@ -198,14 +198,14 @@ namespace DragonTrap
                 {
                     obj = ObjectFactory.CreateObjectOfType(ObjectType.Coin);
                 }
-                itemBehavior = ((ItemBehavior)((GameObject)obj).ObjectBehavior);
-                itemBehavior.Value = gameAmount;
+                itemBehavior = ((ItemBehavior)obj.ObjectBehavior);
+                itemBehavior.Value = goldAmount;
                 Framework.PlaySound(itemBehavior.DropSound);
             }            
             else
             {
                 obj = ObjectFactory.CreateObjectOfType(item);
-                itemBehavior = ((ItemBehavior)((GameObject)obj).ObjectBehavior);
+                itemBehavior = ((ItemBehavior)obj.ObjectBehavior);
                 if ( item == ObjectType.ExtraHeart)
                 {
                     // At 8 hearts no extra heart is made; the object from the factory is not added
@@ -246,8 +246,7 @@ namespace DragonTrap
                     // The pickup icon is a 16x16 cell picked from the equipment type or the item
                     // code, and the hitbox is set to match.
                     obj.DefineAnimation(AnimType.Stopped, new Animation(equipIndices, new Size(16, 16)));
-                    SizeF size = new SizeF(16, 16);
-                    obj.GetAnimation(AnimType.Stopped).HitboxSize = size;
+                    obj.GetAnimation(AnimType.Stopped).HitboxSize = new SizeF(16, 16);
                     
                 }
                     
