@@ -151,33 +151,33 @@ namespace DragonTrap
         /// <summary>
         /// Adds a possible item drop
         /// </summary>
-        public void AddItemDrop(ItemDropProfile idp)
+        public void AddItemDrop(ItemDropProfile drop)
         {
-            itemDrops.Add(idp);
+            itemDrops.Add(drop);
         }
 
         /// <summary>
         /// Adds an action to the queue that will be triggered when the player is near.
         /// </summary>
-        public void AddNearAction(GameAction a)
+        public void AddNearAction(GameAction action)
         {
-            nearEventResponse.AddAction(a);
+            nearEventResponse.AddAction(action);
         }
 
         /// <summary>
         /// Adds an action to the queue that will be triggered when the player is far away.
         /// </summary>
-        public void AddFarAction(GameAction a)
+        public void AddFarAction(GameAction action)
         {
-            farEventResponse.AddAction(a);
+            farEventResponse.AddAction(action);
         }
 
         /// <summary>
         /// Adds an action to the queue that will be triggered when the object is hit by the player.
         /// </summary>
-        public void AddHitAction(GameAction a)
+        public void AddHitAction(GameAction action)
         {
-            hitEventResponse.AddAction(a);
+            hitEventResponse.AddAction(action);
         }
 
         /// <summary>
@@ -185,18 +185,18 @@ namespace DragonTrap
         /// The object will try to stay in the near state when this happens unless it is moving
         /// away from the player.
         /// </summary>
-        public void AddHitWallAction(GameAction a)
+        public void AddHitWallAction(GameAction action)
         {
-            hitWallEventResponse.AddAction(a);
+            hitWallEventResponse.AddAction(action);
         }
 
         /// <summary>
         /// Adds an action to the queue that will be triggered when the object is attacked by the player,
         /// but only if it is near.
         /// </summary>
-        public void AddPlayerAttackAction(GameAction a)
+        public void AddPlayerAttackAction(GameAction action)
         {
-            this.playerAttackEventResponse.AddAction(a);
+            this.playerAttackEventResponse.AddAction(action);
         }
 
         /// <summary>
@@ -216,8 +216,8 @@ namespace DragonTrap
                 //It does not face the player while the object is waiting to activate.
                 if (fpBehavior == FacePlayerBehavior.FaceWhenCreated)
                 {
-                    FacePlayer player2 = new FacePlayer();
-                    player2.DoAction(thisObject);
+                    FacePlayer facePlayer = new FacePlayer();
+                    facePlayer.DoAction(thisObject);
                 }
                 return true; //Not visible yet
             }
@@ -241,15 +241,15 @@ namespace DragonTrap
             {
                 if (Math.Abs(yDist) > 150 || Math.Abs(xDist) > 200)
                 {
-                    FacePlayer player2 = new FacePlayer();
-                    player2.DoAction(thisObject);
+                    FacePlayer facePlayer = new FacePlayer();
+                    facePlayer.DoAction(thisObject);
                 }
             }
             else if (fpBehavior == FacePlayerBehavior.AlwaysFace && hitPoints > 0)
             {
                 //Dying enemies shouldn't face the player
-                FacePlayer player2 = new FacePlayer();
-                player2.DoAction(thisObject);
+                FacePlayer facePlayer = new FacePlayer();
+                facePlayer.DoAction(thisObject);
             }
 
             //Damage the enemy if the player attacked him
@@ -304,8 +304,8 @@ namespace DragonTrap
                 {
                     if (!this.thisObject.IsBlinking && hitPoints > 0)
                     {
-                        RectangleF p = player.GetCollisionRectangle();
-                        if (p.IntersectsWith(thisObject.GetCollisionRectangle()))
+                        RectangleF playerRectangle = player.GetCollisionRectangle();
+                        if (playerRectangle.IntersectsWith(thisObject.GetCollisionRectangle()))
                         {
                             player.ObjectBehavior.HandleHit(thisObject);
                         }
@@ -439,9 +439,8 @@ namespace DragonTrap
                         //Spawn the spirit that will transform and replace the defeated enemy
                         GameObject spirit = ObjectFactory.CreateObjectOfType(ObjectType.TransformSpirit,
                                                 ColorSwaps.Normal, Direction.Right, "", 0);
-                        PointF d = thisObject.Location;
                         // The spirit and the money appear 48 pixels above the boss.
-                        PointF moneyLoc = new PointF(d.X, thisObject.Location.Y - 48);
+                        PointF moneyLoc = new PointF(thisObject.Location.X, thisObject.Location.Y - 48);
                         spirit.Location = moneyLoc;
                         spirit.Solid = false;
                         TransformSpiritBehavior spiritBehavior = (TransformSpiritBehavior)spirit.ObjectBehavior;
@@ -515,7 +514,7 @@ namespace DragonTrap
                         if (thisObject.CurrentDirection == Direction.Left)
                             activate = (xDist > 16) && (xDist <= attackDistance);
                         else if( thisObject.CurrentDirection == Direction.Right)
-                            activate = (xDist < -16) && ((((float)-1) * xDist) <= attackDistance);
+                            activate = (xDist < -16) && ((-1 * xDist) <= attackDistance);
                         break;
                 }
             }
@@ -551,12 +550,12 @@ namespace DragonTrap
         /// </summary>
         private void DropItem()
         {
-            int val = 0;
-            val = Utility.RandomInt(1, 100); //The total chances are added up for each drop item, and the number needs to be between 1-100
+            int roll = 0;
+            roll = Utility.RandomInt(1, 100); //The total chances are added up for each drop item, and the number needs to be between 1-100
 
             for (int n = 0; n < this.itemDrops.Count; n++)
             {
-                if (val <= this.itemDrops[n].Chance)
+                if (roll <= this.itemDrops[n].Chance)
                 {
                     this.itemDrops[n].CreateObject(thisObject.Location);
                     return;
@@ -568,8 +567,8 @@ namespace DragonTrap
         {
             if (this.thisObject.StopsAtLedges)
             {
-                Reverse ra = new Reverse();
-                ra.DoAction(thisObject);
+                Reverse reverse = new Reverse();
+                reverse.DoAction(thisObject);
             }
         }
 
@@ -585,8 +584,8 @@ namespace DragonTrap
             int dmg = colObject.AttackDamage;
             // One roll in four adds a quarter, using integer division: 10 becomes 12, but 3 stays
             // 3.
-            int val = Utility.RandomInt(1, 4);
-            if (val == 4)
+            int roll = Utility.RandomInt(1, 4);
+            if (roll == 4)
             {
                 dmg += dmg / 4; //Critical hit!
             }
