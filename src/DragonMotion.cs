@@ -53,7 +53,7 @@ namespace DragonTrap
 				{
 					phase = 1;
 					shotsLeft = 15;
-					((GameAction)new FacePlayer()).DoAction(o);
+					new FacePlayer().DoAction(o);
 				}
 				
 				break;
@@ -201,8 +201,8 @@ namespace DragonTrap
 					state = 1;
 					o.YSpeed.SetSpeed(0);
 
-					((GameAction)new FacePlayer()).DoAction(o);
-					((GameAction)new Move(hSpeed, 0)).DoAction(o);
+					new FacePlayer().DoAction(o);
+					new Move(hSpeed, 0).DoAction(o);
 
 					// A fresh countdown of 180 to 400 frames sets how long the boss paces before
 					// rising.
@@ -230,7 +230,7 @@ namespace DragonTrap
 
 				if (timer.Update())
 				{
-					((GameAction)new FacePlayer()).DoAction(o);
+					new FacePlayer().DoAction(o);
 					state = 2;
 				}
 
@@ -272,7 +272,7 @@ namespace DragonTrap
 
 			case 4: //Shoot random
 				o.Y = hiPos;
-				((GameAction)new Move(0.2f,0)).DoAction(o);
+				new Move(0.2f,0).DoAction(o);
 				o.CurrentAnimation = AnimType.Attacking;
 
 				// shotTimer was built with true and is restarted by hand after each completed
@@ -344,14 +344,14 @@ namespace DragonTrap
 		{
 			if (state > 2 && animationTimer.Update())
 			{
-				int r = Utility.RandomInt(1,3);
+				int roll = Utility.RandomInt(1,3);
 				// Two of the three rolls choose Stopped2, so Stopped comes up about a third of the
 				// time.
-				if (r == 1)
+				if (roll == 1)
 					o.CurrentAnimation = AnimType.Stopped;
-				if (r == 2)
+				if (roll == 2)
 					o.CurrentAnimation = AnimType.Stopped2;
-				if (r == 3)
+				if (roll == 3)
 					o.CurrentAnimation = AnimType.Stopped2;
 
 				animationTimer.Timer = Utility.RandomInt(60,180);
@@ -364,7 +364,7 @@ namespace DragonTrap
 					if (timer.Update())
 					{
 						state = 1;
-						((GameAction)new FacePlayer()).DoAction(o);
+						new FacePlayer().DoAction(o);
 					}
 					break;
 				case 1: //Set up 
@@ -412,10 +412,10 @@ namespace DragonTrap
 					o.YSpeed.SetSpeed(0);
 					
 					//	Player in air and within 50 pixels speed up time before decision
-					GameObject p = GameEngine.Game.GetPlayer();
+					GameObject player = GameEngine.Game.GetPlayer();
 					// Five extra frames come off the timer each frame, clamped at zero. A nearby
 					// airborne player makes the boss decide within a few frames.
-					if (!p.IsOnGround && Math.Abs(o.X-GameEngine.Game.GetPlayer().X) < 50)
+					if (!player.IsOnGround && Math.Abs(o.X-GameEngine.Game.GetPlayer().X) < 50)
 					{
 						timer.Timer-=5;
 						if (timer.Timer < 0)
@@ -428,13 +428,13 @@ namespace DragonTrap
 						if (Utility.RandomInt(1,3) == 1)
 						{
 							state = 1;
-							((GameAction)fp).DoAction(o);
+							facePlayer.DoAction(o);
 						}
 						else
 						{
 							timer.Timer = 60;
 							state = 5;
-							((GameAction)new Move(1,0)).DoAction(o);
+							new Move(1,0).DoAction(o);
 							o.YSpeed.SetSpeed(-4);
 						}
 					}
@@ -452,7 +452,7 @@ namespace DragonTrap
 
 						timer.Timer = Utility.RandomInt(10,40);
 						o.XSpeed.SetSpeed(0);
-						((GameAction)fp).DoAction(o);
+						facePlayer.DoAction(o);
 						
 					}
 					break;
@@ -471,7 +471,7 @@ namespace DragonTrap
 		private Shoot shootAct;
 		private CountDown timer = new CountDown(30,false);
 		private CountDown animationTimer = new CountDown (60, false);
-		private FacePlayer fp = new FacePlayer ();
+		private FacePlayer facePlayer = new FacePlayer ();
 	}
 
 	class DaiymoDragonMotion : GameAction
@@ -543,19 +543,19 @@ namespace DragonTrap
 			swordSpark.Visible = false;
 			
 			//Check for player sword hit
-			GameObject p = GameEngine.Game.GetPlayer();
+			GameObject player = GameEngine.Game.GetPlayer();
 			// The sword is a separate object with BlankBehavior, so its contact damage to the
 			// player is checked here by hand every frame.
-			if (p.GetCollisionRectangle().IntersectsWith(sword.GetCollisionRectangle()))
-				p.ObjectBehavior.HandleHit(sword);
+			if (player.GetCollisionRectangle().IntersectsWith(sword.GetCollisionRectangle()))
+				player.ObjectBehavior.HandleHit(sword);
 
 			switch (state)
 			{
 				case -1:
 					wasHit = true;
-					// The check uses o.X - p.X and is not absolute, so it assumes the player is to
+					// The check uses o.X - player.X and is not absolute, so it assumes the player is to
 					// the left of the boss.
-					if (o.X - p.X < 90)
+					if (o.X - player.X < 90)
 						SetState(o,2);
 					else
 						SetState(o,1);
@@ -591,7 +591,7 @@ namespace DragonTrap
 					sword.X = o.X - 16;
 					sword.Y = o.Y - 40;
 
-					if (o.X - p.X < 50)
+					if (o.X - player.X < 50)
 						SetState(o,2);
 
 					// wasHit is cleared every frame here and when a swing ends. It stays true only
@@ -724,16 +724,16 @@ namespace DragonTrap
 		private void DoShoot (GameObject o)
 		{
 			//make a new one for each
-			GameObject first;
+			GameObject orb;
 
-			//first
+			//orb
 			foreach(Move m in bulletMotion)
 			{
-				first = ObjectFactory.CreateObjectOfType(ObjectType.Orb);
-				first.AttackDamage = ObjectFactory.GetEnemyBulletDamage(7,2);
-				first.Location = sword.GetProjectileSpawnLocation (new SizeF(16,16));
-				GameEngine.Game.CurrentMap.AddObject(first);
-				m.DoAction(first);
+				orb = ObjectFactory.CreateObjectOfType(ObjectType.Orb);
+				orb.AttackDamage = ObjectFactory.GetEnemyBulletDamage(7,2);
+				orb.Location = sword.GetProjectileSpawnLocation (new SizeF(16,16));
+				GameEngine.Game.CurrentMap.AddObject(orb);
+				m.DoAction(orb);
 			}
 
 		}
@@ -1015,8 +1015,8 @@ namespace DragonTrap
 				{
 					o.XSpeed.SetSpeed (0);
 					o.YSpeed.SetSpeed (0);
-					((GameAction)new Move (speed, 0)).DoAction(o);
-					((GameAction)new Reverse()).DoAction(o);
+					new Move (speed, 0).DoAction(o);
+					new Reverse().DoAction(o);
 				}
 			}
 
@@ -1032,7 +1032,7 @@ namespace DragonTrap
 				o.RepositionObject (new PointF (randomPos, 340));
 				o.XSpeed.SetSpeed (0);
 				o.YSpeed.SetSpeed (-speed);
-				((GameAction)new FacePlayer()).DoAction(o);
+				new FacePlayer().DoAction(o);
 				return true;
 			}
 			
@@ -1085,11 +1085,9 @@ namespace DragonTrap
 			if (duration == -1)
 				duration = Utility.RandomInt(60,180);
 
-			PointF pos = o.Location;
-
 			// Going past a bound forces the timer to expire on this frame, so the direction choice
 			// happens at once.
-			if (pos.X < leftBound)
+			if (o.Location.X < leftBound)
 			{
 				movingLeft = true;
 				timer.Timer = 0;
@@ -1107,12 +1105,12 @@ namespace DragonTrap
 				if (movingLeft && o.X < midBound)
 				{
 					movingLeft = !movingLeft;
-					((GameAction)moveRightAct).DoAction(o);
+					moveRightAct.DoAction(o);
 				}
 				else if (o.X > midBound)
 				{
 					movingLeft = true;
-					((GameAction)moveLeftAct).DoAction(o);
+					moveLeftAct.DoAction(o);
 				}
 
 				timer.Max = Utility.RandomInt(30,180);
@@ -1198,12 +1196,12 @@ namespace DragonTrap
             }
             else
             {
-                GameObject p = GameEngine.Game.GetPlayer();
-                if (p.CurAnimHitType == AnimHitType.Sword)
+                GameObject player = GameEngine.Game.GetPlayer();
+                if (player.CurAnimHitType == AnimHitType.Sword)
                 {
-                    if (spirit.GetCollisionRectangle().IntersectsWith(p.GetShieldSwordRectangle()))
+                    if (spirit.GetCollisionRectangle().IntersectsWith(player.GetShieldSwordRectangle()))
                     {
-                        o.ObjectBehavior.HandleHit(p);
+                        o.ObjectBehavior.HandleHit(player);
                         if (spirit.X > 300)
                             spirit.X = 50;
                         else
@@ -1213,7 +1211,7 @@ namespace DragonTrap
             }
 
 
-            float x = GameEngine.Game.GetPlayer().X;
+            float playerX = GameEngine.Game.GetPlayer().X;
             switch (state)
             {
                 // State 0 only passes on to state 1. SetState(0) re-rolls the shot count and
@@ -1259,7 +1257,7 @@ namespace DragonTrap
                     // pixels gets the breath attack; otherwise it throws a single fireball.
                     if (shotCountdown <= 0)
                     {
-                        if (Math.Abs(o.X - x) < 80)
+                        if (Math.Abs(o.X - playerX) < 80)
                             SetState(o, 3);
                         else
                             SetState(o, 2);
@@ -1270,12 +1268,12 @@ namespace DragonTrap
                     }
 
 
-                    if (o.X > x)
+                    if (o.X > playerX)
                     {
                         speed = -2;
                         SetState(o, 1);
                     }
-                    else if (o.X < x)
+                    else if (o.X < playerX)
                     {
                         speed = 2;
                         SetState(o, 1);
