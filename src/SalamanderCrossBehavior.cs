@@ -39,60 +39,60 @@ namespace DragonTrap
         /// Builds a still sprite of one form from a fixed frame. A type outside the five cases
         /// leaves texture null and the size 0.
         /// </summary>
-        private GameObject CreateForm(ObjectType t)
+        private GameObject CreateForm(ObjectType formType)
         {
             GameTexture texture = null;
             int frame = 0;
-            Size s = new Size(0, 0);
-            switch (t)
+            Size size = new Size(0, 0);
+            switch (formType)
             {
                 case ObjectType.Lizard:
                     texture = new GameTexture("lizardman.bmp", new Size(32, 32), TextureDisposePolicy.DisposeOnTileChange);
                     frame = 6;
-                    s = new Size(32, 32);
+                    size = new Size(32, 32);
                     break;
                 case ObjectType.Mouse:
                     texture = new GameTexture("mouseman.bmp", new Size(32, 32), TextureDisposePolicy.DisposeOnTileChange);
                     frame = 4;
-                    s = new Size(32, 32);
+                    size = new Size(32, 32);
                     break;
                 case ObjectType.Piranha:
                     texture = new GameTexture("piranhaman.bmp", new Size(32, 32), TextureDisposePolicy.DisposeOnTileChange);
                     frame = 6;
-                    s = new Size(32, 32);
+                    size = new Size(32, 32);
                     break;
                 case ObjectType.Tiger:
                     texture = new GameTexture("tigerman.bmp", new Size(32, 64), TextureDisposePolicy.DisposeOnTileChange);
                     frame = 7;
-                    s = new Size(32, 64);
+                    size = new Size(32, 64);
                     break;
                 case ObjectType.Hawk:
                     texture = new GameTexture("hawkman.bmp", new Size(32, 32), TextureDisposePolicy.DisposeOnTileChange);
                     frame = 5;
-                    s = new Size(32, 32);
+                    size = new Size(32, 32);
                     break;
             }
-            GameObject ob = new GameObject(texture, t);
+            GameObject form = new GameObject(texture, formType);
 
-            ob.DefineAnimation(AnimType.Stopped, new Animation(new Point(frame, 0), s));
+            form.DefineAnimation(AnimType.Stopped, new Animation(new Point(frame, 0), size));
             // The DestroyIFFar flag lets the burst sprites remove themselves when far away;
             // nothing else here frees them.
-            ob.DestroyIFFar = true;
-            ob.StopsAtBoundries = false;
-            ob.StopsAtSides = false;
-            ob.SetBehavior(new BlankBehavior());
+            form.DestroyIFFar = true;
+            form.StopsAtBoundries = false;
+            form.StopsAtSides = false;
+            form.SetBehavior(new BlankBehavior());
 
-            GameEngine.Game.CurrentMap.AddObject(ob);
-            return ob;
+            GameEngine.Game.CurrentMap.AddObject(form);
+            return form;
         }
 
-        private void CreateFormStar(ObjectType t)
+        private void CreateFormStar(ObjectType formType)
         {
             // The same form is spawned eight times at the cross and sent out along the eight
             // compass directions.
             for (int i = 0; i < 8; i++)
             {
-                forms[i] = CreateForm(t);
+                forms[i] = CreateForm(formType);
                 this.forms[i].Blink(600);
                 forms[i].Location = new PointF(thisObject.X, thisObject.Y);
             }
@@ -106,11 +106,11 @@ namespace DragonTrap
             SetSpeedFromDirection(forms[7], Direction.UpLeft, true);
         }
 
-        private void SetSpeedFromDirection(GameObject o, Direction d, bool comeBack)
+        private void SetSpeedFromDirection(GameObject o, Direction direction, bool comeBack)
         {
             float spd = 4f;
             float acc = .5f;
-            switch (d)
+            switch (direction)
             {
                 case Direction.Up:
                     o.XSpeed.CurrentSpeed = 0f;
@@ -180,40 +180,39 @@ namespace DragonTrap
 
         private void ShootStar()
         {
-            GameObject ob = ObjectFactory.CreateObjectOfType(ObjectType.BossDieStar);
+            GameObject star = ObjectFactory.CreateObjectOfType(ObjectType.BossDieStar);
             // Stars start 16 above the player's Y and take one of eight random directions.
-            ob.Location = new PointF(GameEngine.Game.GetPlayer().X, GameEngine.Game.GetPlayer().Y - 16);
-            Direction d = Direction.Up;
-            int num = Utility.RandomInt(1, 8);
-            switch (num)
+            star.Location = new PointF(GameEngine.Game.GetPlayer().X, GameEngine.Game.GetPlayer().Y - 16);
+            Direction direction = Direction.Up;
+            switch (Utility.RandomInt(1, 8))
             {
                 case 1:
-                    d = Direction.Up;
+                    direction = Direction.Up;
                     break;
                 case 2:
-                    d = Direction.UpLeft;
+                    direction = Direction.UpLeft;
                     break;
                 case 3:
-                    d = Direction.Left;
+                    direction = Direction.Left;
                     break;
                 case 4:
-                    d = Direction.DownLeft;
+                    direction = Direction.DownLeft;
                     break;
                 case 5:
-                    d = Direction.Down;
+                    direction = Direction.Down;
                     break;
                 case 6:
-                    d = Direction.DownRight;
+                    direction = Direction.DownRight;
                     break;
                 case 7:
-                    d = Direction.Right;
+                    direction = Direction.Right;
                     break;
                 case 8:
-                    d = Direction.UpRight;
+                    direction = Direction.UpRight;
                     break;
             }
-            SetSpeedFromDirection(ob, d, false);
-            GameEngine.Game.CurrentMap.AddObject(ob);
+            SetSpeedFromDirection(star, direction, false);
+            GameEngine.Game.CurrentMap.AddObject(star);
         }
 
         public bool Update(PointF screenPos)
