@@ -56,8 +56,8 @@ namespace DragonTrap
                     // solid, so they can only react once nothing supports them.
                     if (trigger != FallingBlockTrigger.PlayerHit)
                     {
-                        Point prevTile = collisionMap.GetTile(TileLayer.Fore, tilePoint.X, tilePoint.Y + 1);
-                        if (!prevTile.Equals(new Point(0, 0)))
+                        Point tileBelow = collisionMap.GetTile(TileLayer.Fore, tilePoint.X, tilePoint.Y + 1);
+                        if (!tileBelow.Equals(new Point(0, 0)))
                             return true;
                     }
 
@@ -152,11 +152,11 @@ namespace DragonTrap
         /// </summary>
         private void DropBlock(TileMap collisionMap)
         {
-            Point prevTile = collisionMap.GetTile(TileLayer.Fore, tilePoint.X, tilePoint.Y);
-            while (prevTile.Equals(new Point(0, 0)))
+            Point tile = collisionMap.GetTile(TileLayer.Fore, tilePoint.X, tilePoint.Y);
+            while (tile.Equals(new Point(0, 0)))
             {
                 tilePoint.Y += 1;
-                prevTile = collisionMap.GetTile(TileLayer.Fore, tilePoint.X, tilePoint.Y);
+                tile = collisionMap.GetTile(TileLayer.Fore, tilePoint.X, tilePoint.Y);
             }
 
             collisionMap.SetTile(TileLayer.Fore, tilePoint.X, tilePoint.Y-1, new Point(3, 0));
@@ -244,19 +244,19 @@ namespace DragonTrap
 
         public bool IsInScreenBounds(PointF screenPos)
         {
-            // The name is inverted: the flag becomes true when the point lies more than 100 pixels
-            // outside any screen edge, and the result is its negation.
-            bool isIn = false;
+            // The flag becomes true when the point lies more than 100 pixels outside any screen
+            // edge, and the result is its negation.
+            bool isOut = false;
             if (location.X < screenPos.X - 100)
-                isIn = true;
+                isOut = true;
             else if (location.X > screenPos.X + GameEngine.ScreenWidth + 100)
-                isIn = true;
+                isOut = true;
             else if (location.Y < screenPos.Y - 100)
-                isIn = true;
+                isOut = true;
             else if (location.Y > screenPos.Y + GameEngine.ScreenHeight + 100)
-                isIn = true;
+                isOut = true;
 
-            return !isIn;
+            return !isOut;
         }
     }
 }

@@ -105,9 +105,9 @@ namespace DragonTrap
         /// </summary>
         public string GenerateKey()
         {
-            string fmt = mapName + ",";
-            fmt += id;
-            return fmt.ToUpper();
+            string key = mapName + ",";
+            key += id;
+            return key.ToUpper();
         }
 
     }
