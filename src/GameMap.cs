@@ -145,8 +145,8 @@ namespace DragonTrap
 					// set the player boost
 					if ((curDoor.TypeOfDoor == DoorType.PlayerStart) && (curDoor.DestinationDoor > 0) )
 					{
-						PlayerBehavior pb = (PlayerBehavior)player.ObjectBehavior;
-						pb.Boost();
+						PlayerBehavior playerBehavior = (PlayerBehavior)player.ObjectBehavior;
+						playerBehavior.Boost();
 					}
 				}
 			}
@@ -167,9 +167,7 @@ namespace DragonTrap
 			// This constructor ignores whether the map loaded.
 			SetupScene( mapFile );
 
-			Direction direction = enterDir;
-
-			switch( direction )
+			switch( enterDir )
 			{
 				case( Direction.Left ):
 					startPoint.Y = position;
@@ -177,8 +175,7 @@ namespace DragonTrap
 					break;
 				case( Direction.Right ):
 					startPoint.Y = position;
-					Size mSize = tileMap.MapSize;
-					startPoint.X = mSize.Width * TileSize.Width - offset;
+					startPoint.X = tileMap.MapSize.Width * TileSize.Width - offset;
 					break;
 				case( Direction.Up ):
 					startPoint.X = position;
@@ -328,7 +325,7 @@ namespace DragonTrap
 				pBlock.Location = new PointF( screenPos.X + GameEngine.ScreenWidth / 2, screenPos.Y +
 					( GameEngine.ScreenHeight / 2 ) );
 				pBlock.Update( tileMap, screenPos, true );
-				return pBlock as BaseObject;
+				return pBlock;
 			}
 			if( type == ObjectType.FallingBlock )
 			{
@@ -350,7 +347,7 @@ namespace DragonTrap
 				fBlock.Location = new PointF( screenPos.X + GameEngine.ScreenWidth / 2, screenPos.Y +
 					( GameEngine.ScreenHeight / 2 ) );
 				fBlock.Update( tileMap, screenPos, true );
-				return fBlock as BaseObject;
+				return fBlock;
 			}
 			if( type == ObjectType.ExplosionGenerator )
 			{
@@ -358,7 +355,7 @@ namespace DragonTrap
 				objects.Add( explosion );
 				explosion.Location = new PointF( screenPos.X + GameEngine.ScreenWidth / 2, screenPos.Y +
 					( GameEngine.ScreenHeight / 2 ) );
-				return explosion as BaseObject;
+				return explosion;
 
 			}
 			GameObject obj = ObjectFactory.CreateObjectOfType( type, colorSwap, direction, itemDrops, delay );
@@ -366,7 +363,7 @@ namespace DragonTrap
 				( GameEngine.ScreenHeight / 2 ) );
 			AddObject( obj, false );
 			obj.Update( tileMap, screenPos, true );
-			return obj as BaseObject;
+			return obj;
 		}
 		public BaseObject AddEnemyGenerator( ObjectType type, ColorSwaps colorSwap, int delay )
 		{
@@ -777,21 +774,21 @@ namespace DragonTrap
 			
 
 			// determine which side the player went off of
-			int ix = 8;
-			if( player.X < ix )
+			int edgeMargin = 8;
+			if( player.X < edgeMargin )
 			{
 				// check the west doors
 				exitSide = Direction.Left;
 			}
-			else if( player.X > tileMap.MapSize.Width * TileSize.Width - ix )
+			else if( player.X > tileMap.MapSize.Width * TileSize.Width - edgeMargin )
 			{
 				exitSide = Direction.Right;
 			}
-			else if( player.Y < ix + 16 )
+			else if( player.Y < edgeMargin + 16 )
 			{
 				exitSide = Direction.Up;
 			}
-			else if( player.Y > tileMap.MapSize.Height * TileSize.Height - ix )
+			else if( player.Y > tileMap.MapSize.Height * TileSize.Height - edgeMargin )
 			{
 				exitSide = Direction.Down;
 			}
@@ -895,15 +892,13 @@ namespace DragonTrap
 			}
 			else
 			{
-				PointF pLoc = player.Location;
-				x = (float)Math.Floor( pLoc.X ) - ( GameEngine.ScreenWidth / 2 );
+				x = (float)Math.Floor( player.Location.X ) - ( GameEngine.ScreenWidth / 2 );
 				y = (float)Math.Floor( player.Location.Y ) - ( GameEngine.ScreenHeight / 2 ) + yOffset;
 			}
 
-			Size mSize = tileMap.MapSize;
 			// With a 320 by 240 screen and a map 40 by 20 tiles, maxX = 640 - 320 = 320 and maxY =
 			// 320 - 240 = 80.
-			maxX = ( mSize.Width * TileSize.Width ) - ( GameEngine.ScreenWidth );
+			maxX = ( tileMap.MapSize.Width * TileSize.Width ) - ( GameEngine.ScreenWidth );
 			maxY = ( tileMap.MapSize.Height * TileSize.Height ) - ( GameEngine.ScreenHeight );
 
 			x = Math.Max( 0, x );
@@ -1190,18 +1185,18 @@ namespace DragonTrap
 		}		
 		public void InsertSpringblocks( Point springTile )
 		{
-			for( int hby = 0; hby < tileMap.MapSize.Height; hby++ )
+			for( int y = 0; y < tileMap.MapSize.Height; y++ )
 			{
-				for( int hbx = 0; hbx < tileMap.MapSize.Width; hbx++ )
+				for( int x = 0; x < tileMap.MapSize.Width; x++ )
 				{
-					Point tile = tileMap.GetTile( TileLayer.Fore, hbx, hby );
+					Point tile = tileMap.GetTile( TileLayer.Fore, x, y );
 					if( tile.X == springTile.X && tile.Y == springTile.Y )
 					{
 						int width = TileSize.Width;
 
 						SpringBlock spring = new SpringBlock();
 						// Tiles are square, so the width is also used for the vertical position.
-						spring.Location = new PointF( hbx * width, hby * width );
+						spring.Location = new PointF( x * width, y * width );
 						spring.ObjClass = ObjectClass.Block;
 						objects.Add( spring );
 					}
@@ -1217,7 +1212,7 @@ namespace DragonTrap
 		/// </summary>
 		private void InsertBreakableBlocks()
 		{
-			bool collides;
+			bool noOverlap;
 			for( int x = 0; x < tileMap.MapSize.Width; x++ )
 			{
 				for( int y = 0; y < tileMap.MapSize.Height; y++ )
@@ -1228,27 +1223,27 @@ namespace DragonTrap
 						continue;
 					}
 					// Prize and magic tiles each become one prize block. A block already in
-					// objects whose rectangle overlaps is kept instead of a new one. Despite the
-					// name, collides == true means no overlap was found.
+					// objects whose rectangle overlaps is kept instead of a new one.
+					// noOverlap == true means no overlap was found.
 					if( tile.Equals( prizeBlock ) || tile.Equals( magicBlock ) )
 					{
 						PrizeBlock block = new PrizeBlock( "", mapFilename );
 						block.Location = new PointF( x * 16, y * 16 );
-						collides = true;
+						noOverlap = true;
 						foreach( BaseObject o in objects )
 						{
-							if( collides )
+							if( noOverlap )
 							{
 								if( o.Type == ObjectType.PrizeBlock )
 								{
 									if( o.GetCollisionRectangle().IntersectsWith( block.GetCollisionRectangle() ) )
 									{
-										collides = false;
+										noOverlap = false;
 									}
 								}
 							}
 						}
-						if( collides )
+						if( noOverlap )
 						{
 							objects.Add( block );
 						}
@@ -1266,32 +1261,32 @@ namespace DragonTrap
 		{
 			bool lava = liquidSurface == SurfaceType.LavaSurface;
 			bool water = false;
-			int bgindex = -1;
+			int runStart = -1;
 
-			for( int hby = 0; hby < tileMap.MapSize.Height; hby++ )
+			for( int y = 0; y < tileMap.MapSize.Height; y++ )
 			{
-				bgindex = -1;
-				for( int hbx = 0; hbx < tileMap.MapSize.Width; hbx++ )
+				runStart = -1;
+				for( int x = 0; x < tileMap.MapSize.Width; x++ )
 				{
-					Point tile = tileMap.GetTile( TileLayer.Back1, hbx, hby );
+					Point tile = tileMap.GetTile( TileLayer.Back1, x, y );
 					water = ( tile.Y == waterTileStart.Y && tile.X >= waterTileStart.X && tile.X <= waterTileEnd );
 
-					if( water && bgindex == -1 )
+					if( water && runStart == -1 )
 					{
-						bgindex = hbx;
+						runStart = x;
 					}//end if
 					else if( !water ||
-						hbx == tileMap.MapSize.Width - 1 )
+						x == tileMap.MapSize.Width - 1 )
 					{
-						if( bgindex > -1 )
+						if( runStart > -1 )
 						{
 							int width = TileSize.Width;
-							Size wSurfaceSize = new Size( hbx * width - bgindex * width, width );
+							Size wSurfaceSize = new Size( x * width - runStart * width, width );
 							WaterSurface surface = new WaterSurface( wSurfaceSize, lava );
-							surface.Location = new PointF( bgindex * width, hby * width );
+							surface.Location = new PointF( runStart * width, y * width );
 							surface.ObjClass = ObjectClass.Special;
 							objects.Add( surface );
-							bgindex = -1;
+							runStart = -1;
 						}
 					}
 				}
@@ -1382,10 +1377,7 @@ namespace DragonTrap
                 nextMap = p_nextmap;
             GameEngine.Framework.PlaySound(SoundEffects.Transform);
             GameObject transformer = ObjectFactory.CreateObjectOfType(newTransform);
-            PointF tLoc;
-            PointF pLoc = player.Location;
-            tLoc = new PointF(pLoc.X, player.Location.Y);
-            transformer.Location = tLoc;
+            transformer.Location = new PointF(player.Location.X, player.Location.Y);
             AddObject(transformer, true);
             transformer.IgnoreBehavior = true;
             flashColor = Color.White;
@@ -1421,8 +1413,7 @@ namespace DragonTrap
 			// determine mouse location
 			Point loc;
 			// get the better mouse position
-			Point mousePos = GameEngine.Framework.MousePos;
-			loc = new Point( mousePos.X, GameEngine.Framework.MousePos.Y );
+			loc = new Point( GameEngine.Framework.MousePos.X, GameEngine.Framework.MousePos.Y );
 
 			// edit the map scroll position by the arrow keys
 			if( curArrowMode == ArrowKeyModes.Scroll )
@@ -1508,7 +1499,7 @@ namespace DragonTrap
 				{
 					editorPoint = new Point( 0, 0 );
 				}	   
-				else if( loc.X > 320 || loc.Y > 240 )
+				else if( loc.X > GameEngine.ScreenWidth || loc.Y > GameEngine.ScreenHeight )
 				{
 					editorPoint = new Point( 0, 0 );
 				}
@@ -1699,17 +1690,16 @@ namespace DragonTrap
         private PointF ClosestGridPoint( PointF anchor, PointF offset )
         {
             int half = TileSize.Width / 2;
-            int xnum = (int)( half * Math.Round( (double)( anchor.X / half ) ) );
-            int ynum = (int)( half * Math.Round( (double)( anchor.Y / half ) ) );
+            int xnum = (int)( half * Math.Round( anchor.X / half ) );
+            int ynum = (int)( half * Math.Round( anchor.Y / half ) );
 
             return new PointF( xnum, ynum );
         }
 
         public void CenterPlayer()
         {
-            PointF loc = new PointF( screenPos.X + GameEngine.ScreenWidth / 2,
+            player.Location = new PointF( screenPos.X + GameEngine.ScreenWidth / 2,
                 screenPos.Y + GameEngine.ScreenHeight / 2 );
-            player.Location = loc;
         }
         /// <summary>
         /// Only works when the edited object is a GameObject. The new object is made the same way
@@ -1746,9 +1736,9 @@ namespace DragonTrap
             }
 
         }
-        public void SetEditTexture( Point p )
+        public void SetEditTexture( Point cell )
         {
-            curTexture = p;
+            curTexture = cell;
         }
 
         public void SetLayerVisible( TileLayer layer, bool value )
@@ -1838,8 +1828,8 @@ namespace DragonTrap
             {
                 if( objects[m] is TreasureChest )
                 {
-                    TreasureChest c = (TreasureChest)objects[m];
-                    if( c.ID == chest.ID )
+                    TreasureChest existing = (TreasureChest)objects[m];
+                    if( existing.ID == chest.ID )
                     {
                         objects.RemoveAt( m );
                         m--;
@@ -1862,9 +1852,9 @@ namespace DragonTrap
                 }
             }
         }
-        public void SetArrowMode( int val )
+        public void SetArrowMode( int mode )
         {
-            curArrowMode = (ArrowKeyModes)val;
+            curArrowMode = (ArrowKeyModes)mode;
         }
         public void UpdateMap( string texture, Songs p_song, int newWidth, int newHeight, int p_difficulty,
 			int p_yOffset, bool alternateColors )
@@ -1888,13 +1878,13 @@ namespace DragonTrap
         }
         public void ClearMap()
         {
-            GameObject p = GameEngine.Game.GetPlayer();
+            GameObject currentPlayer = GameEngine.Game.GetPlayer();
             objects = new List<BaseObject>();
             doors = new List<Door>();
             gameObjects = new List<GameObject>();
-            objects.Add( p );
-            gameObjects.Add( p );
-            p.Location = new PointF( 20, 40 );
+            objects.Add( currentPlayer );
+            gameObjects.Add( currentPlayer );
+            currentPlayer.Location = new PointF( 20, 40 );
             tileMap.ClearTiles();
         }
         /// <summary>
@@ -2077,27 +2067,25 @@ namespace DragonTrap
                 index += levelData.Length;
                 // The three MAP segments are read one after another by their offsets, in the order
                 // SaveMap writes them: Back2, Back1, Fore.
-                string[] backTileCode = GameEngine.GetSaveFileSegment( mapTxt, "MAP", index );
-                index += backTileCode.Length;
+                string[] back2Code = GameEngine.GetSaveFileSegment( mapTxt, "MAP", index );
+                index += back2Code.Length;
                 //read in second foreground fileMap
-                string[] backTile2Code = GameEngine.GetSaveFileSegment( mapTxt, "MAP", index );
-                index += backTile2Code.Length;
-                string[] tileCode = GameEngine.GetSaveFileSegment( mapTxt, "MAP", index );
-                tileMap = new TileMap( tileTexture, backTileCode, backTile2Code, tileCode );
+                string[] back1Code = GameEngine.GetSaveFileSegment( mapTxt, "MAP", index );
+                index += back1Code.Length;
+                string[] foreCode = GameEngine.GetSaveFileSegment( mapTxt, "MAP", index );
+                tileMap = new TileMap( tileTexture, back2Code, back1Code, foreCode );
             }
 
             if( loadObjects )
             {
                 // read in objects
                 string[] objText = GameEngine.GetSaveFileSegment( mapTxt, "OBJECTS", 0 );
-                string line;
                 string[] lineTokens;
                 // All objects sit on the second line of the OBJECTS segment, separated by ';'.
                 // Pieces with fewer than two space-separated tokens are skipped.
                 foreach( string lineString in objText[1].Split( ';' ) )
                 {
-                    line = lineString;
-                    lineTokens = line.Split( ' ' );
+                    lineTokens = lineString.Split( ' ' );
                     if( lineTokens.Length > 1 )
                     {
                         if( lineTokens[0].Equals( "Door" ) )
@@ -2140,21 +2128,21 @@ namespace DragonTrap
                         }
                         else if( lineTokens[0].Equals( "FallingBlock" ) )
                         {
-                            FallingBlockTrigger fType = FallingBlockTrigger.PlayerOn;
+                            FallingBlockTrigger trigger = FallingBlockTrigger.PlayerOn;
                             if( lineTokens[3].Equals( "PlayerNear" ) )
                             {
-                                fType = FallingBlockTrigger.PlayerNear;
+                                trigger = FallingBlockTrigger.PlayerNear;
                             }
                             if( lineTokens[3].Equals( "PlayerHit" ) )
                             {
-                                fType = FallingBlockTrigger.PlayerHit;
+                                trigger = FallingBlockTrigger.PlayerHit;
                             }
                             if( lineTokens[3].Equals( "PlayerOn" ) )
                             {
-                                fType = FallingBlockTrigger.PlayerOn;
+                                trigger = FallingBlockTrigger.PlayerOn;
                             }
                             FallingBlock fBlock =
-                                new FallingBlock( mapFilename, fType, int.Parse( lineTokens[2] ) );
+                                new FallingBlock( mapFilename, trigger, int.Parse( lineTokens[2] ) );
                             Point fLoc = Utility.ParsePointString( lineTokens[1] );
                             // Falling block positions are stored in tiles and scaled by 16. Other
                             // objects store pixel positions.
@@ -2195,19 +2183,19 @@ namespace DragonTrap
 						}
                         else
                         {
-                            ObjectType t = Utility.ParseObjectTypeString( lineTokens[0] );
-                            ColorSwaps c = ColorSwaps.Normal;
-                            int d = 0;
+                            ObjectType type = Utility.ParseObjectTypeString( lineTokens[0] );
+                            ColorSwaps colorSwap = ColorSwaps.Normal;
+                            int delay = 0;
                             if( lineTokens.Length > 2 )
                             {
-                                c = Utility.ParseColorSwapString( lineTokens[2] );
+                                colorSwap = Utility.ParseColorSwapString( lineTokens[2] );
                             }
                             if( lineTokens.Length > 5 )
                             {
-                                d = int.Parse( lineTokens[5] );
+                                delay = int.Parse( lineTokens[5] );
                             }
-                            GameObject enemy = ObjectFactory.CreateObjectOfType( t, c,
-                                Utility.ParseDirectionString( lineTokens[3] ), lineTokens[4], d );
+                            GameObject enemy = ObjectFactory.CreateObjectOfType( type, colorSwap,
+                                Utility.ParseDirectionString( lineTokens[3] ), lineTokens[4], delay );
                             Point enemyLoc = Utility.ParsePointString( lineTokens[1] );
                             enemy.Location = new PointF( enemyLoc.X, enemyLoc.Y );
                             objects.Add( enemy );
