@@ -565,7 +565,7 @@ namespace DragonTrap
         }
         public override bool DoAction(GameObject o)
         {
-            bool hasTargetX = false;
+            bool atTargetSpeed = false;
 
             if (!started)
             {
@@ -635,12 +635,12 @@ namespace DragonTrap
             //apply horizontal movement
             if (xMove.Acceleration != 0)
             {
-                hasTargetX = (o.XSpeed.CurrentSpeed == o.XSpeed.TargetSpeed);
+                atTargetSpeed = (o.XSpeed.CurrentSpeed == o.XSpeed.TargetSpeed);
 
                 // The direction flips only once the object is past the pivot and at full speed.
                 // The overshoot while it slows and turns gives the swing its width.
-                if (((o.XSpeed.TargetSpeed > 0 && hasTargetX && o.Location.X > pivotX) ||
-                    (o.XSpeed.TargetSpeed < 0 && hasTargetX && o.Location.X < pivotX)))
+                if (((o.XSpeed.TargetSpeed > 0 && atTargetSpeed && o.Location.X > pivotX) ||
+                    (o.XSpeed.TargetSpeed < 0 && atTargetSpeed && o.Location.X < pivotX)))
                 {
                     o.XSpeed.TargetSpeed *= -1;
                 }
@@ -650,11 +650,11 @@ namespace DragonTrap
             if (yMove.Acceleration != 0)
             {
                 // The vertical check also accepts a current speed of zero, so a hover that starts
-                // from rest can turn around. The variable name is reused for the Y axis here.
-                hasTargetX = (o.YSpeed.CurrentSpeed == o.YSpeed.TargetSpeed || o.YSpeed.CurrentSpeed == 0);
+                // from rest can turn around.
+                atTargetSpeed = (o.YSpeed.CurrentSpeed == o.YSpeed.TargetSpeed || o.YSpeed.CurrentSpeed == 0);
 
-                if (((o.YSpeed.TargetSpeed > 0 && hasTargetX && o.Location.Y > pivotY) ||
-                    (o.YSpeed.TargetSpeed < 0 && hasTargetX && o.Location.Y < pivotY)))
+                if (((o.YSpeed.TargetSpeed > 0 && atTargetSpeed && o.Location.Y > pivotY) ||
+                    (o.YSpeed.TargetSpeed < 0 && atTargetSpeed && o.Location.Y < pivotY)))
                 {
                     o.YSpeed.TargetSpeed *= -1;
                 }
