@@ -48,31 +48,31 @@ namespace DragonTrap
             setSpeedOnly = true;
         }
 
-        public Jump(Speed p_xspeed, Speed p_yspeed, bool playJumpAnim, bool dequeueOnLand)
+        public Jump(Speed xSpeed, Speed ySpeed, bool playJumpAnim, bool dequeueOnLand)
         {
             horizontal = true;
             vertical = true;
             dqOnLand = dequeueOnLand;
             playAnim = playJumpAnim;
-            xSpeed = p_xspeed;
-            ySpeed = p_yspeed;
+            this.xSpeed = xSpeed;
+            this.ySpeed = ySpeed;
         }
 
-        public Jump(Speed p_speed, bool p_horizontal, bool playJumpAnim, bool dequeueOnLand)
+        public Jump(Speed speed, bool horizontal, bool playJumpAnim, bool dequeueOnLand)
         {
             dqOnLand = dequeueOnLand;
             playAnim = playJumpAnim;
-            if (p_horizontal)
+            if (horizontal)
             {
                 vertical = false;
-                horizontal = true;
-                xSpeed = p_speed;
+                this.horizontal = true;
+                xSpeed = speed;
             }
             else
             {
                 vertical = true;
-                horizontal = false;
-                ySpeed = p_speed;
+                this.horizontal = false;
+                ySpeed = speed;
             }
         }
 
@@ -179,9 +179,9 @@ namespace DragonTrap
             timeLeft = delay;
             waitTime = delay;
         }
-        public Wait(int delay, bool p_playStopped)
+        public Wait(int delay, bool playStopped)
         {
-            playStopped = p_playStopped;
+            this.playStopped = playStopped;
             timeLeft = delay;
             waitTime = delay;
         }
@@ -242,11 +242,11 @@ namespace DragonTrap
     class Stop : GameAction
     {
         private bool stopX, stopY, stopImmediate;
-        public Stop(bool p_stopX, bool p_stopY, bool p_stopImmediate)
+        public Stop(bool stopX, bool stopY, bool stopImmediate)
         {
-            stopImmediate = p_stopImmediate;
-            stopX = p_stopX;
-            stopY = p_stopY;
+            this.stopImmediate = stopImmediate;
+            this.stopX = stopX;
+            this.stopY = stopY;
         }
 
         public override bool DoAction(GameObject o)
@@ -283,37 +283,37 @@ namespace DragonTrap
         float accel;
         private bool setInitial, horizontal, byDirection;
 
-        public SetSpeed(float p_initSpeed, float p_targetSpeed, float p_accel, bool p_horizontal)
+        public SetSpeed(float initSpeed, float targetSpeed, float accel, bool horizontal)
         {
-            horizontal = p_horizontal;
+            this.horizontal = horizontal;
             setInitial = true;
-            initialSpeed = p_initSpeed;
-            targetSpeed = p_targetSpeed;
-            accel = p_accel;
+            initialSpeed = initSpeed;
+            this.targetSpeed = targetSpeed;
+            this.accel = accel;
         }
 
-        public SetSpeed(float p_targetSpeed, float p_accel, bool p_horizontal)
+        public SetSpeed(float targetSpeed, float accel, bool horizontal)
         {
-            horizontal = p_horizontal;
+            this.horizontal = horizontal;
             setInitial = false;
-            targetSpeed = p_targetSpeed;
-            accel = p_accel;
+            this.targetSpeed = targetSpeed;
+            this.accel = accel;
         }
 
-        public SetSpeed(float p_targetSpeed, bool p_horizontal)
+        public SetSpeed(float targetSpeed, bool horizontal)
         {
-            horizontal = p_horizontal;
+            this.horizontal = horizontal;
             setInitial = false;
-            targetSpeed = p_targetSpeed;
+            this.targetSpeed = targetSpeed;
             accel = 0;
         }
 
-        public SetSpeed(float p_targetSpeed)
+        public SetSpeed(float targetSpeed)
         {
             // In this mode the axis is chosen from the facing on every call, and the choice is
             // written back into the horizontal field.
             byDirection = true;
-            targetSpeed = p_targetSpeed;
+            this.targetSpeed = targetSpeed;
         }
 
         public SetSpeed(ActionPresets preset)
@@ -406,16 +406,16 @@ namespace DragonTrap
     {
         private Speed xSpeed, ySpeed;
         private bool hasMoved;
-        public Move(Speed p_xSpeed, Speed p_ySpeed)
+        public Move(Speed xSpeed, Speed ySpeed)
         {
-            xSpeed = p_xSpeed;
-            ySpeed = p_ySpeed;
+            this.xSpeed = xSpeed;
+            this.ySpeed = ySpeed;
         }
 
-        public Move(float p_xSpeed, float p_ySpeed)
+        public Move(float xSpeed, float ySpeed)
         {
-            xSpeed = new Speed(p_xSpeed);
-            ySpeed = new Speed(p_ySpeed);
+            this.xSpeed = new Speed(xSpeed);
+            this.ySpeed = new Speed(ySpeed);
         }
 
         public override bool DoAction(GameObject o)
@@ -447,11 +447,11 @@ namespace DragonTrap
         private int target, speed;
         private bool started;
         private int curTarget;
-        public MoveDownTo(int p_speed, int p_target, bool p_relativeToPlayer)
+        public MoveDownTo(int speed, int target, bool relativeToPlayer)
         {
-            relativeToPlayer = p_relativeToPlayer;
-            speed = p_speed;
-            target = p_target;
+            this.relativeToPlayer = relativeToPlayer;
+            this.speed = speed;
+            this.target = target;
         }
         public override bool DoAction(GameObject o)
         {
@@ -549,19 +549,19 @@ namespace DragonTrap
         /// </summary>
         public bool started;
         bool relativeToPlayer;
-        public Hover(Speed p_xMove, Speed p_yMove, int p_duration)
+        public Hover(Speed xMove, Speed yMove, int duration)
         {
             relativeToPlayer = false;
-            duration = p_duration;
-            yMove = p_yMove;
-            xMove = p_xMove;
+            this.duration = duration;
+            this.yMove = yMove;
+            this.xMove = xMove;
         }
-        public Hover(Speed p_xMove, Speed p_yMove, int p_duration, bool p_relativeToPlayer)
+        public Hover(Speed xMove, Speed yMove, int duration, bool relativeToPlayer)
         {
-            relativeToPlayer = p_relativeToPlayer;
-            duration = p_duration;
-            yMove = p_yMove;
-            xMove = p_xMove;
+            this.relativeToPlayer = relativeToPlayer;
+            this.duration = duration;
+            this.yMove = yMove;
+            this.xMove = xMove;
         }
         public override bool DoAction(GameObject o)
         {
@@ -683,18 +683,18 @@ namespace DragonTrap
         private float acceleration;
         private bool moved;
 
-        public Bounce(int p_xStrength, int p_yStrength)
+        public Bounce(int xStrength, int yStrength)
         {
-            xStrength = p_xStrength;
-            yStrength = p_yStrength;
+            this.xStrength = xStrength;
+            this.yStrength = yStrength;
             acceleration = .2f;
         }
 
-        public Bounce(int p_xStrength, int p_yStrength, float p_accel)
+        public Bounce(int xStrength, int yStrength, float accel)
         {
-            xStrength = p_xStrength;
-            yStrength = p_yStrength;
-            acceleration = p_accel;
+            this.xStrength = xStrength;
+            this.yStrength = yStrength;
+            acceleration = accel;
         }
 
         public override bool DoAction(GameObject o)
@@ -748,9 +748,9 @@ namespace DragonTrap
     class PlayAnimation : GameAction
     {
         AnimType animation;
-        public PlayAnimation(AnimType p_anim)
+        public PlayAnimation(AnimType anim)
         {
-            animation = p_anim;
+            animation = anim;
         }
         public override bool DoAction(GameObject o)
         {
@@ -773,9 +773,9 @@ namespace DragonTrap
     class TryJump : GameAction
     {
         GameAction jump;
-        public TryJump(GameAction p_jump)
+        public TryJump(GameAction jump)
         {
-            jump = p_jump;
+            this.jump = jump;
         }
         int phase = 0;
         int jumpSpot = 0;
@@ -829,11 +829,11 @@ namespace DragonTrap
         private GameAction action;
         private int count, delay, numLeft, timeLeft;
         private bool waiting;
-        public MultiAction(GameAction p_action, int p_count, int p_delay)
+        public MultiAction(GameAction action, int count, int delay)
         {
-            action = p_action;
-            count = p_count;
-            delay = p_delay;
+            this.action = action;
+            this.count = count;
+            this.delay = delay;
             waiting = false;
         }
 
@@ -882,19 +882,19 @@ namespace DragonTrap
         
         int delay;
         int chosen = -1;
-        public PickAction(GameAction[] p_actions, int[] p_chances, int[] p_delays)
+        public PickAction(GameAction[] actions, int[] chances, int[] delays)
         {
-            actions = new GameAction[p_actions.Length];
-            chances = new int[p_chances.Length];
+            this.actions = new GameAction[actions.Length];
+            this.chances = new int[chances.Length];
             // delays is sized by the chances array, and all three arrays are read up to the number
             // of actions.
-            delays = new int[p_chances.Length];
+            this.delays = new int[chances.Length];
 
-            for (int i = 0; i < p_actions.Length; i++)
+            for (int i = 0; i < actions.Length; i++)
             {
-                actions[i] = p_actions[i];
-                chances[i] = p_chances[i];
-                delays[i] = p_delays[i]; 
+                this.actions[i] = actions[i];
+                this.chances[i] = chances[i];
+                this.delays[i] = delays[i]; 
             }
         }
         
@@ -954,9 +954,9 @@ namespace DragonTrap
         int state;
         bool started;
 
-        public SkeletonAction(GameAction p_jump)
+        public SkeletonAction(GameAction jump)
         {
-            jump = p_jump;
+            this.jump = jump;
             reverse = new Reverse();
             facePlayer = new FacePlayer();
             wait = new Wait(120);
@@ -1022,15 +1022,15 @@ namespace DragonTrap
     {
         int chance;
         bool changeDirection = true;
-        public Reverse(int p_chance)
+        public Reverse(int chance)
         {
-            chance = p_chance;
+            this.chance = chance;
         }
 
-        public Reverse(bool p_changeDir)
+        public Reverse(bool changeDir)
         {
             chance = 100;
-            changeDirection = p_changeDir;
+            changeDirection = changeDir;
         }
 
         public Reverse()
@@ -1213,50 +1213,50 @@ namespace DragonTrap
         bool applyGravity, fired, playedAnim, playAnim;
         SoundEffects sound = SoundEffects.Nothing;
 
-        public Shoot(ObjectType p_bullet, int p_damage, float p_xSpeed, float p_ySpeed, 
-            int p_preDelay, int p_postDelay, bool p_applyGravity, bool playShootAnimation)
+        public Shoot(ObjectType bullet, int damage, float xSpeed, float ySpeed, 
+            int preDelay, int postDelay, bool applyGravity, bool playShootAnimation)
         {
-            damage = p_damage;
+            this.damage = damage;
             playAnim = playShootAnimation;
-            bullet = p_bullet;
-            preDelay = p_preDelay;
-            postDelay = p_postDelay;
-            xSpeed = p_xSpeed;
-            ySpeed = p_ySpeed;
-            applyGravity = p_applyGravity;
+            this.bullet = bullet;
+            this.preDelay = preDelay;
+            this.postDelay = postDelay;
+            this.xSpeed = xSpeed;
+            this.ySpeed = ySpeed;
+            this.applyGravity = applyGravity;
             gravityAcccel = 2;
-            time = preDelay;
+            time = this.preDelay;
         }
-        public Shoot(ObjectType p_bullet, int p_damage, float p_xSpeed, float p_ySpeed, 
-            int p_preDelay, int p_postDelay, bool p_applyGravity, bool playShootAnimation, SoundEffects p_sound)
+        public Shoot(ObjectType bullet, int damage, float xSpeed, float ySpeed, 
+            int preDelay, int postDelay, bool applyGravity, bool playShootAnimation, SoundEffects sound)
         {
-            sound = p_sound;
+            this.sound = sound;
             playAnim = playShootAnimation;
-            damage = p_damage;
-            bullet = p_bullet;
-            preDelay = p_preDelay;
-            postDelay = p_postDelay;
-            xSpeed = p_xSpeed;
-            ySpeed = p_ySpeed;
-            applyGravity = p_applyGravity;
+            this.damage = damage;
+            this.bullet = bullet;
+            this.preDelay = preDelay;
+            this.postDelay = postDelay;
+            this.xSpeed = xSpeed;
+            this.ySpeed = ySpeed;
+            this.applyGravity = applyGravity;
             gravityAcccel = 2;
-            time = preDelay;
+            time = this.preDelay;
         }
         /// <summary>
         /// The gravity constructor fires on the first call and always applies gravity.
         /// </summary>
-        public Shoot(ObjectType p_bullet, int p_damage, float p_xSpeed, float p_ySpeed,
-            float p_gravityAccel, int delay, bool playShootAnimation)
+        public Shoot(ObjectType bullet, int damage, float xSpeed, float ySpeed,
+            float gravityAccel, int delay, bool playShootAnimation)
         {
-            damage = p_damage;
+            this.damage = damage;
             playAnim = playShootAnimation;
-            bullet = p_bullet;
+            this.bullet = bullet;
             preDelay = 1;
             postDelay = delay;
-            xSpeed = p_xSpeed;
-            ySpeed = p_ySpeed;
+            this.xSpeed = xSpeed;
+            this.ySpeed = ySpeed;
             applyGravity = true;
-            gravityAcccel = p_gravityAccel;
+            gravityAcccel = gravityAccel;
             time = preDelay;
         }
 

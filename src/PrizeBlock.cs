@@ -18,10 +18,10 @@ namespace DragonTrap
         private bool magic;
         private Point tilePoint;
 
-        public PrizeBlock(string p_itemDrops, string p_mapFilename)
+        public PrizeBlock(string itemDrops, string mapFilename)
         {
-            itemDrops = p_itemDrops;
-            foreach (ItemDropProfile drop in ItemDropProfile.GroupFromString(p_itemDrops))
+            this.itemDrops = itemDrops;
+            foreach (ItemDropProfile drop in ItemDropProfile.GroupFromString(itemDrops))
             {
                 if (drop != null)
                 {
