@@ -53,19 +53,19 @@ namespace DragonTrap
         /// </summary>
         public bool Opening { get { return opening; } }
 
-        public Door(int id, DoorType doorType, string mapFilename)
+        public Door(int p_id, DoorType p_type, string p_mapFilename)
         {
-            this.id = id;
-            this.doorType = doorType;
-            mapName = mapFilename;
+            id = p_id;
+            doorType = p_type;
+            mapName = p_mapFilename;
             type = ObjectType.Nothing;
             objectClass = ObjectClass.Door;
             texture = new GameTexture("door.bmp", DoorSize, TextureDisposePolicy.NeverDispose);
         }
 
-        public void SetDoorType(DoorType doorType)
+        public void SetDoorType(DoorType p_type)
         {
-            this.doorType = doorType;
+            doorType = p_type;
         }
 
         /// <summary>

@@ -99,30 +99,30 @@ namespace DragonTrap
         /// <summary>
         /// Constructs a new object with basic behavior
         /// </summary>
-        public EnemyBehavior(GameObject gameObject, int hitPoints, int delay)
+        public EnemyBehavior(GameObject p_object, int p_hitPoints, int delay)
         {
-            this.Init(gameObject, hitPoints, delay, ActivationTypes.ActivateIfClose, FacePlayerBehavior.None);
+            this.Init(p_object, p_hitPoints, delay, ActivationTypes.ActivateIfClose, FacePlayerBehavior.None);
         }
 
         /// <summary>
         /// Constructs a new object capable of complex behavior
         /// </summary>
-        public EnemyBehavior(GameObject gameObject, int hitPoints, int delay, ActivationTypes activationType, 
-            FacePlayerBehavior fpBehavior)
+        public EnemyBehavior(GameObject p_object, int p_hitPoints, int delay, ActivationTypes p_activationType, 
+            FacePlayerBehavior p_fpBehavior)
         {
-            Init(gameObject, hitPoints, delay, activationType, fpBehavior);
+            Init(p_object, p_hitPoints, delay, p_activationType, p_fpBehavior);
         }
 
-        private void Init(GameObject gameObject, int hitPoints, int delay, ActivationTypes activationType,
-            FacePlayerBehavior fpBehavior)
+        private void Init(GameObject p_object, int p_hitPoints, int delay, ActivationTypes p_activationType,
+            FacePlayerBehavior p_fpBehavior)
         {
-            actType = activationType;
-            this.fpBehavior = fpBehavior;
+            actType = p_activationType;
+            fpBehavior = p_fpBehavior;
 
-            this.hitPoints = hitPoints;
-            maxHitpoints = hitPoints;
+            hitPoints = p_hitPoints;
+            maxHitpoints = p_hitPoints;
             actionQueue = new Queue<GameAction>();
-            thisObject = gameObject;
+            thisObject = p_object;
             nearEventResponse = new EventResponse();
             farEventResponse = new EventResponse();
             hitEventResponse = new EventResponse();
@@ -132,7 +132,7 @@ namespace DragonTrap
             TimerOffset = delay;
             // Forces at least one waiting frame so the enemy turns to face the player before its
             // first action runs.
-            if (this.fpBehavior == FacePlayerBehavior.FaceWhenCreated && timerOffset <= 0)
+            if (fpBehavior == FacePlayerBehavior.FaceWhenCreated && timerOffset <= 0)
                 timerOffset = 1;
             currentState = BehaviorStates.Start;
 

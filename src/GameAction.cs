@@ -48,31 +48,31 @@ namespace DragonTrap
             setSpeedOnly = true;
         }
 
-        public Jump(Speed xSpeed, Speed ySpeed, bool playJumpAnim, bool dequeueOnLand)
+        public Jump(Speed p_xspeed, Speed p_yspeed, bool playJumpAnim, bool dequeueOnLand)
         {
             horizontal = true;
             vertical = true;
             dqOnLand = dequeueOnLand;
             playAnim = playJumpAnim;
-            this.xSpeed = xSpeed;
-            this.ySpeed = ySpeed;
+            xSpeed = p_xspeed;
+            ySpeed = p_yspeed;
         }
 
-        public Jump(Speed speed, bool horizontal, bool playJumpAnim, bool dequeueOnLand)
+        public Jump(Speed p_speed, bool p_horizontal, bool playJumpAnim, bool dequeueOnLand)
         {
             dqOnLand = dequeueOnLand;
             playAnim = playJumpAnim;
-            if (horizontal)
+            if (p_horizontal)
             {
                 vertical = false;
-                this.horizontal = true;
-                xSpeed = speed;
+                horizontal = true;
+                xSpeed = p_speed;
             }
             else
             {
                 vertical = true;
-                this.horizontal = false;
-                ySpeed = speed;
+                horizontal = false;
+                ySpeed = p_speed;
             }
         }
 
@@ -179,9 +179,9 @@ namespace DragonTrap
             timeLeft = delay;
             waitTime = delay;
         }
-        public Wait(int delay, bool playStopped)
+        public Wait(int delay, bool p_playStopped)
         {
-            this.playStopped = playStopped;
+            playStopped = p_playStopped;
             timeLeft = delay;
             waitTime = delay;
         }
@@ -242,11 +242,11 @@ namespace DragonTrap
     class Stop : GameAction
     {
         private bool stopX, stopY, stopImmediate;
-        public Stop(bool stopX, bool stopY, bool stopImmediate)
+        public Stop(bool p_stopX, bool p_stopY, bool p_stopImmediate)
         {
-            this.stopImmediate = stopImmediate;
-            this.stopX = stopX;
-            this.stopY = stopY;
+            stopImmediate = p_stopImmediate;
+            stopX = p_stopX;
+            stopY = p_stopY;
         }
 
         public override bool DoAction(GameObject o)
@@ -283,37 +283,37 @@ namespace DragonTrap
         float accel;
         private bool setInitial, horizontal, byDirection;
 
-        public SetSpeed(float initSpeed, float targetSpeed, float accel, bool horizontal)
+        public SetSpeed(float p_initSpeed, float p_targetSpeed, float p_accel, bool p_horizontal)
         {
-            this.horizontal = horizontal;
+            horizontal = p_horizontal;
             setInitial = true;
-            initialSpeed = initSpeed;
-            this.targetSpeed = targetSpeed;
-            this.accel = accel;
+            initialSpeed = p_initSpeed;
+            targetSpeed = p_targetSpeed;
+            accel = p_accel;
         }
 
-        public SetSpeed(float targetSpeed, float accel, bool horizontal)
+        public SetSpeed(float p_targetSpeed, float p_accel, bool p_horizontal)
         {
-            this.horizontal = horizontal;
+            horizontal = p_horizontal;
             setInitial = false;
-            this.targetSpeed = targetSpeed;
-            this.accel = accel;
+            targetSpeed = p_targetSpeed;
+            accel = p_accel;
         }
 
-        public SetSpeed(float targetSpeed, bool horizontal)
+        public SetSpeed(float p_targetSpeed, bool p_horizontal)
         {
-            this.horizontal = horizontal;
+            horizontal = p_horizontal;
             setInitial = false;
-            this.targetSpeed = targetSpeed;
+            targetSpeed = p_targetSpeed;
             accel = 0;
         }
 
-        public SetSpeed(float targetSpeed)
+        public SetSpeed(float p_targetSpeed)
         {
             // In this mode the axis is chosen from the facing on every call, and the choice is
             // written back into the horizontal field.
             byDirection = true;
-            this.targetSpeed = targetSpeed;
+            targetSpeed = p_targetSpeed;
         }
 
         public SetSpeed(ActionPresets preset)
@@ -406,16 +406,16 @@ namespace DragonTrap
     {
         private Speed xSpeed, ySpeed;
         private bool hasMoved;
-        public Move(Speed xSpeed, Speed ySpeed)
+        public Move(Speed p_xSpeed, Speed p_ySpeed)
         {
-            this.xSpeed = xSpeed;
-            this.ySpeed = ySpeed;
+            xSpeed = p_xSpeed;
+            ySpeed = p_ySpeed;
         }
 
-        public Move(float xSpeed, float ySpeed)
+        public Move(float p_xSpeed, float p_ySpeed)
         {
-            this.xSpeed = new Speed(xSpeed);
-            this.ySpeed = new Speed(ySpeed);
+            xSpeed = new Speed(p_xSpeed);
+            ySpeed = new Speed(p_ySpeed);
         }
 
         public override bool DoAction(GameObject o)
@@ -447,11 +447,11 @@ namespace DragonTrap
         private int target, speed;
         private bool started;
         private int curTarget;
-        public MoveDownTo(int speed, int target, bool relativeToPlayer)
+        public MoveDownTo(int p_speed, int p_target, bool p_relativeToPlayer)
         {
-            this.relativeToPlayer = relativeToPlayer;
-            this.speed = speed;
-            this.target = target;
+            relativeToPlayer = p_relativeToPlayer;
+            speed = p_speed;
+            target = p_target;
         }
         public override bool DoAction(GameObject o)
         {
@@ -549,19 +549,19 @@ namespace DragonTrap
         /// </summary>
         public bool started;
         bool relativeToPlayer;
-        public Hover(Speed xMove, Speed yMove, int duration)
+        public Hover(Speed p_xMove, Speed p_yMove, int p_duration)
         {
             relativeToPlayer = false;
-            this.duration = duration;
-            this.yMove = yMove;
-            this.xMove = xMove;
+            duration = p_duration;
+            yMove = p_yMove;
+            xMove = p_xMove;
         }
-        public Hover(Speed xMove, Speed yMove, int duration, bool relativeToPlayer)
+        public Hover(Speed p_xMove, Speed p_yMove, int p_duration, bool p_relativeToPlayer)
         {
-            this.relativeToPlayer = relativeToPlayer;
-            this.duration = duration;
-            this.yMove = yMove;
-            this.xMove = xMove;
+            relativeToPlayer = p_relativeToPlayer;
+            duration = p_duration;
+            yMove = p_yMove;
+            xMove = p_xMove;
         }
         public override bool DoAction(GameObject o)
         {
@@ -683,18 +683,18 @@ namespace DragonTrap
         private float acceleration;
         private bool moved;
 
-        public Bounce(int xStrength, int yStrength)
+        public Bounce(int p_xStrength, int p_yStrength)
         {
-            this.xStrength = xStrength;
-            this.yStrength = yStrength;
+            xStrength = p_xStrength;
+            yStrength = p_yStrength;
             acceleration = .2f;
         }
 
-        public Bounce(int xStrength, int yStrength, float accel)
+        public Bounce(int p_xStrength, int p_yStrength, float p_accel)
         {
-            this.xStrength = xStrength;
-            this.yStrength = yStrength;
-            acceleration = accel;
+            xStrength = p_xStrength;
+            yStrength = p_yStrength;
+            acceleration = p_accel;
         }
 
         public override bool DoAction(GameObject o)
@@ -748,9 +748,9 @@ namespace DragonTrap
     class PlayAnimation : GameAction
     {
         AnimType animation;
-        public PlayAnimation(AnimType anim)
+        public PlayAnimation(AnimType p_anim)
         {
-            animation = anim;
+            animation = p_anim;
         }
         public override bool DoAction(GameObject o)
         {
@@ -773,9 +773,9 @@ namespace DragonTrap
     class TryJump : GameAction
     {
         GameAction jump;
-        public TryJump(GameAction jump)
+        public TryJump(GameAction p_jump)
         {
-            this.jump = jump;
+            jump = p_jump;
         }
         int phase = 0;
         int jumpSpot = 0;
@@ -829,11 +829,11 @@ namespace DragonTrap
         private GameAction action;
         private int count, delay, numLeft, timeLeft;
         private bool waiting;
-        public MultiAction(GameAction action, int count, int delay)
+        public MultiAction(GameAction p_action, int p_count, int p_delay)
         {
-            this.action = action;
-            this.count = count;
-            this.delay = delay;
+            action = p_action;
+            count = p_count;
+            delay = p_delay;
             waiting = false;
         }
 
@@ -882,19 +882,19 @@ namespace DragonTrap
         
         int delay;
         int chosen = -1;
-        public PickAction(GameAction[] actions, int[] chances, int[] delays)
+        public PickAction(GameAction[] p_actions, int[] p_chances, int[] p_delays)
         {
-            this.actions = new GameAction[actions.Length];
-            this.chances = new int[chances.Length];
+            actions = new GameAction[p_actions.Length];
+            chances = new int[p_chances.Length];
             // delays is sized by the chances array, and all three arrays are read up to the number
             // of actions.
-            this.delays = new int[chances.Length];
+            delays = new int[p_chances.Length];
 
-            for (int i = 0; i < actions.Length; i++)
+            for (int i = 0; i < p_actions.Length; i++)
             {
-                this.actions[i] = actions[i];
-                this.chances[i] = chances[i];
-                this.delays[i] = delays[i]; 
+                actions[i] = p_actions[i];
+                chances[i] = p_chances[i];
+                delays[i] = p_delays[i]; 
             }
         }
         
@@ -954,9 +954,9 @@ namespace DragonTrap
         int state;
         bool started;
 
-        public SkeletonAction(GameAction jump)
+        public SkeletonAction(GameAction p_jump)
         {
-            this.jump = jump;
+            jump = p_jump;
             reverse = new Reverse();
             facePlayer = new FacePlayer();
             wait = new Wait(120);
@@ -1022,15 +1022,15 @@ namespace DragonTrap
     {
         int chance;
         bool changeDirection = true;
-        public Reverse(int chance)
+        public Reverse(int p_chance)
         {
-            this.chance = chance;
+            chance = p_chance;
         }
 
-        public Reverse(bool changeDir)
+        public Reverse(bool p_changeDir)
         {
             chance = 100;
-            changeDirection = changeDir;
+            changeDirection = p_changeDir;
         }
 
         public Reverse()
@@ -1213,50 +1213,50 @@ namespace DragonTrap
         bool applyGravity, fired, playedAnim, playAnim;
         SoundEffects sound = SoundEffects.Nothing;
 
-        public Shoot(ObjectType bullet, int damage, float xSpeed, float ySpeed, 
-            int preDelay, int postDelay, bool applyGravity, bool playShootAnimation)
+        public Shoot(ObjectType p_bullet, int p_damage, float p_xSpeed, float p_ySpeed, 
+            int p_preDelay, int p_postDelay, bool p_applyGravity, bool playShootAnimation)
         {
-            this.damage = damage;
+            damage = p_damage;
             playAnim = playShootAnimation;
-            this.bullet = bullet;
-            this.preDelay = preDelay;
-            this.postDelay = postDelay;
-            this.xSpeed = xSpeed;
-            this.ySpeed = ySpeed;
-            this.applyGravity = applyGravity;
+            bullet = p_bullet;
+            preDelay = p_preDelay;
+            postDelay = p_postDelay;
+            xSpeed = p_xSpeed;
+            ySpeed = p_ySpeed;
+            applyGravity = p_applyGravity;
             gravityAcccel = 2;
-            time = this.preDelay;
+            time = preDelay;
         }
-        public Shoot(ObjectType bullet, int damage, float xSpeed, float ySpeed, 
-            int preDelay, int postDelay, bool applyGravity, bool playShootAnimation, SoundEffects sound)
+        public Shoot(ObjectType p_bullet, int p_damage, float p_xSpeed, float p_ySpeed, 
+            int p_preDelay, int p_postDelay, bool p_applyGravity, bool playShootAnimation, SoundEffects p_sound)
         {
-            this.sound = sound;
+            sound = p_sound;
             playAnim = playShootAnimation;
-            this.damage = damage;
-            this.bullet = bullet;
-            this.preDelay = preDelay;
-            this.postDelay = postDelay;
-            this.xSpeed = xSpeed;
-            this.ySpeed = ySpeed;
-            this.applyGravity = applyGravity;
+            damage = p_damage;
+            bullet = p_bullet;
+            preDelay = p_preDelay;
+            postDelay = p_postDelay;
+            xSpeed = p_xSpeed;
+            ySpeed = p_ySpeed;
+            applyGravity = p_applyGravity;
             gravityAcccel = 2;
-            time = this.preDelay;
+            time = preDelay;
         }
         /// <summary>
         /// The gravity constructor fires on the first call and always applies gravity.
         /// </summary>
-        public Shoot(ObjectType bullet, int damage, float xSpeed, float ySpeed,
-            float gravityAccel, int delay, bool playShootAnimation)
+        public Shoot(ObjectType p_bullet, int p_damage, float p_xSpeed, float p_ySpeed,
+            float p_gravityAccel, int delay, bool playShootAnimation)
         {
-            this.damage = damage;
+            damage = p_damage;
             playAnim = playShootAnimation;
-            this.bullet = bullet;
+            bullet = p_bullet;
             preDelay = 1;
             postDelay = delay;
-            this.xSpeed = xSpeed;
-            this.ySpeed = ySpeed;
+            xSpeed = p_xSpeed;
+            ySpeed = p_ySpeed;
             applyGravity = true;
-            gravityAcccel = gravityAccel;
+            gravityAcccel = p_gravityAccel;
             time = preDelay;
         }
 

@@ -1371,10 +1371,10 @@ namespace DragonTrap
         /// An empty map name keeps the previous nextMap. The new form sits at the player's position
         /// and blinks for the 180-frame white flash. The swap happens in the Transforming state.
         /// </summary>
-        public void HandleTransform(ObjectType newTransform, string nextMap)
+        public void HandleTransform(ObjectType newTransform, string p_nextmap)
         {
-            if (!nextMap.Equals(""))
-                this.nextMap = nextMap;
+            if (!p_nextmap.Equals(""))
+                nextMap = p_nextmap;
             GameEngine.Framework.PlaySound(SoundEffects.Transform);
             GameObject transformer = ObjectFactory.CreateObjectOfType(newTransform);
             transformer.Location = new PointF(player.Location.X, player.Location.Y);
@@ -1856,13 +1856,13 @@ namespace DragonTrap
         {
             curArrowMode = (ArrowKeyModes)mode;
         }
-        public void UpdateMap( string texture, Songs song, int newWidth, int newHeight, int difficulty,
-			int yOffset, bool alternateColors )
+        public void UpdateMap( string texture, Songs p_song, int newWidth, int newHeight, int p_difficulty,
+			int p_yOffset, bool alternateColors )
 		{
-			this.yOffset = yOffset;
-			GameEngine.Game.BaseDifficulty = difficulty;
-            this.song = song;
-			GameEngine.Framework.PlayMusic( this.song );
+			yOffset = p_yOffset;
+			GameEngine.Game.BaseDifficulty = p_difficulty;
+            song = p_song;
+			GameEngine.Framework.PlayMusic( song );
 			if( !alternateColors )
 			{
 				tileTexture = new GameTexture( texture, TileSize, TextureDisposePolicy.DisposeOnTileChange );

@@ -18,10 +18,10 @@ namespace DragonTrap
         private bool magic;
         private Point tilePoint;
 
-        public PrizeBlock(string itemDrops, string mapFilename)
+        public PrizeBlock(string p_itemDrops, string p_mapFilename)
         {
-            this.itemDrops = itemDrops;
-            foreach (ItemDropProfile drop in ItemDropProfile.GroupFromString(itemDrops))
+            itemDrops = p_itemDrops;
+            foreach (ItemDropProfile drop in ItemDropProfile.GroupFromString(p_itemDrops))
             {
                 if (drop != null)
                 {

@@ -28,9 +28,9 @@ namespace DragonTrap
         /// </summary>
         private int stars = 30;
 
-        public SalamanderCrossBehavior(GameObject thisObject)
+        public SalamanderCrossBehavior(GameObject p_thisObject)
         {
-            this.thisObject = thisObject;
+            thisObject = p_thisObject;
             forms = new GameObject[8];
             curTransform = ObjectType.Human;
         }

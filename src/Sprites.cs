@@ -21,15 +21,15 @@ namespace DragonTrap
         public FallingBlockTrigger Trigger { get { return trigger; } }
         public int Delay { get { return delay.Max; } }
 
-        public FallingBlock(string mapName, FallingBlockTrigger trigger, int delay)
+        public FallingBlock(string p_mapname, FallingBlockTrigger p_trigger, int p_delay)
         {
-            this.mapName = mapName;
-            this.trigger = trigger;
+            mapName = p_mapname;
+            trigger = p_trigger;
 
             // Only the strike-triggered block uses a different sprite cell, so it can be told
             // apart from blocks that react to standing or proximity.
-            textureCell = (this.trigger == FallingBlockTrigger.PlayerHit) ? new Point(4, 3) : new Point(5, 2);
-            this.delay = new CountDown(delay, false);
+            textureCell = (trigger == FallingBlockTrigger.PlayerHit) ? new Point(4, 3) : new Point(5, 2);
+            delay = new CountDown(p_delay, false);
             texture = new GameTexture("cursor.bmp", new Size(16, 16), TextureDisposePolicy.NeverDispose);
             type = ObjectType.FallingBlock;
         }
@@ -199,9 +199,9 @@ namespace DragonTrap
         private GameTexture explosionTexture;
         private CountDown explosionTimer;
 
-        public ExplosionPoint(int range, int delay)
+        public ExplosionPoint(int p_range, int delay)
         {
-            this.range = range;
+            range = p_range;
             explosionTimer = new CountDown(delay, true);
             type = ObjectType.ExplosionGenerator;
             explosionTexture = new GameTexture("explosion.bmp", new Size(16, 16), TextureDisposePolicy.DisposeOnSceneChange);

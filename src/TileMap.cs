@@ -47,9 +47,9 @@ namespace DragonTrap
             set { scrollBackground = value; backgroundScroll = 0; }
         }
 
-        public TileMap(GameTexture texture, string[] back2, string[] back1, string[] fore)
+        public TileMap(GameTexture p_texture, string[] back2, string[] back1, string[] fore)
         {
-            this.texture = texture;
+            texture = p_texture;
             mapSize = ReadSize(fore);
             layers[(int)TileLayer.Back2] = ReadLayer(back2);
             layers[(int)TileLayer.Back1] = ReadLayer(back1);
@@ -208,9 +208,9 @@ namespace DragonTrap
             }
         }
 
-        public void UpdateTexture(GameTexture texture)
+        public void UpdateTexture(GameTexture p_texture)
         {
-            this.texture = texture;
+            texture = p_texture;
         }
 
         /// <summary>

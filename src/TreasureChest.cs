@@ -21,15 +21,15 @@ namespace DragonTrap
 
         public int ID { get { return id; } set { id = value; } }
         public Direction Direction { get { return direction; } }
-        public TreasureChest(int id, string []items, string mapName, Direction direction)
+        public TreasureChest(int p_id, string []p_items, string p_mapName, Direction p_direction)
         {
-            this.direction = direction;
-            this.id = id;
-            this.mapName = mapName;
+            direction = p_direction;
+            id = p_id;
+            mapName = p_mapName;
             // The supply is finite, so each item drops once, 30 frames apart.
-            itemGenerator = new ObjectGenerator(location, items, ColorSwaps.Normal, true, 30); 
+            itemGenerator = new ObjectGenerator(location, p_items, ColorSwaps.Normal, true, 30); 
             // Items fly away from the side the chest faces and then fall under the Y acceleration.
-            if ( this.direction == Direction.Left )
+            if ( direction == Direction.Left )
                 itemGenerator.SetSpawnSpeeds(new Speed(-1.0f, .1f, -1.0f), new Speed(-6.0f, 1.2f, 4.0f));
             else
                 itemGenerator.SetSpawnSpeeds(new Speed(1.0f, .1f, 1.0f), new Speed(-6.0f, 1.2f, 4.0f));

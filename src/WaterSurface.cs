@@ -14,11 +14,11 @@ namespace DragonTrap
         // Starts below every surface, so a player already in the liquid makes no splash.
         private float lastBottom = float.MaxValue;
 
-        public WaterSurface(Size size, bool lava)
+        public WaterSurface(Size p_size, bool p_lava)
         {
-            this.size = size;
-            this.lava = lava;
-            texture = new GameTexture(this.lava ? "lavasurface.bmp" : "watersurface.bmp", GameMap.TileSize,
+            size = p_size;
+            lava = p_lava;
+            texture = new GameTexture(lava ? "lavasurface.bmp" : "watersurface.bmp", GameMap.TileSize,
                 TextureDisposePolicy.DisposeOnTileChange);
         }
 
