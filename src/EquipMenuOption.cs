@@ -11,14 +11,14 @@ namespace DragonTrap
 	{
 		private EquipableItem item;
 
-		public EquipMenuOption(Point position,EquipableItem p_item)
+		public EquipMenuOption(Point position,EquipableItem equipableItem)
 		{
-			item = p_item;
+			item = equipableItem;
 		
-			String[] txt = item.GetTwoPartName();
+			String[] itemNames = item.GetTwoPartName();
 			
 			// (-1,-1) means no icon, so the text starts 20 pixels in.
-			Init(new Point(-1, -1), txt[0], txt[1], position, 20);
+			Init(new Point(-1, -1), itemNames[0], itemNames[1], position, 20);
 			
 			topLine.Shadow = (item.State == EquipItemState.Equipped);
 			bottomLine.Shadow = (item.State == EquipItemState.Equipped);

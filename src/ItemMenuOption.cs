@@ -19,18 +19,18 @@ namespace DragonTrap
 		/// </summary>
 		private SecondaryWeapon secondaryWeapon;
 
-		public ItemMenuOption(Point icon, String text, int count, Point position, ObjectType p_item)
+		public ItemMenuOption(Point icon, String text, int count, Point position, ObjectType itemType)
 		{
-			this.item = p_item;
+			this.item = itemType;
 			
 			// The count starts as "0" and is filled in by Refresh.
 			Init(icon, text, "0", position, 43);
 		}
 
-		public ItemMenuOption(Point icon, String text, int count, Point position, SecondaryWeapon p_weapon)
+		public ItemMenuOption(Point icon, String text, int count, Point position, SecondaryWeapon weapon)
 		{
 			this.item = ObjectType.ItemPickup;
-			secondaryWeapon = p_weapon;
+			secondaryWeapon = weapon;
 			Init(icon, text, "0", position, 43);
 
 		}
@@ -39,8 +39,7 @@ namespace DragonTrap
 		{
 			// Always two digits, e.g. 7 -> "07". GameText then blanks the leading zero, so it
 			// shows as " 7".
-			String t = value.ToString("00");
-			bottomLine.SetText(t);
+			bottomLine.SetText(value.ToString("00"));
 		}
 
 		public override void OnPressed()
