@@ -42,7 +42,7 @@ namespace DragonTrap
 		/// <summary>
 		/// The location of the cursor menu icon on the texture in the file
 		/// </summary>
-		private Point cursorTxt;
+		private Point cursorCell;
 
 		/// <summary>
 		/// The menu option objects
@@ -84,7 +84,7 @@ namespace DragonTrap
 		/// <summary>
 		/// The location of the "backdrop" section of the texture in the file
 		/// </summary>
-		private Point backTxt;
+		private Point backCell;
 
 		/// <summary>
 		/// The size of the menu
@@ -94,7 +94,7 @@ namespace DragonTrap
 		/// <summary>
 		/// The height of each column (used for calculting where to put the cursor)
 		/// </summary>
-		private int itemsH;
+		private int columnHeight;
 
 		/// <summary>
 		/// cursor and back are cell positions on cursor.bmp for the cursor icon and the backdrop
@@ -111,8 +111,8 @@ namespace DragonTrap
 			menuTexture = new GameTexture("cursor.bmp", new Size(16, 16),TextureDisposePolicy.DisposeOnSceneChange);
 			menuOptions = new List<MenuOption>();
 
-			cursorTxt = cursor;
-			backTxt = back;
+			cursorCell = cursor;
+			backCell = back;
 
 			// Centres a 256x192 panel on the screen, then turns its size into a count of 16-pixel
 			// tiles (16 by 12) for the backdrop loop in Draw.
@@ -157,14 +157,14 @@ namespace DragonTrap
 		/// <summary>
 		/// Add a menu option
 		/// </summary>
-		/// <param name="m">The menu option</param>
-		public void AddMenuOption(MenuOption m)
+		/// <param name="option">The menu option</param>
+		public void AddMenuOption(MenuOption option)
 		{
-			menuOptions.Add(m);
+			menuOptions.Add(option);
 			// Options are laid out in two columns. The left column holds Count/2 items and the
 			// right one holds the rest, so 5 options put indices 0-1 on the left and 2-4 on the
 			// right.
-			itemsH = menuOptions.Count / 2;
+			columnHeight = menuOptions.Count / 2;
 		}
 
 		/// <summary>
@@ -173,17 +173,17 @@ namespace DragonTrap
 		public override void Update(bool inFade)
 		{
 			//Set the AP,DP and SP
-			PlayerStatus p = GameEngine.Game.GetPlayerStats();
+			PlayerStatus stats = GameEngine.Game.GetPlayerStats();
 
-			apText.SetText("AP:" + p.AP.ToString("000"));
-			dpText.SetText("DP:" + p.DP.ToString("000"));
-			cpText.SetText("SP:" + p.SP.ToString("000"));
+			apText.SetText("AP:" + stats.AP.ToString("000"));
+			dpText.SetText("DP:" + stats.DP.ToString("000"));
+			cpText.SetText("SP:" + stats.SP.ToString("000"));
 
 			//move down/up
 			if (GameEngine.Framework.KeyPressed(GameKey.Down))
 			{
 				// Down stops at the bottom of whichever column the cursor is in; it never wraps.
-				if (currentOption < itemsH - 1 || (currentOption >= itemsH && currentOption < menuOptions.Count - 1))
+				if (currentOption < columnHeight - 1 || (currentOption >= columnHeight && currentOption < menuOptions.Count - 1))
 				{
 					currentOption++;
 					GameEngine.Framework.PlaySound(SoundEffects.MenuMove);
@@ -192,8 +192,8 @@ namespace DragonTrap
 			
 			if (GameEngine.Framework.KeyPressed(GameKey.Up))
 			{
-				// Up stops at the top of each column: index 0 on the left, itemsH on the right.
-				if ((currentOption > 0 && currentOption < itemsH)|| currentOption > itemsH)
+				// Up stops at the top of each column: index 0 on the left, columnHeight on the right.
+				if ((currentOption > 0 && currentOption < columnHeight)|| currentOption > columnHeight)
 				{
 					currentOption--;
 					GameEngine.Framework.PlaySound(SoundEffects.MenuMove);
@@ -204,22 +204,22 @@ namespace DragonTrap
 			//move left/right
 			if (GameEngine.Framework.KeyPressed(GameKey.Left))
 			{
-				if (currentOption >= itemsH)
+				if (currentOption >= columnHeight)
 				{
 					// Jumps to the same row in the other column by subtracting the column height,
 					// e.g. 3 - 2 = 1; the extra last row of a longer right column goes to the
 					// left column's last row.
-					currentOption = Math.Min(currentOption - itemsH, itemsH - 1);
+					currentOption = Math.Min(currentOption - columnHeight, columnHeight - 1);
 					GameEngine.Framework.PlaySound(SoundEffects.MenuMove);
 				}
 			}
 
 			if (GameEngine.Framework.KeyPressed(GameKey.Right))
 			{
-				if (currentOption < itemsH)
+				if (currentOption < columnHeight)
 				{
 					GameEngine.Framework.PlaySound(SoundEffects.MenuMove);
-					currentOption = currentOption + itemsH;
+					currentOption = currentOption + columnHeight;
 				}
 				
 			}
@@ -290,11 +290,11 @@ namespace DragonTrap
 		/// </summary>
 		public override void InitScene()
 		{
-			PlayerStatus p = GameEngine.Game.GetPlayerStats();
+			PlayerStatus stats = GameEngine.Game.GetPlayerStats();
 			
-			apText.SetText("AP:" + p.AP.ToString("000"));
-			dpText.SetText("DP:" + p.DP.ToString("000"));
-			cpText.SetText("SP:" + p.SP.ToString("000"));
+			apText.SetText("AP:" + stats.AP.ToString("000"));
+			dpText.SetText("DP:" + stats.DP.ToString("000"));
+			cpText.SetText("SP:" + stats.SP.ToString("000"));
 
 			//Update all the items (might have been some changes)
 			foreach (MenuOption m in menuOptions)
@@ -312,7 +312,7 @@ namespace DragonTrap
 			{
 				for (int y = 0; y < rec.Height; y++)
 				{
-					menuTexture.DrawTexture(backTxt, new Point(rec.X + x * 16, rec.Y + y * 16),drawColor);
+					menuTexture.DrawTexture(backCell, new Point(rec.X + x * 16, rec.Y + y * 16),drawColor);
 				}
 			}
 
@@ -331,7 +331,7 @@ namespace DragonTrap
 			}
 		
 			//draw cursor
-			menuTexture.DrawTexture(cursorTxt,menuOptions[currentOption].CursorPosition,drawColor);
+			menuTexture.DrawTexture(cursorCell,menuOptions[currentOption].CursorPosition,drawColor);
 			
 			//Draw AP,DP and SP
 			menuTitle.RenderText(drawColor);

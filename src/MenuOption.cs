@@ -35,7 +35,7 @@ namespace DragonTrap
 		/// <summary>
 		/// The icon in the upper left corner of the menu option
 		/// </summary>
-		protected Point iconTxt;
+		protected Point iconCell;
 
 
 		/// <summary>
@@ -49,7 +49,7 @@ namespace DragonTrap
 		public void Init(Point icon, String topText, String bottomText,Point position,int offSet)
 		{
 			// An icon X of -1 or less means "no icon"; Draw then skips it.
-			iconTxt = icon;
+			iconCell = icon;
 
 			topLine=new GameText(topText);
 			bottomLine=new GameText(bottomText);
@@ -69,8 +69,8 @@ namespace DragonTrap
 		public virtual void Draw(GameTexture texture,Color drawColor)
 		{
 			//draw the icon
-			if (iconTxt.X > -1)
-				texture.DrawTexture(iconTxt, new Point(cursorPosition.X + 20, cursorPosition.Y),drawColor);
+			if (iconCell.X > -1)
+				texture.DrawTexture(iconCell, new Point(cursorPosition.X + 20, cursorPosition.Y),drawColor);
 			
 			//draw the text
 			topLine.RenderText(drawColor);
