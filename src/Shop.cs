@@ -172,25 +172,25 @@ namespace DragonTrap
 		/// <param name="shopName">the shop name</param>
 		private void LoadShop(String shopName)
 		{
-			int[] borderStuff = new int[] { -1, -3, -12, -3, -12 };
+			int[] itemBorderSegments = new int[] { -1, -3, -12, -3, -12 };
 
 			// The line is a ';'-separated list of items with ','-separated fields, e.g.
 			// "CURE,price", "ITEM,type,a,b", or "equipName,price".
-			String display = GameEngine.ReadTextFileLine("Info.shops.txt", shopName, false);
+			String shopLine = GameEngine.ReadTextFileLine("Info.shops.txt", shopName, false);
 
-			String[] items = display.Split(';');
-			this.items = new ShopItem[items.Length];
+			String[] entries = shopLine.Split(';');
+			this.items = new ShopItem[entries.Length];
 			// There is one decorative border per item, stacked 32 pixels apart, and each item is
 			// placed at its border's location.
-			itemBorders = new Border[items.Length];
+			itemBorders = new Border[entries.Length];
 
 
 			//for each item
-			for (int i = 0; i < items.Length; i++)
+			for (int i = 0; i < entries.Length; i++)
 			{
-				itemBorders[i] = new Border(borderStuff, new Point(itemRec.X + 32, itemRec.Y + 4 + 32 * i), shopTexture);
+				itemBorders[i] = new Border(itemBorderSegments, new Point(itemRec.X + 32, itemRec.Y + 4 + 32 * i), shopTexture);
 				
-				String[] parts = items[i].Split(',');
+				String[] parts = entries[i].Split(',');
 
 				//Find out what it is!!!, first check the special items
 				switch (parts[0])

@@ -51,9 +51,9 @@ namespace DragonTrap
             maxHearts = stats.Hearts;
             // With HP_Per_Heart at 4 and HP at 10: 2 full hearts, and the third is half drawn (8
             // of 16 px).
-            double num = stats.HP % PlayerStatus.HP_Per_Heart;
-            fullHearts = (int)(stats.HP - num) / PlayerStatus.HP_Per_Heart;
-            lastHeartPercent = num / PlayerStatus.HP_Per_Heart;
+            double partialHP = stats.HP % PlayerStatus.HP_Per_Heart;
+            fullHearts = (int)(stats.HP - partialHP) / PlayerStatus.HP_Per_Heart;
+            lastHeartPercent = partialHP / PlayerStatus.HP_Per_Heart;
             lastHeartRec.Width = (int) (16.0*lastHeartPercent);
 
             medicineAmount.SetText(stats.MedicineContainers.ToString());
