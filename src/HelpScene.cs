@@ -19,19 +19,19 @@ namespace DragonTrap
             // The array size must match the number of CreatePage calls below (14). An extra page
             // would throw; with fewer, the trailing null entry would throw when reached.
             pages = new HelpPage[14];
-            int count = -1;
+            int pageIndex = -1;
 
             //Transformations 1
-            pages[++count] = CreatePage("TRANSFORMATIONS");
+            pages[++pageIndex] = CreatePage("TRANSFORMATIONS");
 
-            pages[count].pageComponents.Add(CreatePageComponent(40,
+            pages[pageIndex].pageComponents.Add(CreatePageComponent(40,
                 "WONDER BOY",
                 " IS THE HERO OF THIS ADVENTURE, BUT NOT FOR LONG!",
                 ObjectType.Human,
                 AnimType.Stopped2,
                 new Point(0, 0)));
 
-            pages[count].pageComponents.Add(CreatePageComponent(128,
+            pages[pageIndex].pageComponents.Add(CreatePageComponent(128,
                 "LIZARD MAN",
                 " HAS NO SHEILD, BUT HE CAN BREATH FIRE. HE CAN ALSO FALL INTO LAVA WITHOUT TAKING DAMAGE.",
                 ObjectType.Lizard,
@@ -40,9 +40,9 @@ namespace DragonTrap
 
 
             //Transformations 2
-            pages[++count] = CreatePage("TRANSFORMATIONS");
+            pages[++pageIndex] = CreatePage("TRANSFORMATIONS");
 
-            // Uses index 1 rather than count; this works only while this block is the second page.
+            // Uses index 1 rather than pageIndex; this works only while this block is the second page.
             pages[1].pageComponents.Add(CreatePageComponent(40,
                 "MOUSE MAN",
                 " CAN FIT INTO TINY SPACES. HE CAN STICK TO CHECKERED BLOCKS BY JUMPING TOWARD THEM WHILE HOLDING DOWN THE JUMP BUTTON.",
@@ -56,161 +56,161 @@ namespace DragonTrap
 
 
             //Transformations 3
-            pages[++count] = CreatePage("TRANSFORMATIONS");
+            pages[++pageIndex] = CreatePage("TRANSFORMATIONS");
 
-            pages[count].pageComponents.Add(CreatePageComponent(40,
+            pages[pageIndex].pageComponents.Add(CreatePageComponent(40,
                 "TIGER MAN", " SWINGS HIS SWORD IN AN ARC TO HIT THINGS ABOVE AND BELOW HIM.", ObjectType.Tiger,
                 AnimType.Stopped2, new Point(0, 0)));
 
-            pages[count].pageComponents.Add(CreatePageComponent(128, "HAWK MAN",
+            pages[pageIndex].pageComponents.Add(CreatePageComponent(128, "HAWK MAN",
                 " IS THE LAST FORM YOU WILL OBTAIN. HE CAN FLY BY PRESSING THE JUMP KEY IN THE AIR.", ObjectType.Hawk,
                 AnimType.Special, new Point(0, 0)));
 
 
             //Equipment 1
-            pages[++count] = CreatePage("EQUIPMENT");
+            pages[++pageIndex] = CreatePage("EQUIPMENT");
 
-            pages[count].pageComponents.Add(CreatePageComponent(40, "SWORDS",
+            pages[pageIndex].pageComponents.Add(CreatePageComponent(40, "SWORDS",
                 " ARE YOUR ALL PURPOSE MONSTER POKING DEVICES.", EquipItemType.Arm));
 
-            pages[count].pageComponents.Add(CreatePageComponent(112, "SHIELDS",
+            pages[pageIndex].pageComponents.Add(CreatePageComponent(112, "SHIELDS",
                 " DETERMINE HOW MUCH DAMAGE YOU'LL TAKE FROM PROJECTILES. ", EquipItemType.Shield));
 
-            pages[count].pageComponents.Add(CreatePageComponent(184, "ARMOR",
+            pages[pageIndex].pageComponents.Add(CreatePageComponent(184, "ARMOR",
                 " DETERMINES HOW MUCH DAMAGE YOU'LL TAKE FROM RUNNING INTO ENEMIES AND TRAPS. ", EquipItemType.Armor));
 
 
             //Equipment 2
-            pages[++count] = CreatePage("SPECIAL SWORDS");
+            pages[++pageIndex] = CreatePage("SPECIAL SWORDS");
 
-            pages[count].pageComponents.Add(CreatePageComponent(40, "THUNDER SABER",
+            pages[pageIndex].pageComponents.Add(CreatePageComponent(40, "THUNDER SABER",
                 " IF YOU FIND THIS SWORD, YOU CAN BREAK CERTAIN BLOCKS.", EquipItemType.Arm));
 
-            pages[count].pageComponents.Add(CreatePageComponent(112, "MAGICAL SABER",
+            pages[pageIndex].pageComponents.Add(CreatePageComponent(112, "MAGICAL SABER",
                 " THIS SWORD WILL CREATE BLOCKS IF YOU STRIKE SPECIAL TILES.", EquipItemType.Arm));
 
-            pages[count].pageComponents.Add(CreatePageComponent(176, "LUCKY SWORD",
+            pages[pageIndex].pageComponents.Add(CreatePageComponent(176, "LUCKY SWORD",
                 " WHEN YOU USE THIS SWORD, ENEMIES WILL GIVE YOU MORE MONEY ON AVERAGE WHEN DEFEATED.",
                 EquipItemType.Arm));
 
 
             //Equipment 3
-            pages[++count] = CreatePage("SPECIAL ARMOR");
+            pages[++pageIndex] = CreatePage("SPECIAL ARMOR");
 
-            pages[count].pageComponents.Add(CreatePageComponent(40, "HADES ARMOR",
+            pages[pageIndex].pageComponents.Add(CreatePageComponent(40, "HADES ARMOR",
                 " WITH THIS ARMOR YOU HAVE A SMALL CHANCE OF GETTING EXTRA LIFE IF YOU RUN OUT OF HEALTH.",
                 EquipItemType.Armor));
 
-            pages[count].pageComponents.Add(CreatePageComponent(112, "DRAGON MAIL",
+            pages[pageIndex].pageComponents.Add(CreatePageComponent(112, "DRAGON MAIL",
                 " EQUIP THIS ARMOR AND YOU WON'T TAKE DAMAGE FROM LAVA.", EquipItemType.Armor));
 
-            pages[count].pageComponents.Add(CreatePageComponent(176, "CRYSTAL BREAKER",
+            pages[pageIndex].pageComponents.Add(CreatePageComponent(176, "CRYSTAL BREAKER",
                 " DESTROYS BLUE CRYSTALS ON CONTACT.", EquipItemType.Armor));
 
 
             //Items 1
-            pages[++count] = CreatePage("ITEMS");
+            pages[++pageIndex] = CreatePage("ITEMS");
 
-            pages[count].pageComponents.Add(CreatePageComponent(40, "HEARTS",
+            pages[pageIndex].pageComponents.Add(CreatePageComponent(40, "HEARTS",
                 " RESTORE ONE QUARTER OF YOUR HEALTH.", ObjectType.Heart, AnimType.Stopped, new Point(0, 0)));
 
-            pages[count].pageComponents.Add(CreatePageComponent(112, "LARGE HEARTS",
+            pages[pageIndex].pageComponents.Add(CreatePageComponent(112, "LARGE HEARTS",
                 " WILL FILL YOUR HEALTH TO THE MAXIMUM.", ObjectType.LargeHeart, AnimType.Stopped, new Point(0, 0)));
 
-            pages[count].pageComponents.Add(CreatePageComponent(184, "MEDICINE",
+            pages[pageIndex].pageComponents.Add(CreatePageComponent(184, "MEDICINE",
                 " GIVES YOU EXTRA LIFE IF YOU RUN OUT OF HEALTH.", ObjectType.ItemPickup, AnimType.Stopped,
                 GameEngine.Game.GetItemTextureCell(ObjectType.Medicine)));
 
 
             //Items 2
-            pages[++count] = CreatePage("ITEMS");
+            pages[++pageIndex] = CreatePage("ITEMS");
 
-            pages[count].pageComponents.Add(CreatePageComponent(40, "KEYS", " USE THESE TO UNLOCK DOORS.",
+            pages[pageIndex].pageComponents.Add(CreatePageComponent(40, "KEYS", " USE THESE TO UNLOCK DOORS.",
                 ObjectType.ItemPickup, AnimType.Stopped, GameEngine.Game.GetItemTextureCell(ObjectType.Key)));
 
             // The "5O" in this text uses the letter O, not zero. Unlike the other in-game text, do
             // not edit it from this comment.
-            pages[count].pageComponents.Add(CreatePageComponent(112, "MAGIC STONES",
+            pages[pageIndex].pageComponents.Add(CreatePageComponent(112, "MAGIC STONES",
                 " COLLECT THESE IN ORDER TO OPEN NUMBERED DOORS. TRY TO FIND ALL 5O!", ObjectType.Stone,
                 AnimType.Stopped, new Point(0, 0)));
 
-            pages[count].pageComponents.Add(CreatePageComponent(184, "MONEY",
+            pages[pageIndex].pageComponents.Add(CreatePageComponent(184, "MONEY",
                 " SWORDS AND SHEILDS AREN'T FREE YOU KNOW!", ObjectType.Coin, AnimType.Stopped, new Point(0, 0)));
 
 
             //Doors 1
-            pages[++count] = CreatePage("DOORS");
+            pages[++pageIndex] = CreatePage("DOORS");
 
-            pages[count].pageComponents.Add(CreatePageComponent(40, "NORMAL DOORS",
+            pages[pageIndex].pageComponents.Add(CreatePageComponent(40, "NORMAL DOORS",
                 " PRESS UP WHILE STANDING IN FRONT OF THE DOOR TO OPEN IT.", DoorType.Normal));
 
-            pages[count].pageComponents.Add(CreatePageComponent(112, "GREEN DOORS",
+            pages[pageIndex].pageComponents.Add(CreatePageComponent(112, "GREEN DOORS",
                 " YOU CAN ONLY OPEN THESE DOORS IF YOU HAVE A KEY.", DoorType.LockedGreen));
 
-            pages[count].pageComponents.Add(CreatePageComponent(184, "RED DOORS",
+            pages[pageIndex].pageComponents.Add(CreatePageComponent(184, "RED DOORS",
                 " THESE LEAD TO DUNGEONS. DON'T ENTER THEM UNTIL YOU'RE READY!", DoorType.LockedRed));
 
 
             //Doors 2
-            pages[++count] = CreatePage("DOORS");
+            pages[++pageIndex] = CreatePage("DOORS");
 
-            pages[count].pageComponents.Add(CreatePageComponent(40, "SHOPS",
+            pages[pageIndex].pageComponents.Add(CreatePageComponent(40, "SHOPS",
                 "  BUY HEALTH AND EQUIPMENT FROM THESE FINE VENDORS.", DoorType.Shop));
 
-            pages[count].pageComponents.Add(CreatePageComponent(112, "NUMBER DOORS",
+            pages[pageIndex].pageComponents.Add(CreatePageComponent(112, "NUMBER DOORS",
                 " YOU CAN ONLY OPEN THESE DOORS IF YOU HAVE AT LEAST AS MANY MAGIC STONES IN YOUR INVENTORY. ",
                 DoorType.StoneLocked));
 
 
             //Special Weapons 1
-            pages[++count] = CreatePage("SPECIAL WEAPONS");
+            pages[++pageIndex] = CreatePage("SPECIAL WEAPONS");
 
             // An empty title gives the paragraph a width of 38 characters and places it at x 16.
-            pages[count].pageComponents.Add(CreatePageComponent(40, "",
+            pages[pageIndex].pageComponents.Add(CreatePageComponent(40, "",
                 "SOMETIMES, YOUR SWORD ALONE JUST ISN'T ENOUGH TO TAKE DOWN THE ENEMY.", new BaseObject()));
 
-            pages[count].pageComponents.Add(CreatePageComponent(112, "",
+            pages[pageIndex].pageComponents.Add(CreatePageComponent(112, "",
                 "YOU HAVE FIVE SPECIAL WEAPONS YOU CAN SELECT FROM THE EQUIPMENT MENU. USE THEM BY HOLDING THE DOWN ARROW AND PRESSING THE JUMP KEY.",
                 new BaseObject()));
 
 
             //Special Weapons 2
-            pages[++count] = CreatePage("SPECIAL WEAPONS");
+            pages[++pageIndex] = CreatePage("SPECIAL WEAPONS");
 
-            pages[count].pageComponents.Add(CreatePageComponent(40, "FIREBALLS",
+            pages[pageIndex].pageComponents.Add(CreatePageComponent(40, "FIREBALLS",
                 " POWERFUL PROJECTILES WITH GOOD REACH.", ObjectType.ItemPickup, AnimType.Stopped,
                 GameEngine.Game.GetItemTextureCell(ObjectType.Fireball)));
 
-            pages[count].pageComponents.Add(CreatePageComponent(112, "TORNADO",
+            pages[pageIndex].pageComponents.Add(CreatePageComponent(112, "TORNADO",
                 " BOUNCES OFF WALLS AND CAN HIT TARGETS FAR AWAY.", ObjectType.ItemPickup, AnimType.Stopped,
                 GameEngine.Game.GetItemTextureCell(ObjectType.Tornado)));
 
-            pages[count].pageComponents.Add(CreatePageComponent(184, "ARROWS",
+            pages[pageIndex].pageComponents.Add(CreatePageComponent(184, "ARROWS",
                 " USE THESE TO TAKE DOWN ENEMIES ABOVE YOU.", ObjectType.ItemPickup, AnimType.Stopped,
                 GameEngine.Game.GetItemTextureCell(ObjectType.Arrow)));
 
 
             //Special Weapons 3
-            pages[++count] = CreatePage("SPECIAL WEAPONS");
+            pages[++pageIndex] = CreatePage("SPECIAL WEAPONS");
 
-            pages[count].pageComponents.Add(CreatePageComponent(40, "BOOMERANGS",
+            pages[pageIndex].pageComponents.Add(CreatePageComponent(40, "BOOMERANGS",
                 " THEY MAY BE WEAK, BUT YOU CAN CATCH THEM TO USE AGAIN!", ObjectType.ItemPickup, AnimType.Stopped,
                 GameEngine.Game.GetItemTextureCell(ObjectType.Boomerang)));
 
-            pages[count].pageComponents.Add(CreatePageComponent(112, "LIGHTNING",
+            pages[pageIndex].pageComponents.Add(CreatePageComponent(112, "LIGHTNING",
                 " DAMAGES ALL NEARBY ENEMIES. SAVE THIS FOR WHEN YOU REALLY NEED IT!", ObjectType.ItemPickup,
                 AnimType.Stopped, GameEngine.Game.GetItemTextureCell(ObjectType.Lightning)));
 
 
             //Hints
-            pages[++count] = CreatePage("HINTS");
+            pages[++pageIndex] = CreatePage("HINTS");
 
             // A one-space title shifts the paragraph 8 px right and narrows it to 37 characters.
-            pages[count].pageComponents.Add(CreatePageComponent(40, " ",
+            pages[pageIndex].pageComponents.Add(CreatePageComponent(40, " ",
                 "IF YOU'RE HAVING TROUBLE WITH AN AREA, GO EXPLORING! YOU NEVER KNOW WHAT HELPFUL ITEMS YOU MAY FIND.",
                 new BaseObject()));
 
-            pages[count].pageComponents.Add(CreatePageComponent(112, " ",
+            pages[pageIndex].pageComponents.Add(CreatePageComponent(112, " ",
                 "DON'T ENTER DUNGEONS UNTIL YOU'VE FOUND ALL THE EXTRA HEARTS IN THE AREA! YOU SHOULD BE ABLE TO FIND AT LEAST ONE EXTRA HEART IN EACH ZONE.",
                 new BaseObject()));
         }
@@ -238,11 +238,11 @@ namespace DragonTrap
         /// Layout: title at x 16, paragraph just after the title (8 px per character) and wrapped
         /// to 38 minus the title length; the graphic is at x 32 below the title.
         /// </summary>
-        private HelpPageComponent CreatePageComponent(int yPosition, string title, string paragraph, BaseObject o)
+        private HelpPageComponent CreatePageComponent(int yPosition, string title, string paragraph, BaseObject graphicObject)
         {
             HelpPageComponent newComponent = new HelpPageComponent();
 
-            newComponent.sectionGraphic = o;
+            newComponent.sectionGraphic = graphicObject;
             newComponent.sectionGraphic.X = 32f;
             // The graphic's y depends on its hitbox height, so bigger sprites are placed lower.
             newComponent.sectionGraphic.Y = yPosition + newComponent.sectionGraphic.GetCollisionRectangle().Height + 16f;
@@ -272,7 +272,7 @@ namespace DragonTrap
             newObject.StopsAtBoundries = false;
             newObject.StopsAtSides = false;
 
-            HelpPageComponent returnblock = CreatePageComponent(yPosition, title, paragraph, newObject);
+            HelpPageComponent component = CreatePageComponent(yPosition, title, paragraph, newObject);
             // A cell of (0, 0) means keep the object's own animation. Any other cell replaces the
             // Stopped animation with that single 16 x 16 cell.
             if (textureCell.X > 0 || textureCell.Y > 0)
@@ -283,7 +283,7 @@ namespace DragonTrap
                 newObject.GetAnimation(AnimType.Stopped).HitboxSize = new SizeF(16f, 16f);
             }
 
-            return returnblock;
+            return component;
         }
 
         private HelpPageComponent CreatePageComponent(int yPosition, string title, string paragraph,
@@ -291,39 +291,39 @@ namespace DragonTrap
         {
             // Types other than Arm, Shield and Armor keep cell (0, 0), which leaves the pickup's
             // own sprite.
-            Point point = new Point(0, 0);
+            Point textureCell = new Point(0, 0);
             switch (type)
             {
                 case EquipItemType.Arm:
-                    point = new Point(1, 0);
+                    textureCell = new Point(1, 0);
                     break;
                 case EquipItemType.Shield:
-                    point = new Point(2, 0);
+                    textureCell = new Point(2, 0);
                     break;
                 case EquipItemType.Armor:
-                    point = new Point(3, 0);
+                    textureCell = new Point(3, 0);
                     break;
             }
 
-            return CreatePageComponent(yPosition, title, paragraph, ObjectType.ItemPickup, AnimType.Stopped, point);
+            return CreatePageComponent(yPosition, title, paragraph, ObjectType.ItemPickup, AnimType.Stopped, textureCell);
         }
 
-        private HelpPageComponent CreatePageComponent(int yPosition, string title, string paragraph, DoorType door)
+        private HelpPageComponent CreatePageComponent(int yPosition, string title, string paragraph, DoorType doorType)
         {
-            Door newdoor = new Door(1, door, "");
-            if (door == DoorType.StoneLocked)
+            Door newdoor = new Door(1, doorType, "");
+            if (doorType == DoorType.StoneLocked)
             {
                 // The number-door example shows the value 50 on a stone-locked door.
                 newdoor.DestinationDoor = 50;
             }
 
-            HelpPageComponent returnhelp = CreatePageComponent(yPosition, title, paragraph, newdoor);
+            HelpPageComponent component = CreatePageComponent(yPosition, title, paragraph, newdoor);
             // Doors are placed by hand, overriding the hitbox-based placement: x 8, 16 px above
             // the title line.
-            returnhelp.sectionGraphic.Y = yPosition - 16;
-            returnhelp.sectionGraphic.X = 8f;
+            component.sectionGraphic.Y = yPosition - 16;
+            component.sectionGraphic.X = 8f;
 
-            return returnhelp;
+            return component;
         }
 
         public override void Update(bool inFade)
