@@ -42,7 +42,7 @@ namespace DragonTrap
         /// Step within the current form's scripted action. Its meaning differs per form in
         /// UpdateObjects.
         /// </summary>
-        int pState;
+        int actionStep;
         GameText playerName;
         GameText bossNameTop;
         GameText bossNameBottom;
@@ -76,35 +76,35 @@ namespace DragonTrap
             blackRec[0].Height = 0;
             blackRec[1].Height = 0;
             BackColor = Color.FromArgb(0, 222, 255);
-            GameTexture t = new GameTexture(@"layercloud.bmp",
+            GameTexture layerTexture = new GameTexture(@"layercloud.bmp",
                 new Size(458, 160),
                 TextureDisposePolicy.DisposeOnSceneChange);
-            cloudLayer = new ScrollLayer(t, t.getCell(0, 0), true);
+            cloudLayer = new ScrollLayer(layerTexture, layerTexture.getCell(0, 0), true);
             cloudLayer.Y = 16;
             cloudLayer.ScrollSpeed = -(.5F);
-            t = new GameTexture(@"layercastle.bmp",
+            layerTexture = new GameTexture(@"layercastle.bmp",
                 new Size(458, 160),
                 TextureDisposePolicy.DisposeOnSceneChange);
-            castleLayer = new ScrollLayer(t, t.getCell(0, 0), false);
+            castleLayer = new ScrollLayer(layerTexture, layerTexture.getCell(0, 0), false);
             castleLayer.Y = 16;
             castleLayer.X = 400;
             castleLayer.ScrollSpeed = -1;
             waterLayer = new ScrollLayer[4];
             for (int a = 0; a < 4; a++)
             {
-                t = new GameTexture(@"layerwater.bmp",
+                layerTexture = new GameTexture(@"layerwater.bmp",
                     new Size(32, 16),
                     TextureDisposePolicy.DisposeOnSceneChange);
                 // Each water strip uses its own cell of the same sheet, and strip a scrolls at a+1
                 // pixels, so lower strips move faster.
-                waterLayer[a] = new ScrollLayer(t, t.getCell(a,0), true);
+                waterLayer[a] = new ScrollLayer(layerTexture, layerTexture.getCell(a,0), true);
                 waterLayer[a].Y = 165 + (16 * a);
                 waterLayer[a].ScrollSpeed = -(a+1);
             }
-            t = new GameTexture(@"layergrass.bmp",
+            layerTexture = new GameTexture(@"layergrass.bmp",
                 new Size(350, 64),
                 TextureDisposePolicy.DisposeOnSceneChange);
-            grassLayer = new ScrollLayer(t, t.getCell(0, 0), true);
+            grassLayer = new ScrollLayer(layerTexture, layerTexture.getCell(0, 0), true);
             grassLayer.Y = 176;
             // The grass speed is also how far the actors are moved each frame in UpdateObjects, so
             // they keep pace with the ground.
@@ -202,7 +202,7 @@ namespace DragonTrap
         /// </summary>
         private void PlaceObjects()
         {
-            pState = 0;
+            actionStep = 0;
             switch (transform)
             {
                 case ObjectType.Human:
@@ -226,7 +226,7 @@ namespace DragonTrap
                     playerBehavior = new DemoBehavior(playerObj);
                     playerObj.SetBehavior(playerBehavior);
                     playerBehavior.Walk(2);
-                    pState = 0;
+                    actionStep = 0;
                     playerObj.Y = 220;
                     playerObj.X = 360;
                     dragonObj = ObjectFactory.CreateObjectOfType(ObjectType.MummyDragon);
@@ -242,7 +242,7 @@ namespace DragonTrap
                     playerObj = ObjectFactory.CreateObjectOfType(ObjectType.Mouse);
                     playerBehavior = new DemoBehavior(playerObj);
                     playerObj.SetBehavior(playerBehavior);
-                    pState = 0;
+                    actionStep = 0;
                     playerObj.Y = 250;
                     playerObj.X = 360;
                     playerObj.CurrentDirection = Direction.Right;
@@ -260,7 +260,7 @@ namespace DragonTrap
                     playerObj = ObjectFactory.CreateObjectOfType(ObjectType.Piranha);
                     playerBehavior = new DemoBehavior(playerObj);
                     playerObj.SetBehavior(playerBehavior);
-                    pState = 0;
+                    actionStep = 0;
                     playerObj.Y = 180;
                     playerObj.X = 100;
                     playerObj.CurrentDirection = Direction.Left;
@@ -281,7 +281,7 @@ namespace DragonTrap
                     playerObj = ObjectFactory.CreateObjectOfType(ObjectType.Tiger);
                     playerBehavior = new DemoBehavior(playerObj);
                     playerObj.SetBehavior(playerBehavior);
-                    pState = 0;
+                    actionStep = 0;
                     playerObj.Y = 230;
                     playerObj.X = 350;
                     playerObj.CurrentDirection = Direction.Left;
@@ -303,7 +303,7 @@ namespace DragonTrap
                     playerObj = ObjectFactory.CreateObjectOfType(ObjectType.Hawk);
                     playerBehavior = new DemoBehavior(playerObj);
                     playerObj.SetBehavior(playerBehavior);
-                    pState = 0;
+                    actionStep = 0;
                     playerObj.Y = 190;
                     playerObj.X = 350;
                     playerObj.CurrentDirection = Direction.Right;
@@ -335,7 +335,7 @@ namespace DragonTrap
             transform++;
         }
         /// <summary>
-        /// Per-form choreography driven by pState. When an actor reaches its mark it queues
+        /// Per-form choreography driven by actionStep. When an actor reaches its mark it queues
         /// Expanding, then later steps freeze the actors in attack poses.
         /// </summary>
         private void UpdateObjects()
@@ -352,32 +352,32 @@ namespace DragonTrap
                             dragonObj.Y = 230;
                         playerObj.Update(null, Point.Empty, true);
                         dragonObj.Update(null, Point.Empty, true);
-                        if (pState < 2)
+                        if (actionStep < 2)
                         {
                             // Adding ScrollSpeed, which is -5, moves an actor left with the ground
                             // at 5 pixels a frame.
                             playerObj.X += grassLayer.ScrollSpeed;
                         }
-                        if (pState == 1)
+                        if (actionStep == 1)
                         {
                             dragonObj.X += grassLayer.ScrollSpeed;
                             dragonBehavior.Walk(-.1F);
                         }
-                        if (pState == 0 && playerObj.X < 150)
+                        if (actionStep == 0 && playerObj.X < 150)
                         {
-                            pState = 1;
+                            actionStep = 1;
                             playerBehavior.DoJump();
                         }
-                        else if (pState == 1 && playerObj.YSpeed.CurrentSpeed > 0)
+                        else if (actionStep == 1 && playerObj.YSpeed.CurrentSpeed > 0)
                         {
-                            pState = 2;
+                            actionStep = 2;
                             playerObj.CurrentAnimation = AnimType.Attacking;
                             playerObj.XSpeed.SetSpeed(0);
                             playerObj.YSpeed.SetSpeed(0);
                             dragonObj.XSpeed.SetSpeed(0);
                             dragonObj.YSpeed.SetSpeed(0);
                         }
-                        else if (pState == 2)
+                        else if (actionStep == 2)
                         {
                             // This step runs every frame, so the guard queues Expanding only once.
                             // Once in Expanding the state is not Scrolling.
@@ -404,7 +404,7 @@ namespace DragonTrap
                             dragonObj.Y = 230;
                         playerObj.Update(null, Point.Empty, true);
                         dragonObj.Update(null, Point.Empty, true);
-                        if (pState == 0)
+                        if (actionStep == 0)
                         {
                             dragonObj.YSpeed.SetSpeed(0);
                             dragonObj.XSpeed.SetSpeed(1.5F);
@@ -412,24 +412,24 @@ namespace DragonTrap
                             playerObj.CurrentDirection = Direction.Left;
                             // The dragon walks in from X -64 at 1.5 a frame until it passes X 64.
                             if (dragonObj.X > 64)
-                                pState = 1;
+                                actionStep = 1;
                         }
-                        else if (pState == 1)
+                        else if (actionStep == 1)
                         {
                             dragonObj.XSpeed.SetSpeed(0);
                             dragonObj.YSpeed.SetSpeed(0);
                             playerObj.X += grassLayer.ScrollSpeed;
                             if (playerObj.X < 260)
-                                pState = 2;
+                                actionStep = 2;
                         }
-                        else if (pState == 2)
+                        else if (actionStep == 2)
                         {
                             nextState = EndingStates.Expanding;
-                            pState = 3;
+                            actionStep = 3;
                             playerObj.XSpeed.SetSpeed(0);
                             dragonObj.XSpeed.SetSpeed(0);
                         }
-                        else if (pState == 3)
+                        else if (actionStep == 3)
                         {
                             playerObj.YSpeed.SetSpeed(0);
                             playerObj.CurrentAnimation = AnimType.Attacking;
@@ -439,7 +439,7 @@ namespace DragonTrap
                 case ObjectType.Mouse:
                     playerObj.Update(null, Point.Empty, true);
                     dragonObj.Update(null, Point.Empty, true);
-                    if (pState == 0)
+                    if (actionStep == 0)
                     {
                         playerObj.YSpeed.SetSpeed(-4);
                         playerObj.X += grassLayer.ScrollSpeed;
@@ -449,12 +449,12 @@ namespace DragonTrap
                         // so it comes to attack from above.
                         if (playerObj.Y <= 64)
                         {
-                            pState = 1;
+                            actionStep = 1;
                         }
                     }
                     // These are separate ifs, not else-ifs, so a step change takes effect in the
                     // same frame.
-                    if (pState == 1)
+                    if (actionStep == 1)
                     {
                         playerObj.X += grassLayer.ScrollSpeed;
                         playerObj.YSpeed.SetSpeed(0);
@@ -469,10 +469,10 @@ namespace DragonTrap
                         if (playerObj.X <= 64)
                         {
                             nextState = EndingStates.Expanding;
-                            pState = 2;
+                            actionStep = 2;
                         }
                     }
-                    if (pState == 2)
+                    if (actionStep == 2)
                     {
                         playerObj.CurrentAnimation = AnimType.Attacking;
                         dragonObj.CurrentAnimation = AnimType.Attacking;
@@ -485,25 +485,25 @@ namespace DragonTrap
                 case ObjectType.Piranha:
                     playerObj.Update(null, Point.Empty, true);
                     dragonObj.Update(null, Point.Empty, true);
-                    if (pState == 0)
+                    if (actionStep == 0)
                     {
                         // The dragon starts drifting with the ground only once the jump's upward
                         // speed has slowed below 2.
                         if (playerObj.YSpeed.CurrentSpeed > -2)
                             dragonObj.X += grassLayer.ScrollSpeed;
                         if (playerObj.YSpeed.CurrentSpeed > 0)
-                            pState = 1;
+                            actionStep = 1;
                     }
-                    else if (pState == 1)
+                    else if (actionStep == 1)
                     {
                         dragonObj.X += grassLayer.ScrollSpeed;
                         if (playerObj.X > 250)
                         {
                             nextState = EndingStates.Expanding;
-                            pState = 2;
+                            actionStep = 2;
                         }
                     }
-                    else if (pState == 2)
+                    else if (actionStep == 2)
                     {
                         playerObj.XSpeed.SetSpeed(0);
                         playerObj.YSpeed.SetSpeed(0);
@@ -517,13 +517,13 @@ namespace DragonTrap
                         playerObj.Y = 230;
                     if (dragonObj.Y > 230)
                         dragonObj.Y = 230;
-                    if (pState == 0)
+                    if (actionStep == 0)
                     {                        
                         dragonObj.X += grassLayer.ScrollSpeed;
                         if (dragonObj.X < 270)
-                            pState = 1;          
+                            actionStep = 1;          
                     }
-                    else if (pState == 1)
+                    else if (actionStep == 1)
                     {
                         dragonObj.X += grassLayer.ScrollSpeed;
                         playerObj.X += grassLayer.ScrollSpeed;
@@ -534,20 +534,20 @@ namespace DragonTrap
                             dragonObj.CurrentAnimation = AnimType.Attacking;
                             playerObj.CurrentAnimation = AnimType.Attacking;
                             playerBehavior.DoJump();
-                            pState = 2;
+                            actionStep = 2;
                         }
                     }
-                    else if (pState == 2)
+                    else if (actionStep == 2)
                     {
                         dragonObj.X += grassLayer.ScrollSpeed;
                         playerObj.XSpeed.SetSpeed(1);
                         if (dragonObj.X <= 64)
                         {
                             nextState = EndingStates.Expanding;
-                            pState = 3;
+                            actionStep = 3;
                         }
                     }
-                    else if (pState ==3)
+                    else if (actionStep ==3)
                     {
                         dragonObj.XSpeed.SetSpeed(0);
                         dragonObj.YSpeed.SetSpeed(0);
@@ -558,7 +558,7 @@ namespace DragonTrap
                 case ObjectType.Hawk:
                     playerObj.Update(null, Point.Empty, true);
                     dragonObj.Update(null, Point.Empty, true);
-                    if (pState == 0)
+                    if (actionStep == 0)
                     {
                         playerObj.YSpeed.SetSpeed(0);
                         playerObj.CurrentAnimation = AnimType.Special;
@@ -567,10 +567,10 @@ namespace DragonTrap
                         if (playerObj.X < 64)
                         { 
                             nextState = EndingStates.Expanding;
-                            pState = 1;
+                            actionStep = 1;
                         }
                     }
-                    else if (pState == 1)
+                    else if (actionStep == 1)
                     {
                         dragonObj.XSpeed.SetSpeed(0);
                         dragonObj.CurrentDirection = Direction.Left;
@@ -591,14 +591,14 @@ namespace DragonTrap
             {
                 waterLayer[a].Draw(Point.Empty, drawColor);
                 if (playerObj != null)
-                    if (a == 2 && playerObj.Type == ObjectType.Piranha && pState == 0)
+                    if (a == 2 && playerObj.Type == ObjectType.Piranha && actionStep == 0)
                     {
                         playerObj.Draw(Point.Empty, drawColor);
                     }
             }
             // All water strips are drawn a second time here, after the first loop, except while the
             // piranha leaps between them.
-            if (playerObj == null || !(playerObj.Type == ObjectType.Piranha && pState == 0))
+            if (playerObj == null || !(playerObj.Type == ObjectType.Piranha && actionStep == 0))
                 foreach (ScrollLayer layer in waterLayer)
                     layer.Draw(Point.Empty, drawColor);
             grassLayer.Draw(Point.Empty, drawColor);
@@ -615,7 +615,7 @@ namespace DragonTrap
             }//end if
             if (playerObj != null)
             {
-                if (!(playerObj.Type == ObjectType.Piranha && pState == 0))
+                if (!(playerObj.Type == ObjectType.Piranha && actionStep == 0))
                     playerObj.Draw(Point.Empty, drawColor);
                 dragonObj.Draw(Point.Empty, drawColor);
             }
@@ -670,11 +670,11 @@ namespace DragonTrap
             }
             return false;
         }
-        private void SetText(string playerNameStr, string bossNameStr1, string bossNameStr2)
+        private void SetText(string playerNameStr, string bossNameTopStr, string bossNameBottomStr)
         {
             playerName.SetText(playerNameStr);
-            bossNameTop.SetText(bossNameStr1);
-            bossNameBottom.SetText(bossNameStr2);
+            bossNameTop.SetText(bossNameTopStr);
+            bossNameBottom.SetText(bossNameBottomStr);
         }
         /// <summary>
         /// Fills the rectangle with 8 by 8 tiles tinted black. Parts not a multiple of 8 are

@@ -12,31 +12,31 @@ namespace DragonTrap
     class EndingText : BaseObject
     {
 
-        private List<GameTextParagraph> pars;
-        private int curPar;
+        private List<GameTextParagraph> paragraphs;
+        private int currentParagraph;
         private int state;
         private float fadePercent;
         private Color textColor;
         public EndingText()
         {
             textColor = Color.FromArgb(255, 255, 200);
-            pars = new List<GameTextParagraph>();
-            curPar = 0;
+            paragraphs = new List<GameTextParagraph>();
+            currentParagraph = 0;
             // Collecting all 52 stones gives the longer text.
             if ( Game.GetPlayerStats().Stones == 52 )
             {
-                pars.Add(new GameTextParagraph("ONLY THE MIGHTIEST OF WARRIORS COULD EVER HAVE JOURNEYED THIS FAR"));
-                pars.Add(new GameTextParagraph("YOU HAVE BECOME A LEGEND IN THIS LAND, AND YOUR STORY WILL BE TOLD THROUGHOUT THE AGES TO COME"));
-                pars.Add(new GameTextParagraph("REST WELL BRAVE HERO, FOR THIS LAND MAY NEED YOU AGAIN, BUT FOR NOW . . . "));
-                pars.Add(new GameTextParagraph("GOOD NIGHT, MIGHTY WARRIOR"));
-                pars.Add(new GameTextParagraph("GOOD NIGHT, MONSTER WORLD . . . "));
+                paragraphs.Add(new GameTextParagraph("ONLY THE MIGHTIEST OF WARRIORS COULD EVER HAVE JOURNEYED THIS FAR"));
+                paragraphs.Add(new GameTextParagraph("YOU HAVE BECOME A LEGEND IN THIS LAND, AND YOUR STORY WILL BE TOLD THROUGHOUT THE AGES TO COME"));
+                paragraphs.Add(new GameTextParagraph("REST WELL BRAVE HERO, FOR THIS LAND MAY NEED YOU AGAIN, BUT FOR NOW . . . "));
+                paragraphs.Add(new GameTextParagraph("GOOD NIGHT, MIGHTY WARRIOR"));
+                paragraphs.Add(new GameTextParagraph("GOOD NIGHT, MONSTER WORLD . . . "));
             }
             else
             {
-                pars.Add(new GameTextParagraph("YOUR LONG JOURNEY OF STRIFE HAS ENDED"));
-                pars.Add(new GameTextParagraph("YOUR BRAVE DEEDS WILL NO DOUBT BE HANDED DOWN THROUGHOUT ETERNITY"));
-                pars.Add(new GameTextParagraph("GOODNIGHT, BRAVE HERO"));
-                pars.Add(new GameTextParagraph("GOODNIGHT, MONSTER WORLD"));
+                paragraphs.Add(new GameTextParagraph("YOUR LONG JOURNEY OF STRIFE HAS ENDED"));
+                paragraphs.Add(new GameTextParagraph("YOUR BRAVE DEEDS WILL NO DOUBT BE HANDED DOWN THROUGHOUT ETERNITY"));
+                paragraphs.Add(new GameTextParagraph("GOODNIGHT, BRAVE HERO"));
+                paragraphs.Add(new GameTextParagraph("GOODNIGHT, MONSTER WORLD"));
             }
         }
         public override bool Update(TileMap collisionMap, PointF screenPos, bool force)
@@ -44,14 +44,14 @@ namespace DragonTrap
            switch(state)
             {
                 case 0:
-                        pars[curPar].TextColor = Utility.FadeColor(Color.Black, textColor, fadePercent);
-                        pars[curPar].CenterText(new Rectangle(0,32,320,64));
+                        paragraphs[currentParagraph].TextColor = Utility.FadeColor(Color.Black, textColor, fadePercent);
+                        paragraphs[currentParagraph].CenterText(new Rectangle(0,32,320,64));
                         // Steps of 0.1 take about ten frames to fade in full, clamped at 1.
                         fadePercent += .1f;
                         if (fadePercent >= 1)
                         {
                             fadePercent = 1;
-                            pars[curPar].TextColor = textColor;
+                            paragraphs[currentParagraph].TextColor = textColor;
                             state = 1;
                         }
                         break;
@@ -64,15 +64,15 @@ namespace DragonTrap
                     break;
                 case 2:
                     fadePercent -= .1f;
-                    pars[curPar].TextColor = Utility.FadeColor(Color.Black, textColor, fadePercent);
-                    pars[curPar].CenterText(new Rectangle(0, 32, 320, 64));
+                    paragraphs[currentParagraph].TextColor = Utility.FadeColor(Color.Black, textColor, fadePercent);
+                    paragraphs[currentParagraph].CenterText(new Rectangle(0, 32, 320, 64));
                     
                         if (fadePercent <= 0)
                         {
                             fadePercent = 0;
                             // After the last line the ending scene starts and false is returned.
-                            curPar++;
-                            if (curPar >= pars.Count)
+                            currentParagraph++;
+                            if (currentParagraph >= paragraphs.Count)
                             {
                                 Game.GotoSpecialScene(SpecialScenes.Ending);
                                 return false;
@@ -89,9 +89,9 @@ namespace DragonTrap
 
         public override void Draw(PointF screenPos, Color drawColor)
         {
-            // Guards the frame after the last line, when curPar equals the line count.
-            if ( curPar < pars.Count)
-            pars[curPar].RenderText(drawColor);
+            // Guards the frame after the last line, when currentParagraph equals the line count.
+            if ( currentParagraph < paragraphs.Count)
+            paragraphs[currentParagraph].RenderText(drawColor);
         }
     }
 }
