@@ -488,7 +488,7 @@ namespace DragonTrap
 		//If phase == 0 then wait, 1 fade out, 2 fade in
 		private int phase = 0;
 		
-		private int par = 0;
+		private int currentParagraph = 0;
 
 		private float curFadePercent = 0;
 		public override void InitScene()
@@ -498,7 +498,7 @@ namespace DragonTrap
 			text.Location = new Point(40,100);
 			text.TextColor = Color.White;
 			text.CenterText(new Rectangle(0,0,GameEngine.ScreenWidth,GameEngine.ScreenHeight));
-			par = 0;
+			currentParagraph = 0;
 		}
 
 		public override void Update(bool inFade)
@@ -519,10 +519,10 @@ namespace DragonTrap
 				{
 					phase = 2;
 					curFadePercent = 0.0f; 
-					par ++;
+					currentParagraph ++;
 					// After the last paragraph a new game is set up in the castle with fresh stats
 					// and a human player.
-					if(par >= paragraphs.Length)
+					if(currentParagraph >= paragraphs.Length)
 					{
 						GameEngine.Game.InCastle = true;
 						GameEngine.Game.ResetStats();
@@ -532,7 +532,7 @@ namespace DragonTrap
 					}
 					else
 					{
-						text.SetText(paragraphs[par]);
+						text.SetText(paragraphs[currentParagraph]);
 						text.CenterText(new Rectangle(0,0,GameEngine.ScreenWidth,GameEngine.ScreenHeight));
 					}
 				}
@@ -585,7 +585,7 @@ namespace DragonTrap
 		private CountDown shakeTimer = new CountDown(6,true);
 		private CountDown stateTimer = new CountDown(150, true);
 
-		private int par = 0;
+		private int currentParagraph = 0;
 		private float curFadePercent = 0;
 		
 		private PointF innerShake;
@@ -685,15 +685,15 @@ namespace DragonTrap
 					{
 						textPhase = 2;
 						curFadePercent = 0.0f;
-						par ++;
+						currentParagraph ++;
 						// Past the last paragraph the scene ends; textPhase 2 was set first so
 						// nothing fades on the final frame.
-						if(par >= paragraphs.Length)
+						if(currentParagraph >= paragraphs.Length)
 						{
 							GameEngine.Game.GotoSpecialScene(SpecialScenes.Town);
 						}
 						else
-							text.SetText(paragraphs[par]);
+							text.SetText(paragraphs[currentParagraph]);
 					}
 							
 				}
