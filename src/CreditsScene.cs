@@ -33,7 +33,7 @@ namespace DragonTrap
             for (int i = 0; i < 50; i++)
             {
                 newStar = new Star();
-                newStar.loc = new PointF(Utility.RandomInt(0, 320), Utility.RandomInt(0, 240));
+                newStar.loc = new PointF(Utility.RandomInt(0, GameEngine.ScreenWidth), Utility.RandomInt(0, GameEngine.ScreenHeight));
                 // Star i falls at 0.1 * (i + 1) px per frame, so 0.1 up to 5.0; the spread gives a
                 // parallax look.
                 newStar.speed = 0.1f * (i + 1);
@@ -110,7 +110,7 @@ namespace DragonTrap
                 if (star.loc.Y > 340)
                 {
                     star.loc.Y = -20;
-                    star.loc.X = Utility.RandomInt(0, 320);
+                    star.loc.X = Utility.RandomInt(0, GameEngine.ScreenWidth);
                 }
             }
 
@@ -176,7 +176,7 @@ namespace DragonTrap
                 // 8 px per character; this sets where the right-hand hearts go and assumes
                 // fixed-width glyphs.
                 width = 8 * headerText.Length;
-                text.CenterText(0, 320);
+                text.CenterText(0, GameEngine.ScreenWidth);
                 text.Y = yPos;
             }
 

@@ -45,7 +45,7 @@ namespace DragonTrap
             {
                 case 0:
                         paragraphs[currentParagraph].TextColor = Utility.FadeColor(Color.Black, textColor, fadePercent);
-                        paragraphs[currentParagraph].CenterText(new Rectangle(0,32,320,64));
+                        paragraphs[currentParagraph].CenterText(new Rectangle(0,32,ScreenWidth,64));
                         // Steps of 0.1 take about ten frames to fade in full, clamped at 1.
                         fadePercent += .1f;
                         if (fadePercent >= 1)
@@ -65,7 +65,7 @@ namespace DragonTrap
                 case 2:
                     fadePercent -= .1f;
                     paragraphs[currentParagraph].TextColor = Utility.FadeColor(Color.Black, textColor, fadePercent);
-                    paragraphs[currentParagraph].CenterText(new Rectangle(0, 32, 320, 64));
+                    paragraphs[currentParagraph].CenterText(new Rectangle(0, 32, ScreenWidth, 64));
                     
                         if (fadePercent <= 0)
                         {

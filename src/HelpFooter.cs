@@ -22,7 +22,7 @@ namespace DragonTrap
             helpText = new GameText(text);
             helpText.Shadow = false;
             helpText.TextColor = Color.White;
-            helpText.CenterText(0, 320);
+            helpText.CenterText(0, GameEngine.ScreenWidth);
             helpText.Y = 224f;
         }
 

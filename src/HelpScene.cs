@@ -229,7 +229,7 @@ namespace DragonTrap
             page.pageTitle.TextColor = Color.Yellow;
             page.pageTitle.Shadow = false;
             page.pageTitle.Y = 16f;
-            page.pageTitle.CenterText(0, 320);
+            page.pageTitle.CenterText(0, GameEngine.ScreenWidth);
             page.pageComponents = new List<HelpPageComponent>();
             return page;
         }
