@@ -167,17 +167,17 @@ namespace DragonTrap
                 set { text.Y = value; }
             }
 
-            public SectionHeader(string headerText, int xPos, int yPos, bool isLast)
+            public SectionHeader(string p_text, int p_xPos, int p_yPos, bool isLast)
             {
                 last = isLast;
-                text = new GameText(headerText);
+                text = new GameText(p_text);
                 text.Shadow = false;
                 text.TextColor = Color.White;
                 // 8 px per character; this sets where the right-hand hearts go and assumes
                 // fixed-width glyphs.
-                width = 8 * headerText.Length;
+                width = 8 * p_text.Length;
                 text.CenterText(0, GameEngine.ScreenWidth);
-                text.Y = yPos;
+                text.Y = p_yPos;
             }
 
             public void Update(float scrollSpeed)
@@ -231,9 +231,9 @@ namespace DragonTrap
                 set { obj.Y = value; }
             }
 
-            public NamedObject(ObjectType type, string name)
+            public NamedObject(ObjectType p_obj, string p_text)
             {
-                obj = ObjectFactory.CreateObjectOfType(type);
+                obj = ObjectFactory.CreateObjectOfType(p_obj);
                 obj.SetBehavior(new DemoBehavior(obj));
                 obj.Solid = false;
                 obj.StopsAtBoundries = false;
@@ -249,7 +249,7 @@ namespace DragonTrap
                 // draw.
                 obj.Update(null, PointF.Empty, true);
 
-                text = new GameText(name);
+                text = new GameText(p_text);
                 text.Shadow = false;
                 text.TextColor = Color.White;
             }

@@ -11,9 +11,9 @@ namespace DragonTrap
 	{
 		private EquipableItem item;
 
-		public EquipMenuOption(Point position,EquipableItem equipableItem)
+		public EquipMenuOption(Point position,EquipableItem p_item)
 		{
-			item = equipableItem;
+			item = p_item;
 		
 			String[] itemNames = item.GetTwoPartName();
 			

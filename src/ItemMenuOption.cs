@@ -19,18 +19,18 @@ namespace DragonTrap
 		/// </summary>
 		private SecondaryWeapon secondaryWeapon;
 
-		public ItemMenuOption(Point icon, String text, int count, Point position, ObjectType itemType)
+		public ItemMenuOption(Point icon, String text, int count, Point position, ObjectType p_item)
 		{
-			this.item = itemType;
+			this.item = p_item;
 			
 			// The count starts as "0" and is filled in by Refresh.
 			Init(icon, text, "0", position, 43);
 		}
 
-		public ItemMenuOption(Point icon, String text, int count, Point position, SecondaryWeapon weapon)
+		public ItemMenuOption(Point icon, String text, int count, Point position, SecondaryWeapon p_weapon)
 		{
 			this.item = ObjectType.ItemPickup;
-			secondaryWeapon = weapon;
+			secondaryWeapon = p_weapon;
 			Init(icon, text, "0", position, 43);
 
 		}
