@@ -39,8 +39,7 @@ namespace DragonTrap
 		{
 			// Always two digits, e.g. 7 -> "07". GameText then blanks the leading zero, so it
 			// shows as " 7".
-			String t = value.ToString("00");
-			bottomLine.SetText(t);
+			bottomLine.SetText(value.ToString("00"));
 		}
 
 		public override void OnPressed()
